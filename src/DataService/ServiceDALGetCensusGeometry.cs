@@ -1,0 +1,8 @@
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+
+namespace PelvoZa.libSvOpenDistricts.DataService
+{
+    public delegate void ServiceDALGetCensusGeometryCompletedEventHandler(
+                                                                CensusGeometrySTO sto);
+
+}

@@ -1,0 +1,7 @@
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+
+namespace PelvoZa.libSvOpenDistricts.DataService
+{
+    public delegate void ServiceDALGetLayerDataDictionariesCompletedEventHandler(
+                                            DataDictionarySTO sto);
+}

@@ -1,0 +1,6 @@
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+
+namespace PelvoZa.libSvOpenDistricts.DataService
+{
+    public delegate void ServiceDALGetDistrictPlanTypeCompletedEventHandler(DistrictPlanTypeSTO sto);
+}

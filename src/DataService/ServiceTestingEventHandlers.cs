@@ -1,0 +1,5 @@
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+
+namespace PelvoZa.libSvOpenDistricts.DataService
+{
+}

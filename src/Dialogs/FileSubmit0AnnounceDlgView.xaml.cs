@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace PelvoZa.libSvOpenDistricts.Dialogs
+{
+    public partial class FileSubmit0AnnounceDlgView : UserControl 
+    {
+        public FileSubmit0AnnounceDlgView()
+        {
+            InitializeComponent();
+        }
+    }
+}

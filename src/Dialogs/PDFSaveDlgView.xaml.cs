@@ -1,0 +1,15 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+
+namespace PelvoZa.libSvOpenDistricts.Dialogs
+{
+    public partial class PDFSaveDlgView : UserControl
+    {
+        public PDFSaveDlgView()
+        {
+            InitializeComponent();
+        }
+    }
+}

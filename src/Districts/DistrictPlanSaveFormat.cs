@@ -1,0 +1,10 @@
+using System.Runtime.Serialization;
+
+namespace PelvoZa.libSvOpenDistricts.Districts
+{
+    [DataContract]
+    public class DistrictPlanSaveFormat
+    {
+        public DistrictPlanSaveFormat() { }
+    }
+}

@@ -1,0 +1,4 @@
+namespace PelvoZa.libSvOpenDistricts.Districts
+{
+    public enum enumDistrictPlanLoadType { LoadedShapeWKT, LoadedShapeUogIDs }
+}

@@ -1,0 +1,4 @@
+namespace PelvoZa.libSvOpenDistricts.MapTools
+{
+    public enum enumLassoMode { Off, Click, Lasso }
+}

@@ -1,0 +1,47 @@
+using Microsoft.Maps.MapControl.Core;
+using Microsoft.Maps.MapControl.Core.Imagery;
+using PelvoZa.libSvBingMapsMultiShape; 
+using PelvoZa.libSvUtilities.CstmMath;
+using PelvoZa.libSvUtilities.CustomColors;
+using PelvoZa.libSvUtilities.structures;
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+using PelvoZa.libSvOpenDistricts.Districts;
+
+namespace PelvoZa.libSvOpenDistricts.PDF
+{
+    public class HouseMapLayoutRegionalSoutheast : HouseMap
+    {
+        public HouseMapLayoutRegionalSoutheast(
+            PDF_DAL pdfDAL,
+            enumDistrictPlanPDFPrintSizes pageSize,
+            DistrictPlan districtPlan,
+            string mainTitle            
+        ) : base(pdfDAL, pageSize, districtPlan, mainTitle)
+        {
+            double imgInsetDim;
+            if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
+            {
+                pageOrientation = libSvUtilities.structures.enumPDFPageOrientation.Landscape;
+                imgInsetDim = 12;
+            }
+            else
+            {
+                pageOrientation = libSvUtilities.structures.enumPDFPageOrientation.Portrait;
+                imgInsetDim = 40;
+            }
+
+            HouseMapInset insetSE = new HouseMapInset(
+                0, 0, 1, 1
+                , southeastBoundingBoxLatLon
+                , imgInsetDim,true
+            );
+            insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.shorelines));
+            insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.majorHighways));
+            insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.expressways));
+            insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.counties));
+            insetList.Add(insetSE);
+
+            GetDataAndDrawDocument();    
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Controls;
+using PelvoZa.permissions;
+using PelvoZa.ServiceConn.DistrBldrSvcRef;
+using PelvoZa.libSvOpenDistricts.MapShapes;
+using PelvoZa.libSvOpenDistricts.Utilities;
+
+namespace PelvoZa.SilverlightOpenDistricts
+{
+    public partial class Welcome : ChildWindow
+    {
+        public Welcome()
+        {
+            InitializeComponent();
+        }
+
+        private void OKButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = true;
+        }
+
+        private void CancelButton_Click(object sender, RoutedEventArgs e)
+        {
+            this.DialogResult = false;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
+{
+    public enum DataGridColumnDescriptionValueType { intDataType, floatDataType };
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
+{
+    public delegate void SummaryDataGridDataChangedEventHandler(EventArgs e);
+}

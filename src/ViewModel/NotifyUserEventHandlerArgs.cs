@@ -1,0 +1,21 @@
+using System;
+using System.Windows;
+using ServiceConn;
+using libSvUIControls;
+using libSvUtilities;
+using ServiceConn;
+
+namespace PelvoZa.libSvOpenDistricts.ViewModel
+{
+    public class NotifyUserEventHandlerArgs
+    {
+        public String message;
+        public Exception ex;
+
+        public NotifyUserEventHandlerArgs(String message, Exception ex) 
+        {
+            this.message = message;
+            this.ex = ex;
+        }
+    }
+}

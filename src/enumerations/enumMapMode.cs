@@ -1,0 +1,4 @@
+namespace PelvoZa.libSvOpenDistricts.enumerations
+{
+    public enum enumMapMode { Explore, Click, Lasso, Find, Graph }
+}
