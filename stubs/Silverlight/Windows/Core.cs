@@ -44,7 +44,19 @@ namespace System.Windows
         {
             object old = GetValue(dp);
             values[dp] = value;
-            if (!Equals(old, value)) OnPropertyChanged(dp, old, value);
+            if (!Equals(old, value))
+            {
+                OnPropertyChanged(dp, old, value);
+                RaiseValueChanged(dp.Name);
+            }
+        }
+
+        /// <summary>Raised when a property of this object changes; bindings listen to it to write TwoWay targets back.</summary>
+        public event Action<DependencyObject, string> ValueChanged;
+
+        protected void RaiseValueChanged(string propertyName)
+        {
+            ValueChanged?.Invoke(this, propertyName);
         }
 
         public bool HasValue(DependencyProperty dp) { return values.ContainsKey(dp); }
