@@ -1,7 +1,11 @@
-// Stand-in for Silverlight's System.Windows.Controls (System.Windows.dll and the SDK's System.Windows.Controls.dll).
+// Stand-in for Silverlight's System.Windows.Controls (System.Windows.dll and the SDK's System.Windows.Controls.dll):
+// panels, content controls, buttons, text, images and shapes as plain objects (nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
 using System.Windows.Media;
 
 namespace System.Windows.Controls
@@ -13,17 +17,29 @@ namespace System.Windows.Controls
         protected override void InsertItem(int index, UIElement item)
         {
             base.InsertItem(index, item);
-            if (item is FrameworkElement fe) fe.Parent = owner;
+            FrameworkElement.Adopt(owner, item);
+        }
+        protected override void SetItem(int index, UIElement item)
+        {
+            FrameworkElement.Orphan(owner, this[index]);
+            base.SetItem(index, item);
+            FrameworkElement.Adopt(owner, item);
         }
         protected override void RemoveItem(int index)
         {
-            if (this[index] is FrameworkElement fe && fe.Parent == owner) fe.Parent = null;
+            FrameworkElement.Orphan(owner, this[index]);
             base.RemoveItem(index);
+        }
+        protected override void ClearItems()
+        {
+            foreach (var e in this) FrameworkElement.Orphan(owner, e);
+            base.ClearItems();
         }
     }
 
     public class Control : FrameworkElement
     {
+        public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), true);
         public Brush Background { get; set; }
         public Brush BorderBrush { get; set; }
         public Brush Foreground { get; set; }
@@ -32,14 +48,19 @@ namespace System.Windows.Controls
         public double FontSize { get; set; } = 11;
         public FontFamily FontFamily { get; set; }
         public FontWeight FontWeight { get; set; }
-        public bool IsEnabled { get; set; } = true;
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+        public VerticalAlignment VerticalContentAlignment { get; set; }
+        public int TabIndex { get; set; }
+        public bool IsEnabled { get { return (bool)GetValue(IsEnabledProperty); } set { SetValue(IsEnabledProperty, value); } }
     }
 
+    [ContentProperty("Children")]
     public abstract class Panel : FrameworkElement
     {
         protected Panel() { Children = new UIElementCollection(this); }
         public UIElementCollection Children { get; private set; }
         public Brush Background { get; set; }
+        public override IEnumerable<UIElement> LogicalChildren { get { return Children; } }
     }
 
     public enum Orientation { Vertical, Horizontal }
@@ -51,22 +72,35 @@ namespace System.Windows.Controls
 
     public class Canvas : Panel
     {
+        public static readonly DependencyProperty LeftProperty = DependencyProperty.Register("Left", typeof(double), typeof(Canvas), 0.0);
+        public static readonly DependencyProperty TopProperty = DependencyProperty.Register("Top", typeof(double), typeof(Canvas), 0.0);
+        public static readonly DependencyProperty ZIndexProperty = DependencyProperty.Register("ZIndex", typeof(int), typeof(Canvas), 0);
+        public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
+        public static double GetLeft(UIElement element) { return (double)element.GetValue(LeftProperty); }
+        public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
+        public static double GetTop(UIElement element) { return (double)element.GetValue(TopProperty); }
+        public static void SetZIndex(UIElement element, int value) { element.SetValue(ZIndexProperty, value); }
     }
 
     public class RowDefinition : DependencyObject
     {
-        public GridLength Height { get; set; }
+        public GridLength Height { get; set; } = new GridLength(1, GridUnitType.Star);
     }
 
     public class ColumnDefinition : DependencyObject
     {
-        public GridLength Width { get; set; }
+        public GridLength Width { get; set; } = new GridLength(1, GridUnitType.Star);
     }
+
+    public enum GridUnitType { Auto, Pixel, Star }
 
     public struct GridLength
     {
-        public GridLength(double value) : this() { Value = value; }
+        public GridLength(double value) : this(value, GridUnitType.Pixel) { }
+        public GridLength(double value, GridUnitType type) : this() { Value = value; GridUnitType = type; }
         public double Value { get; set; }
+        public GridUnitType GridUnitType { get; set; }
+        public static GridLength Auto { get { return new GridLength(1, GridUnitType.Auto); } }
     }
 
     public class RowDefinitionCollection : Collection<RowDefinition> { }
@@ -80,40 +114,143 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty ColumnSpanProperty = DependencyProperty.Register("ColumnSpan", typeof(int), typeof(Grid), 1);
         public RowDefinitionCollection RowDefinitions { get; } = new RowDefinitionCollection();
         public ColumnDefinitionCollection ColumnDefinitions { get; } = new ColumnDefinitionCollection();
+        public bool ShowGridLines { get; set; }
         public static void SetRow(UIElement element, int value) { element.SetValue(RowProperty, value); }
         public static int GetRow(UIElement element) { return (int)element.GetValue(RowProperty); }
         public static void SetColumn(UIElement element, int value) { element.SetValue(ColumnProperty, value); }
         public static int GetColumn(UIElement element) { return (int)element.GetValue(ColumnProperty); }
+        public static void SetRowSpan(UIElement element, int value) { element.SetValue(RowSpanProperty, value); }
+        public static void SetColumnSpan(UIElement element, int value) { element.SetValue(ColumnSpanProperty, value); }
     }
 
+    [ContentProperty("Child")]
     public class Border : FrameworkElement
     {
+        UIElement child;
         public Brush Background { get; set; }
         public Brush BorderBrush { get; set; }
         public Thickness BorderThickness { get; set; }
         public CornerRadius CornerRadius { get; set; }
         public Thickness Padding { get; set; }
-        public UIElement Child { get; set; }
+        public UIElement Child { get { return child; } set { Orphan(this, child); child = value; Adopt(this, value); } }
+        public override IEnumerable<UIElement> LogicalChildren { get { return child == null ? Enumerable.Empty<UIElement>() : new[] { child }; } }
     }
 
+    [ContentProperty("Text")]
     public class TextBlock : FrameworkElement
     {
-        public string Text { get; set; }
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBlock), "");
+        public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value); } }
         public FontFamily FontFamily { get; set; }
         public double FontSize { get; set; } = 11;
         public FontWeight FontWeight { get; set; }
         public Brush Foreground { get; set; }
         public Thickness Padding { get; set; }
+        public TextWrapping TextWrapping { get; set; }
+        public TextAlignment TextAlignment { get; set; }
     }
 
+    public class TextChangedEventArgs : RoutedEventArgs { }
+    public delegate void TextChangedEventHandler(object sender, TextChangedEventArgs e);
+
+    public class TextBox : Control
+    {
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox), "");
+        public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value ?? ""); } }
+        public bool IsReadOnly { get; set; }
+        public bool AcceptsReturn { get; set; }
+        public int MaxLength { get; set; }
+        public TextWrapping TextWrapping { get; set; }
+        public TextAlignment TextAlignment { get; set; }
+        public event TextChangedEventHandler TextChanged;
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp == TextProperty) TextChanged?.Invoke(this, new TextChangedEventArgs());
+        }
+    }
+
+    [ContentProperty("Content")]
     public class ContentControl : Control
     {
-        public object Content { get; set; }
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(ContentControl));
+        public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
+        public DataTemplate ContentTemplate { get; set; }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            if (dp == ContentProperty) { Orphan(this, oldValue); Adopt(this, newValue); }
+            base.OnPropertyChanged(dp, oldValue, newValue);
+        }
+
+        public override IEnumerable<UIElement> LogicalChildren { get { return Content is UIElement e ? new[] { e } : Enumerable.Empty<UIElement>(); } }
     }
 
+    [ContentProperty("Content")]
     public class UserControl : Control
     {
-        public UIElement Content { get; set; }
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(UIElement), typeof(UserControl));
+        public UIElement Content { get { return (UIElement)GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            if (dp == ContentProperty) { Orphan(this, oldValue); Adopt(this, newValue); }
+            base.OnPropertyChanged(dp, oldValue, newValue);
+        }
+
+        public override IEnumerable<UIElement> LogicalChildren { get { return Content == null ? Enumerable.Empty<UIElement>() : new[] { Content }; } }
+    }
+
+    public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
+
+    public class ScrollViewer : ContentControl
+    {
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
+        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; } = ScrollBarVisibility.Visible;
+    }
+
+    public class Button : ButtonBase { }
+
+    public class HyperlinkButton : ButtonBase
+    {
+        public Uri NavigateUri { get; set; }
+        public string TargetName { get; set; }
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            if (NavigateUri != null) Browser.HtmlPage.Window.Navigate(NavigateUri, TargetName ?? "_self");
+        }
+    }
+
+    public class CheckBox : ToggleButton { }
+
+    public class RadioButton : ToggleButton
+    {
+        public string GroupName { get; set; }
+
+        protected override void OnToggle()
+        {
+            if (IsChecked != true) IsChecked = true;
+        }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp != IsCheckedProperty || !(newValue is bool b) || !b) return;
+            UIElement root = this;
+            while (root is FrameworkElement fe && fe.Parent != null && (GroupName != null || fe == this)) root = fe.Parent;
+            foreach (var other in Automation.UIDriver.Descendants(root).OfType<RadioButton>())
+                if (other != this && other.GroupName == GroupName) other.IsChecked = false;
+        }
+    }
+
+    public class Image : FrameworkElement
+    {
+        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image));
+        public ImageSource Source { get { return (ImageSource)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
+        public Stretch Stretch { get; set; } = Stretch.Uniform;
     }
 
     public static class ToolTipService
@@ -122,4 +259,121 @@ namespace System.Windows.Controls
         public static void SetToolTip(DependencyObject element, object value) { element.SetValue(ToolTipProperty, value); }
         public static object GetToolTip(DependencyObject element) { return element.GetValue(ToolTipProperty); }
     }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    public class ButtonBase : ContentControl
+    {
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register("Command", typeof(System.Windows.Input.ICommand), typeof(ButtonBase));
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register("CommandParameter", typeof(object), typeof(ButtonBase));
+        public System.Windows.Input.ICommand Command { get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); } set { SetValue(CommandProperty, value); } }
+        public object CommandParameter { get { return GetValue(CommandParameterProperty); } set { SetValue(CommandParameterProperty, value); } }
+        public event RoutedEventHandler Click;
+
+        /// <summary>Clicks the button as the user would: Click, then the Command when it can execute.</summary>
+        public void RaiseClick() { OnClick(); }
+
+        protected virtual void OnClick()
+        {
+            Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            var cmd = Command;
+            if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
+        }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp == CommandProperty)
+            {
+                if (oldValue is System.Windows.Input.ICommand o) o.CanExecuteChanged -= OnCanExecuteChanged;
+                if (newValue is System.Windows.Input.ICommand n) n.CanExecuteChanged += OnCanExecuteChanged;
+            }
+            if (dp == CommandProperty || dp == CommandParameterProperty) OnCanExecuteChanged(this, EventArgs.Empty);
+        }
+
+        void OnCanExecuteChanged(object sender, EventArgs e)
+        {
+            var cmd = Command;
+            if (cmd != null) IsEnabled = cmd.CanExecute(CommandParameter);
+        }
+    }
+
+    public class ToggleButton : ButtonBase
+    {
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(ToggleButton), (bool?)false);
+        public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
+        public bool IsThreeState { get; set; }
+        public event RoutedEventHandler Checked;
+        public event RoutedEventHandler Unchecked;
+        public event RoutedEventHandler Indeterminate;
+
+        protected override void OnClick()
+        {
+            OnToggle();
+            base.OnClick();
+        }
+
+        protected virtual void OnToggle()
+        {
+            IsChecked = IsChecked == true ? (IsThreeState ? (bool?)null : false) : IsChecked == null ? false : true;
+        }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp != IsCheckedProperty) return;
+            var args = new RoutedEventArgs { OriginalSource = this };
+            var b = (bool?)newValue;
+            if (b == true) Checked?.Invoke(this, args);
+            else if (b == false) Unchecked?.Invoke(this, args);
+            else Indeterminate?.Invoke(this, args);
+        }
+    }
+
+    /// <summary>A pop-up: its Child shows while IsOpen (the host's screen print lists open pop-ups that are not in the tree).</summary>
+    [ContentProperty("Child")]
+    public class Popup : FrameworkElement
+    {
+        public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(Popup), false);
+        static readonly List<Popup> open = new List<Popup>();
+        UIElement child;
+
+        public UIElement Child { get { return child; } set { Orphan(this, child); child = value; Adopt(this, value); } }
+        public bool IsOpen { get { return (bool)GetValue(IsOpenProperty); } set { SetValue(IsOpenProperty, value); } }
+        public double HorizontalOffset { get; set; }
+        public double VerticalOffset { get; set; }
+        public event EventHandler Opened;
+        public event EventHandler Closed;
+
+        public static IList<Popup> OpenPopups { get { return open.ToArray(); } }
+        public override IEnumerable<UIElement> LogicalChildren { get { return child == null ? Enumerable.Empty<UIElement>() : new[] { child }; } }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp != IsOpenProperty) return;
+            if ((bool)newValue) { open.Add(this); Opened?.Invoke(this, EventArgs.Empty); }
+            else { open.Remove(this); Closed?.Invoke(this, EventArgs.Empty); }
+        }
+    }
+}
+
+namespace System.Windows.Shapes
+{
+    public abstract class Shape : FrameworkElement
+    {
+        public Brush Fill { get; set; }
+        public Brush Stroke { get; set; }
+        public double StrokeThickness { get; set; } = 1;
+        public Stretch Stretch { get; set; }
+    }
+
+    public class Rectangle : Shape
+    {
+        public double RadiusX { get; set; }
+        public double RadiusY { get; set; }
+    }
+
+    public class Ellipse : Shape { }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Silverlight's System.Windows.Media: colours, brushes and fonts as plain values (nothing is drawn).
 using System;
-using System.Reflection;
+using System.IO;
 
 namespace System.Windows.Media
 {
@@ -56,5 +56,54 @@ namespace System.Windows.Media
         public FontFamily(string familyName) { Source = familyName; }
         public string Source { get; private set; }
         public override string ToString() { return Source; }
+    }
+
+    public enum Stretch { None, Fill, Uniform, UniformToFill }
+
+    public abstract class ImageSource : DependencyObject
+    {
+    }
+}
+
+namespace System.Windows.Media.Imaging
+{
+    /// <summary>An image: it keeps the raw image bytes (the PDF replacement draws from them).</summary>
+    public abstract class BitmapSource : ImageSource
+    {
+        public byte[] SourceBytes { get; protected set; }
+
+        public void SetSource(Stream streamSource)
+        {
+            var ms = new MemoryStream();
+            streamSource.CopyTo(ms);
+            SourceBytes = ms.ToArray();
+        }
+    }
+
+    public class BitmapImage : BitmapSource
+    {
+        Uri uriSource;
+
+        public BitmapImage() { }
+        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
+
+        /// <summary>Setting it reads the bytes of an embedded resource (/Assembly;component/path) or a file, when there is one.</summary>
+        public Uri UriSource
+        {
+            get { return uriSource; }
+            set
+            {
+                uriSource = value;
+                if (value == null) return;
+                var info = Application.GetResourceStream(value);
+                if (info != null) using (info.Stream) SetSource(info.Stream);
+                else if (value.IsAbsoluteUri && value.IsFile && File.Exists(value.LocalPath)) using (var fs = File.OpenRead(value.LocalPath)) SetSource(fs);
+            }
+        }
+    }
+
+    public class WriteableBitmap : BitmapSource
+    {
+        public WriteableBitmap(BitmapSource source) { SourceBytes = source.SourceBytes == null ? null : (byte[])source.SourceBytes.Clone(); }
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for Silverlight's System.Windows core types (System.Windows.dll): the element tree base classes and value types.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Data;
 
 namespace System.Windows
 {
@@ -15,6 +17,8 @@ namespace System.Windows
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, object defaultValue = null)
         {
+            if (defaultValue == null && propertyType.IsValueType && Nullable.GetUnderlyingType(propertyType) == null)
+                defaultValue = Activator.CreateInstance(propertyType);
             var dp = new DependencyProperty { Name = name, PropertyType = propertyType, OwnerType = ownerType, DefaultValue = defaultValue };
             lock (registry) registry[(ownerType, name)] = dp;
             return dp;
@@ -35,7 +39,7 @@ namespace System.Windows
     {
         readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
 
-        public object GetValue(DependencyProperty dp)
+        public virtual object GetValue(DependencyProperty dp)
         {
             return values.TryGetValue(dp, out var v) ? v : dp.DefaultValue;
         }
@@ -62,12 +66,19 @@ namespace System.Windows
         public bool HasValue(DependencyProperty dp) { return values.ContainsKey(dp); }
 
         protected virtual void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue) { }
+
+        public Threading.Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
+
+        public bool CheckAccess() { return true; }
     }
 
     public enum Visibility { Visible, Collapsed }
     public enum HorizontalAlignment { Left, Center, Right, Stretch }
     public enum VerticalAlignment { Top, Center, Bottom, Stretch }
+    public enum TextAlignment { Center, Left, Right, Justify }
+    public enum TextWrapping { Wrap, NoWrap }
     public enum MessageBoxResult { None, OK, Cancel, Yes, No }
+    public enum MessageBoxButton { OK, OKCancel }
 
     public struct Point
     {
@@ -131,6 +142,7 @@ namespace System.Windows
     public static class FontWeights
     {
         public static FontWeight Normal { get { return new FontWeight { weight = 400 }; } }
+        public static FontWeight SemiBold { get { return new FontWeight { weight = 600 }; } }
         public static FontWeight Bold { get { return new FontWeight { weight = 700 }; } }
         public static FontWeight ExtraBold { get { return new FontWeight { weight = 800 }; } }
     }
@@ -142,9 +154,17 @@ namespace System.Windows
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
+    /// <summary>A property path of a binding, e.g. "a.b" or "items[2].name".</summary>
+    public sealed class PropertyPath
+    {
+        public PropertyPath(string path) { Path = path; }
+        public string Path { get; private set; }
+    }
+
     public class UIElement : DependencyObject
     {
-        public Visibility Visibility { get; set; }
+        public static readonly DependencyProperty VisibilityProperty = DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), Visibility.Visible);
+        public Visibility Visibility { get { return (Visibility)GetValue(VisibilityProperty); } set { SetValue(VisibilityProperty, value); } }
         public double Opacity { get; set; } = 1.0;
         public event Input.MouseEventHandler MouseEnter;
         public event Input.MouseEventHandler MouseLeave;
@@ -152,6 +172,7 @@ namespace System.Windows
         public event Input.MouseButtonEventHandler MouseLeftButtonUp;
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
         public event Input.KeyEventHandler KeyUp;
+        public event Input.KeyEventHandler KeyDown;
 
         public void RaiseMouseEnter(Input.MouseEventArgs e) { MouseEnter?.Invoke(this, e); }
         public void RaiseMouseLeave(Input.MouseEventArgs e) { MouseLeave?.Invoke(this, e); }
@@ -159,25 +180,171 @@ namespace System.Windows
         public void RaiseMouseLeftButtonDown(Input.MouseButtonEventArgs e) { MouseLeftButtonDown?.Invoke(this, e); }
         public void RaiseMouseLeftButtonUp(Input.MouseButtonEventArgs e) { MouseLeftButtonUp?.Invoke(this, e); }
         public void RaiseKeyUp(Input.KeyEventArgs e) { KeyUp?.Invoke(this, e); }
+        public void RaiseKeyDown(Input.KeyEventArgs e) { KeyDown?.Invoke(this, e); }
+
+        /// <summary>The elements under this one (panel children, content, child); the tree walks, FindName, DataContext inheritance and the host's screen print use it.</summary>
+        public virtual IEnumerable<UIElement> LogicalChildren { get { return Enumerable.Empty<UIElement>(); } }
+
+        /// <summary>One line the host's screen print shows for this element instead of its subtree (e.g. a map); null = the default print.</summary>
+        public virtual string DescribeForHost() { return null; }
     }
 
     public class FrameworkElement : UIElement
     {
+        public static readonly DependencyProperty DataContextProperty = DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement));
+
+        internal readonly List<BindingExpression> bindings = new List<BindingExpression>();
+        Style style;
+
         public string Name { get; set; }
         public object Tag { get; set; }
-        public object DataContext { get; set; }
+
+        /// <summary>The element's own DataContext, else the nearest ancestor's.</summary>
+        public object DataContext
+        {
+            get
+            {
+                for (FrameworkElement fe = this; fe != null; fe = fe.Parent)
+                    if (fe.HasValue(DataContextProperty)) return fe.GetValue(DataContextProperty);
+                return null;
+            }
+            set { SetValue(DataContextProperty, value); }
+        }
+
         public FrameworkElement Parent { get; internal set; }
         public Thickness Margin { get; set; }
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
+        public double MinWidth { get; set; }
+        public double MinHeight { get; set; }
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
+        public double MaxHeight { get; set; } = double.PositiveInfinity;
         public HorizontalAlignment HorizontalAlignment { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; }
+        public Input.Cursor Cursor { get; set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
+        public Style Style { get { return style; } set { style = value; if (value != null) value.ApplyTo(this); } }
         public event RoutedEventHandler Loaded;
         public void RaiseLoaded() { Loaded?.Invoke(this, new RoutedEventArgs()); }
+
+        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            base.OnPropertyChanged(dp, oldValue, newValue);
+            if (dp == DataContextProperty) RefreshBindings(this);
+        }
+
+        #region bindings
+        public BindingExpression SetBinding(DependencyProperty dp, Binding binding)
+        {
+            return SetBinding(dp.Name, binding);
+        }
+
+        /// <summary>Binds the property of this name (a DependencyProperty or a plain CLR property).</summary>
+        public BindingExpression SetBinding(string propertyName, Binding binding)
+        {
+            bindings.RemoveAll(b => { if (b.PropertyName == propertyName) { b.Detach(); return true; } return false; });
+            var be = new BindingExpression(this, propertyName, binding);
+            bindings.Add(be);
+            be.Refresh();
+            return be;
+        }
+
+        public BindingExpression GetBindingExpression(DependencyProperty dp)
+        {
+            return bindings.FirstOrDefault(b => b.PropertyName == dp.Name);
+        }
+
+        /// <summary>Re-evaluates the bindings of an element and of the elements under it that inherit its DataContext.</summary>
+        internal static void RefreshBindings(FrameworkElement root)
+        {
+            foreach (var b in root.bindings.ToArray()) b.Refresh();
+            foreach (var child in root.LogicalChildren.ToArray())
+            {
+                if (child is FrameworkElement fe && !(fe.HasValue(DataContextProperty) && !fe.bindings.Any(b => b.PropertyName == "DataContext")))
+                    RefreshBindings(fe);
+            }
+        }
+
+        /// <summary>Makes <paramref name="child"/> (if an element) a child of <paramref name="parent"/> and lets it inherit the DataContext.</summary>
+        internal static void Adopt(FrameworkElement parent, object child)
+        {
+            if (child is FrameworkElement fe)
+            {
+                fe.Parent = parent;
+                RefreshBindings(fe);
+            }
+        }
+
+        internal static void Orphan(FrameworkElement parent, object child)
+        {
+            if (child is FrameworkElement fe && fe.Parent == parent) fe.Parent = null;
+        }
+        #endregion
+
+        /// <summary>Finds a named element: under this element first, then under each ancestor in turn.</summary>
+        public object FindName(string name)
+        {
+            FrameworkElement skip = null;
+            for (FrameworkElement scope = this; scope != null; skip = scope, scope = scope.Parent)
+            {
+                var found = FindUnder(scope, name, skip);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static FrameworkElement FindUnder(UIElement e, string name, UIElement skip)
+        {
+            if (e == skip) return null;
+            if (e is FrameworkElement fe && fe.Name == name) return fe;
+            foreach (var c in e.LogicalChildren)
+            {
+                var r = FindUnder(c, name, skip);
+                if (r != null) return r;
+            }
+            return null;
+        }
     }
 
     public class ResourceDictionary : Dictionary<object, object>
     {
+    }
+
+    /// <summary>A style: its setters are applied to the element it is set on.</summary>
+    [Markup.ContentProperty("Setters")]
+    public class Style : DependencyObject
+    {
+        public Type TargetType { get; set; }
+        public List<Setter> Setters { get; } = new List<Setter>();
+
+        internal void ApplyTo(FrameworkElement e)
+        {
+            foreach (var s in Setters) Markup.XamlLoader.SetMember(e, s.Property, s.Value);
+        }
+    }
+
+    public class Setter : DependencyObject
+    {
+        public string Property { get; set; }
+        public object Value { get; set; }
+    }
+
+    /// <summary>A template: kept as XAML text, never instantiated (nothing is drawn).</summary>
+    public class FrameworkTemplate : DependencyObject
+    {
+        public string Xaml { get; internal set; }
+    }
+
+    public class DataTemplate : FrameworkTemplate { }
+}
+
+namespace System.Windows.Markup
+{
+    /// <summary>Names the property that a XAML element's content goes to.</summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
+    public sealed class ContentPropertyAttribute : Attribute
+    {
+        public ContentPropertyAttribute(string name) { Name = name; }
+        public string Name { get; private set; }
     }
 }

@@ -1,0 +1,189 @@
+// Stand-in for Silverlight's Application (System.Windows.dll) with XAML loading and resources embedded in the assemblies,
+// MessageBox (prints), HtmlPage (prints what it would open) and PrintDocument (prints what it would print).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Resources;
+using System.Xml.Linq;
+
+namespace System.Windows
+{
+    public class StartupEventArgs : EventArgs
+    {
+        public StartupEventArgs(IDictionary<string, string> initParams) { InitParams = initParams; }
+        public IDictionary<string, string> InitParams { get; private set; }
+    }
+
+    public delegate void StartupEventHandler(object sender, StartupEventArgs e);
+
+    public class ApplicationUnhandledExceptionEventArgs : EventArgs
+    {
+        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled) { ExceptionObject = ex; Handled = handled; }
+        public Exception ExceptionObject { get; private set; }
+        public bool Handled { get; set; }
+    }
+
+    public class Application
+    {
+        public Application()
+        {
+            Current = this;
+        }
+
+        public static Application Current { get; private set; }
+        public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
+        public UIElement RootVisual { get; set; }
+
+        public event StartupEventHandler Startup;
+        public event EventHandler Exit;
+        public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
+
+        #region host
+        /// <summary>The host raises Startup once after creating the application (the plug-in does it in Silverlight).</summary>
+        public void RaiseStartup(IDictionary<string, string> initParams = null)
+        {
+            Startup?.Invoke(this, new StartupEventArgs(initParams ?? new Dictionary<string, string>()));
+        }
+
+        public void RaiseExit()
+        {
+            Exit?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Hands an exception to the UnhandledException handlers; true when one marked it handled.</summary>
+        public bool RaiseUnhandledException(Exception ex)
+        {
+            var e = new ApplicationUnhandledExceptionEventArgs(ex, false);
+            UnhandledException?.Invoke(this, e);
+            return e.Handled;
+        }
+        #endregion
+
+        #region resources
+        /// <summary>Builds the XAML resource at <paramref name="resourceLocator"/> (/Assembly;component/path.xaml) onto the component.</summary>
+        public static void LoadComponent(object component, Uri resourceLocator)
+        {
+            var info = GetResourceStream(resourceLocator, component.GetType().Assembly);
+            if (info == null) throw new Markup.XamlParseException("XAML resource not found: " + resourceLocator);
+            XDocument doc;
+            using (info.Stream) doc = XDocument.Load(info.Stream);
+            Markup.XamlLoader.Load(component, doc.Root);
+        }
+
+        /// <summary>Opens an embedded resource by "/Assembly;component/path" (resource LogicalName = the path); null when there is none.</summary>
+        public static StreamResourceInfo GetResourceStream(Uri uriResource)
+        {
+            return GetResourceStream(uriResource, Current == null ? Assembly.GetEntryAssembly() : Current.GetType().Assembly);
+        }
+
+        static StreamResourceInfo GetResourceStream(Uri uri, Assembly defaultAssembly)
+        {
+            string s = uri.OriginalString;
+            string path = s;
+            Assembly asm = defaultAssembly;
+            int comp = s.IndexOf(";component/", StringComparison.OrdinalIgnoreCase);
+            if (comp >= 0)
+            {
+                string name = s.Substring(0, comp).TrimStart('/');
+                path = s.Substring(comp + ";component/".Length);
+                asm = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => string.Equals(a.GetName().Name, name, StringComparison.OrdinalIgnoreCase));
+                if (asm == null)
+                {
+                    try { asm = Assembly.Load(name); } catch (Exception) { return null; }
+                }
+            }
+            if (asm == null) return null;
+            string wanted = Normalize(path);
+            string res = asm.GetManifestResourceNames().FirstOrDefault(r => string.Equals(Normalize(r), wanted, StringComparison.OrdinalIgnoreCase));
+            if (res == null) return null;
+            string ext = Path.GetExtension(wanted).ToLowerInvariant();
+            string type = ext == ".xaml" ? "application/xaml+xml" : ext == ".png" ? "image/png" : ext == ".jpg" || ext == ".jpeg" ? "image/jpeg" : "application/octet-stream";
+            return new StreamResourceInfo(asm.GetManifestResourceStream(res), type);
+        }
+
+        static string Normalize(string p)
+        {
+            return p.Replace('\\', '/').TrimStart('/');
+        }
+        #endregion
+    }
+
+    public static class MessageBox
+    {
+        public static MessageBoxResult Show(string messageBoxText)
+        {
+            Console.WriteLine("MessageBox: " + messageBoxText);
+            return MessageBoxResult.OK;
+        }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
+        {
+            Console.WriteLine("MessageBox: " + caption + ": " + messageBoxText);
+            return MessageBoxResult.OK;
+        }
+    }
+}
+
+namespace System.Windows.Resources
+{
+    public class StreamResourceInfo
+    {
+        public StreamResourceInfo(Stream stream, string contentType) { Stream = stream; ContentType = contentType; }
+        public Stream Stream { get; private set; }
+        public string ContentType { get; private set; }
+    }
+}
+
+namespace System.Windows.Browser
+{
+    public static class HtmlPage
+    {
+        public static HtmlWindow Window { get; } = new HtmlWindow();
+    }
+
+    public class HtmlWindow
+    {
+        public void Navigate(Uri navigateToUri, string target)
+        {
+            Console.WriteLine("HtmlPage: would open " + navigateToUri.OriginalString + " in " + target);
+        }
+
+        public void Navigate(Uri navigateToUri)
+        {
+            Navigate(navigateToUri, "_self");
+        }
+    }
+}
+
+namespace System.Windows.Printing
+{
+    public class PrintPageEventArgs : EventArgs
+    {
+        public UIElement PageVisual { get; set; }
+        public Size PrintableArea { get; internal set; }
+        public bool HasMorePages { get; set; }
+    }
+
+    public class PrintDocument
+    {
+        public event EventHandler<PrintPageEventArgs> PrintPage;
+
+        /// <summary>Raises PrintPage for each page and says on standard output what would be printed.</summary>
+        public void Print(string documentName)
+        {
+            int page = 0;
+            PrintPageEventArgs e;
+            do
+            {
+                e = new PrintPageEventArgs { PrintableArea = new Size(816, 1056) };
+                PrintPage?.Invoke(this, e);
+                page++;
+                string visual = e.PageVisual == null ? "nothing" : e.PageVisual.DescribeForHost() ?? e.PageVisual.GetType().Name;
+                Console.WriteLine("PrintDocument: would print '" + documentName + "' page " + page + ": " + visual);
+            }
+            while (e.HasMorePages && page < 100);
+        }
+    }
+}
