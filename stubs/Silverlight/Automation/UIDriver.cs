@@ -131,7 +131,7 @@ namespace System.Windows.Automation
                 return;
             }
             string detail = Detail(e);
-            bool container = detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e is Popup || e.GetType() == typeof(ContentControl) || e is ScrollViewer);
+            bool container = depth > 0 && detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e is Popup || e.GetType() == typeof(ContentControl) || e is ScrollViewer);
             if (!container) Line(sb, depth, e.GetType().Name + name + (detail == null ? "" : " " + detail));
             if (e is DataGrid grid) { PrintRows(sb, grid, depth + 1); return; }
             if (e is ButtonBase || e is Selector) return;

@@ -93,7 +93,7 @@ namespace System.Windows.Markup
                 Type memberType = MemberType(obj.GetType(), name);
                 if (memberType == null) throw new XamlParseException("Unknown member " + name + " on " + obj.GetType().Name);
                 object value = AttributeValue(attr.Value, memberType, ctx);
-                if (value is Binding binding && !memberType.IsAssignableFrom(typeof(Binding)))
+                if (value is Binding binding && !typeof(Binding).IsAssignableFrom(memberType))
                 {
                     if (obj is FrameworkElement fe) fe.SetBinding(name, binding);
                     continue;
