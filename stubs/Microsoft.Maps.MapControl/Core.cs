@@ -1,0 +1,25 @@
+// Stand-in for the Bing Maps Silverlight control (Microsoft.Maps.MapControl.Core and .Core.Imagery): base types of modes and shapes.
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Microsoft.Maps.MapControl.Core
+{
+    /// <summary>Base of the map modes (AerialMode, RoadMode).</summary>
+    public abstract class MapMode
+    {
+    }
+
+    /// <summary>Base of MapPolygon and MapPolyline.</summary>
+    public abstract class MapShapeBase : Control
+    {
+        public LocationCollection Locations { get; set; }
+        public Brush Fill { get; set; }
+        public Brush Stroke { get; set; }
+        public double StrokeThickness { get; set; }
+    }
+}
+
+namespace Microsoft.Maps.MapControl.Core.Imagery
+{
+    public enum MapStyle { Road, Aerial, AerialWithLabels }
+}
