@@ -234,33 +234,33 @@ namespace Microsoft.Maps.MapControl
             MouseClick?.Invoke(this, e);
         }
 
-        /// <summary>Text for the host's screen print: the view and each layer with its children.</summary>
+        /// <summary>One line for the host's screen print: the view, then each layer with what it holds.</summary>
         public string Describe()
         {
             LocationRect r = BoundingRectangle;
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat("Map center {0} zoom {1} viewport {2}x{3} bounds N {4:F6} W {5:F6} S {6:F6} E {7:F6}",
-                Center, ZoomLevel, ViewportSize.Width, ViewportSize.Height, r.North, r.West, r.South, r.East).AppendLine();
+            sb.AppendFormat("Map center {0} zoom {1} viewport {2}x{3} bounds N {4:F6} W {5:F6} S {6:F6} E {7:F6}; layers:",
+                Center, ZoomLevel, ViewportSize.Width, ViewportSize.Height, r.North, r.West, r.South, r.East);
             foreach (UIElement child in Children)
             {
-                sb.Append("  ").Append(child.GetType().Name);
+                sb.Append(' ').Append(child.GetType().Name);
                 if (child is Panel panel)
                 {
-                    sb.Append(": ").Append(panel.Children.Count).Append(" children");
+                    sb.Append(' ').Append(panel.Children.Count).Append(" children");
                 }
                 else if (child is MapTileLayer tiles)
                 {
-                    sb.Append(": ").Append(tiles.TileSources.Count).Append(" tile sources");
+                    sb.Append(' ').Append(tiles.TileSources.Count).Append(" tile sources");
                 }
                 else if (child is MapShapeBase shape)
                 {
-                    sb.Append(": ").Append(shape.Locations == null ? 0 : shape.Locations.Count).Append(" locations");
+                    sb.Append(' ').Append(shape.Locations == null ? 0 : shape.Locations.Count).Append(" locations");
                 }
                 if (child.Visibility != Visibility.Visible)
                 {
-                    sb.Append(" (").Append(child.Visibility).Append(")");
+                    sb.Append(" (").Append(child.Visibility).Append(')');
                 }
-                sb.AppendLine();
+                sb.Append(';');
             }
             return sb.ToString();
         }
