@@ -239,7 +239,7 @@ namespace Microsoft.Maps.MapControl
         {
             LocationRect r = BoundingRectangle;
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat("Map center {0} zoom {1} viewport {2}x{3} bounds N {4:F6} W {5:F6} S {6:F6} E {7:F6}; layers:",
+            sb.AppendFormat("center {0} zoom {1} viewport {2}x{3} bounds N {4:F6} W {5:F6} S {6:F6} E {7:F6}; layers:",
                 Center, ZoomLevel, ViewportSize.Width, ViewportSize.Height, r.North, r.West, r.South, r.East);
             foreach (UIElement child in Children)
             {
