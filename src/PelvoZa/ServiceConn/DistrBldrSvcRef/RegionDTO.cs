@@ -1,0 +1,26 @@
+using System.Runtime.Serialization;
+
+namespace PelvoZa.ServiceConn.DistrBldrSvcRef
+{
+    [DataContractAttribute]
+    public class RegionDTO
+    {
+        [DataMember]
+        public int regionID { get; set; }
+
+        [DataMember]
+        public string name { get; set; }
+
+        [DataMember]
+        public MapMultiShapeDTO mapMultiShapeDTO { get; set; }
+
+        [DataMember]
+        public double centerLngX { get; set; }
+
+        [DataMember]
+        public double centerLatY { get; set; }
+
+        [DataMember]
+        public BoundingBoxDTO boundingBox { get; set; }
+    }
+}
