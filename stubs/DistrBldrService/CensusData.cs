@@ -120,7 +120,7 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
             {
                 layerid = id, layername = name, layerabbr = abbr, isConfigLayer = isConfig, isBuildLayer = isBuild,
                 isDisplayLayer = isDisplay, displayOrder = order, defaultstrokecolor = color, defaultfillcolor = "TRANSPARENT",
-                zoommin = zoomMin, zoommax = zoomMax, isStoreInMemory = false, isGraphLayer = false, isFindLayer = isDisplay
+                zoommin = zoomMin, zoommax = zoomMax, isStoreInMemory = false, isGraphLayer = false, isFindLayer = false
             };
         }
 
