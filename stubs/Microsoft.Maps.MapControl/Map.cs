@@ -1,9 +1,11 @@
 // Stand-in for the Bing Maps Silverlight control (Microsoft.Maps.MapControl): map state and Web Mercator math; renders nothing.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Markup;
 using Microsoft.Maps.MapControl.Core;
 
 namespace Microsoft.Maps.MapControl
@@ -72,6 +74,7 @@ namespace Microsoft.Maps.MapControl
     /// View changes (also from bindings) raise ViewChangeStart/OnFrame/End through the dispatcher, as the
     /// real control raises them after its animation starts.
     /// </summary>
+    [ContentProperty("Children")]
     public class Map : Control
     {
         public const double MinZoomLevel = 1;
@@ -111,6 +114,8 @@ namespace Microsoft.Maps.MapControl
         public Size ViewportSize { get; set; }
 
         public UIElementCollection Children { get; private set; }
+
+        public override IEnumerable<UIElement> LogicalChildren { get { return Children; } }
         public object CredentialsProvider { get; set; }
         public MapMode Mode { get; set; }
         public AnimationLevel AnimationLevel { get; set; }
@@ -233,6 +238,9 @@ namespace Microsoft.Maps.MapControl
         {
             MouseClick?.Invoke(this, e);
         }
+
+        /// <summary>The host prints this line instead of the layers.</summary>
+        public override string DescribeForHost() { return Describe(); }
 
         /// <summary>One line for the host's screen print: the view, then each layer with what it holds.</summary>
         public string Describe()

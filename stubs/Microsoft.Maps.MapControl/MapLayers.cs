@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Markup;
 using Microsoft.Maps.MapControl.Core;
 
 namespace Microsoft.Maps.MapControl
@@ -68,6 +69,7 @@ namespace Microsoft.Maps.MapControl
     {
     }
 
+    [ContentProperty("TileSources")]
     public class MapTileLayer : FrameworkElement
     {
         public TileSourceCollection TileSources { get; } = new TileSourceCollection();
