@@ -19,6 +19,7 @@ namespace PelvoZa.libSvBingMapsMultiShape
         public static MapMultiShapeDTO ReducePointsByZoomLevel(MapMultiShapeDTO shape, double zoomLevel)
         {
             MapMultiShapeDTO reduced = new MapMultiShapeDTO();
+            reduced.shapeList = new List<MapMultiShapeEntryDTO>();
             if (shape == null)
             {
                 return reduced;

@@ -9,6 +9,10 @@ namespace PelvoZa.libSvDTO
     [DataContract]
     public class PointDTO
     {
+        public PointDTO()
+        {
+        }
+
         public PointDTO(double latitude, double longitude)
         {
             this.latitude = latitude;
