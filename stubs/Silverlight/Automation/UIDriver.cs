@@ -152,11 +152,11 @@ namespace System.Windows.Automation
             else if (e is ContentControl cc && cc.Content != null && !(cc.Content is UIElement) && !(e is ChildWindow)) parts.Add(Quote(ContentText(cc.Content)));
             if (e is TextBlock tb) parts.Add(Quote(tb.Text));
             if (e is TextBox tx) parts.Add("[" + tx.Text + "]" + (tx.IsReadOnly ? " read-only" : ""));
-            if (e is Selector s)
+            if (e is Selector s) parts.Add("selected=" + (s.SelectedItem == null ? "none" : Quote(s.GetDisplayText(s.SelectedItem))));
+            if (e is ItemsControl ic && (e is Selector || !ic.Items.OfType<UIElement>().Any()))
             {
-                parts.Add("selected=" + (s.SelectedItem == null ? "none" : Quote(s.GetDisplayText(s.SelectedItem))));
-                var items = s.Items.Take(30).Select(s.GetDisplayText).ToList();
-                parts.Add("items(" + s.Items.Count + ")=[" + string.Join(", ", items) + (s.Items.Count > 30 ? ", ..." : "") + "]");
+                var items = ic.Items.Take(30).Select(ic.GetDisplayText).ToList();
+                parts.Add("items(" + ic.Items.Count + ")=[" + string.Join(", ", items) + (ic.Items.Count > 30 ? ", ..." : "") + "]");
             }
             if (e is Image img && img.Source is Media.Imaging.BitmapImage bi && bi.UriSource != null) parts.Add("source=" + bi.UriSource.OriginalString);
             if (e is Shape sh && sh.Fill != null) parts.Add("fill=" + sh.Fill);

@@ -110,6 +110,12 @@ namespace System.Windows.Data
                 npc.PropertyChanged += h;
                 unsubscribe.Add(() => npc.PropertyChanged -= h);
             }
+            if (o is DependencyObject d && !step.StartsWith("["))
+            {
+                Action<DependencyObject, string> h = (s, name) => { if (name == step) Refresh(); };
+                d.ValueChanged += h;
+                unsubscribe.Add(() => d.ValueChanged -= h);
+            }
             if (o is INotifyCollectionChanged ncc && step.StartsWith("["))
             {
                 NotifyCollectionChangedEventHandler h = (s, e) => Refresh();
