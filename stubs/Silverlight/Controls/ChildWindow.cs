@@ -38,7 +38,7 @@ namespace System.Windows.Controls
             if (open.Contains(this)) return;
             dialogResult = null;
             open.Add(this);
-            RaiseLoaded();
+            RaiseLoadedDeep(this);
         }
 
         public void Close()

@@ -34,7 +34,18 @@ namespace System.Windows
 
         public static Application Current { get; private set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
-        public UIElement RootVisual { get; set; }
+        UIElement rootVisual;
+
+        /// <summary>The application's main element; setting it raises Loaded on it and on every element under it.</summary>
+        public UIElement RootVisual
+        {
+            get { return rootVisual; }
+            set
+            {
+                rootVisual = value;
+                if (value != null) FrameworkElement.RaiseLoadedDeep(value);
+            }
+        }
 
         public event StartupEventHandler Startup;
         public event EventHandler Exit;

@@ -272,7 +272,23 @@ namespace System.Windows
             {
                 fe.Parent = parent;
                 RefreshBindings(fe);
+                if (parent.IsOnScreen()) RaiseLoadedDeep(fe);
             }
+        }
+
+        /// <summary>True when the element is under the root visual or an open ChildWindow.</summary>
+        internal bool IsOnScreen()
+        {
+            FrameworkElement top = this;
+            while (top.Parent != null) top = top.Parent;
+            return (Application.Current != null && top == Application.Current.RootVisual) || (top is Controls.ChildWindow w && w.IsOpen);
+        }
+
+        /// <summary>Raises Loaded on an element that comes on screen and on every element under it.</summary>
+        internal static void RaiseLoadedDeep(UIElement e)
+        {
+            if (e is FrameworkElement fe) fe.RaiseLoaded();
+            foreach (var c in e.LogicalChildren.ToArray()) RaiseLoadedDeep(c);
         }
 
         internal static void Orphan(FrameworkElement parent, object child)

@@ -71,7 +71,7 @@ namespace System.Windows.Markup
                 string name = attr.Name.LocalName;
                 if (ns == X)
                 {
-                    if (name == "Name") SetMember(obj, "Name", attr.Value);
+                    if (name == "Name" && MemberType(obj.GetType(), "Name") == typeof(string)) SetMember(obj, "Name", attr.Value);
                     continue;
                 }
                 int dot = name.IndexOf('.');
