@@ -39,7 +39,7 @@ namespace System.Windows
     {
         readonly Dictionary<DependencyProperty, object> values = new Dictionary<DependencyProperty, object>();
 
-        public virtual object GetValue(DependencyProperty dp)
+        public object GetValue(DependencyProperty dp)
         {
             return values.TryGetValue(dp, out var v) ? v : dp.DefaultValue;
         }
