@@ -32,7 +32,6 @@ namespace PelvoZa.SilverlightOpenDistricts
             cmbDataGridMode.ItemsSource = new enumDataGridMode[] { enumDataGridMode.District, enumDataGridMode.Changed };
 
             viewModel = new ViewModelBase();
-            this.DataContext = viewModel;
 
             mainMap.ViewChangeStart += (s, e) => viewModel.OnMapViewChangeStart(mainMap);
             mainMap.ViewChangeEnd += (s, e) => viewModel.OnMapViewChangeEnd(mainMap);
@@ -44,6 +43,8 @@ namespace PelvoZa.SilverlightOpenDistricts
             viewModel.regionDataList.CollectionChanged += OnRegionDataListChanged;
 
             viewModel.Initialize(mainMap, dialogPanel, summaryGrid, "");
+            // bound only now: the commands' CanExecute read what Initialize creates
+            this.DataContext = viewModel;
         }
         #endregion
 
