@@ -83,11 +83,16 @@ namespace PelvoZa.libSvOpenDistricts.Dialogs
         {
             get
             {
+                // null when no file is selected
+                if (fileNameListSelectedIndex < 0 | fileNameListSelectedIndex > fileNameList.Count - 1)
+                {
+                    return null;
+                }
                 return fileNameList[fileNameListSelectedIndex];
             }
         }
 
-        public virtual bool CmdOKCanExecute(object parameter)
+        public override bool CmdOKCanExecute(object parameter)
         {
             return true;
         }

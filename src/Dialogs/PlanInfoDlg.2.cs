@@ -10,20 +10,18 @@ using PelvoZa.ServiceConn.DistrBldrSvcRef;
 
 namespace PelvoZa.libSvOpenDistricts.Dialogs
 {
-    public class PlanInfoDlg : _BaseDlg
+    public partial class PlanInfoDlg : _BaseDlg
     {
         
         private DistrictPlanTypes _districtPlanTypes;
         private string _planName;
         private string _planDescription;
 
-        PlanInfoDlgView dlgWindow = new PlanInfoDlgView();
-
         public PlanInfoDlg(PropertyChangedEventHandler propertyChangedEventHandler, StackPanel childWindowStackPanel, PelvoZa.libSvOpenDistricts.Districts.DistrictPlanTypes iDistrictPlanTypes)
         {
             this.districtPlanTypes = iDistrictPlanTypes;
             // add reference to member data holder, for access to District Plan Types
-            InitializeDlgWindow(propertyChangedEventHandler, childWindowStackPanel, dlgWindow);
+            InitializeDlgWindow(propertyChangedEventHandler, childWindowStackPanel, DlgView);
             this.districtPlanTypes.PropertyChanged += new PropertyChangedEventHandler(OnDistrictPlanTypesPropertyChanged);
 
         }

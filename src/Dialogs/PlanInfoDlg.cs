@@ -19,7 +19,7 @@ using System.Windows.Controls.Data; // Silverlight custom validation controls
 
 namespace PelvoZa.libSvOpenDistricts.Dialogs
 {
-    public class PlanInfoDlg : _BaseDlg
+    public partial class PlanInfoDlg : _BaseDlg
     {
         #region Public Data Declarations
         // Control reference to call methods off

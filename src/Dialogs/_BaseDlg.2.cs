@@ -13,20 +13,8 @@ namespace PelvoZa.libSvOpenDistricts.Dialogs
     /// <summary>
     /// Used for defining generic dialog mechanism
     /// </summary>
-    public class _BaseDlg : INotifyPropertyChanged
+    public partial class _BaseDlg : INotifyPropertyChanged
     {
-        #region lists
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void NotifyPropertyChanged(String propertyName)
-        {
-            if (null != PropertyChanged)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-        #endregion
-
         #region constructors;
         /// <summary>
         /// Constructor

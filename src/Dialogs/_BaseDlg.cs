@@ -6,7 +6,7 @@ using PelvoZa.libSvUtilities.Commands;
 
 namespace PelvoZa.libSvOpenDistricts.Dialogs
 {
-    public class _BaseDlg : INotifyPropertyChanged
+    public partial class _BaseDlg : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -48,7 +48,12 @@ namespace PelvoZa.libSvOpenDistricts.Dialogs
             IntializeCommands();
             childWindowStackPanel.Children.Add(dlgWindow);
             dlgWindow.DataContext = this;
+            dlgPanel = childWindowStackPanel;
+            dlgView = dlgWindow;
         }
+
+        private StackPanel dlgPanel;
+        private UserControl dlgView;
 
         private bool _isDlgActive = false;
 
@@ -76,6 +81,11 @@ namespace PelvoZa.libSvOpenDistricts.Dialogs
         internal void Done(bool result)
         {
             isDlgActive = false;
+            // the view leaves the dialog panel before the callback, which may open the next dialog there
+            if (null != dlgPanel)
+            {
+                dlgPanel.Children.Remove(dlgView);
+            }
             OnDlgComplete(result);
             OnDlgComplete = null;
         }
