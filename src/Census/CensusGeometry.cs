@@ -8,7 +8,6 @@ using PelvoZa.ServiceConn.DistrBldrSvcRef;
 
 using PelvoZa.libSvUtilities;
 using PelvoZa.libSvUtilities.Logging;
-using PelvoZa.libSvUtilities.Theme;
 using PelvoZa.libSvCommonUtilities;
 using PelvoZa.libSvOpenDistricts.DataService;
 using PelvoZa.libSvOpenDistricts.StorageIsolated;

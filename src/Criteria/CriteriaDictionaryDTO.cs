@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
-using PelvoZa.libSvUiUtilities;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 
 namespace PelvoZa.libSvOpenDistricts.Criteria

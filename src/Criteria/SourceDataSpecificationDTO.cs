@@ -5,7 +5,6 @@ using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
-using PelvoZa.libSvBingMapsMultiShape.Utility;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using System.Windows.Controls.Data;
 

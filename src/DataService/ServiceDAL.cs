@@ -1012,6 +1012,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
                     DistrBldrClient client = new DistrBldrClient(_relativeBindingName);
                 client.GetLayerDataDictionaryCompleted +=
                     ServiceGetLayerDataDictionaries;
+                client.GetLayerDataDictionaryAsync();
             }
             catch (Exception ex)
             {

@@ -12,10 +12,8 @@ using PelvoZa.libSvBingMapsMultiShape;
 using PelvoZa.libSvDTO;
 using PelvoZa.libSvKMZ.KML;
 using PelvoZa.libSvOpenDistricts.Census;
-using PelvoZa.libSvOpenDistricts.DistrictListUserControl;
 using PelvoZa.libSvOpenDistricts.MapShapes;
 using PelvoZa.libSvOpenDistricts.SummaryDataGrid;
-using PelvoZa.libSvUIControls.MapPushPin;
 using PelvoZa.libSvUtilities;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using PelvoZa.libSvKMZ;
@@ -258,7 +256,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
             }
         }
 
-        public BoundingBoxDTO selectedDistrictBoundingBox
+        public ServiceConn.DistrBldrSvcRef.BoundingBoxDTO selectedDistrictBoundingBox
         {
             get
             {
@@ -650,7 +648,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
             UpdateSelectedDistrictSubShapeList();
         }
 
-        public void UpdateDistrictShape(int districtID, MapMultiShapeDTO newMapMultiShapeDTO)
+        public void UpdateDistrictShape(int districtID, libSvDTO.MapMultiShapeDTO newMapMultiShapeDTO)
         {
             this.districtList[districtID].mapMultiShapeDTO = newMapMultiShapeDTO;
             this.districtList[districtID].districtMultiMapShape = MapShapeTools.BuildShape(districtID, newMapMultiShapeDTO); 
@@ -658,7 +656,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
         public void ClearDistrictShape(int districtID)
         {
-            this.districtList[districtID].mapMultiShapeDTO = new MapMultiShapeDTO();
+            this.districtList[districtID].mapMultiShapeDTO = new libSvDTO.MapMultiShapeDTO();
             this.districtList[districtID].districtMultiMapShape = null;
         }
 

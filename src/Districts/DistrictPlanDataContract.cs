@@ -225,7 +225,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
                 districtPlan.districtList[districtID].districtMultiMapShape = new MapMultiGeometry();
                 districtPlan.districtList[districtID].districtMultiMapShape.Vertices = new List<LocationCollection>();
-                districtPlan.districtList[districtID].mapMultiShapeDTO = new MapMultiShapeDTO();
+                districtPlan.districtList[districtID].mapMultiShapeDTO = new libSvDTO.MapMultiShapeDTO();
 
                 if (placemark.ExtendedData == null)
                 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
-using PelvoZa.libSvBingMapsMultiShape.Utility;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using System.Windows.Controls;
 

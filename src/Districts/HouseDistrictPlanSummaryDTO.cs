@@ -1,29 +1,21 @@
 using System.Linq;
 
-using PelvoZa.ServiceConn.SvGeographyService;
 using PelvoZa.libSvDTO;
 using PelvoZa.libSvOpenDistricts.MapClients;
 using System.Windows;
-using PelvoZa.libSvOpenDistricts.BingMapsShapes;
 using System.Collections;
 using Microsoft.Maps.MapControl;
 using PelvoZa.libSvOpenDistricts.Dialogs;
-using PelvoZa.libSvOpenDistricts.Utilities;
-using PelvoZa.libSvOpenDistricts.Enums;
 using PelvoZa.libSvOpenDistricts.DataService;
-using PelvoZa.libSvOpenDistricts.Density;
 using PelvoZa.libSvOpenDistricts.Census;
 using PelvoZa.libSvOpenDistricts.StorageIsolated;
 using PelvoZa.libSvOpenDistricts.SummaryDataGrid;
-using PelvoZa.API;
 using PelvoZa.SilverlightOpenDistricts;
 using PelvoZa.libSvOpenDistricts.MapShapes;
 using System.Windows.Controls;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using Maps = Microsoft.Maps.MapControl;
 using PelvoZa.libSvOpenDistricts.Districts;
-using PelvoZa.libSvControls;
-using PelvoZa.ServiceConn.SVPlanSvcRef;
 using System.Windows.Browser;
 
 // Purpose: to aggregate district regions on to a summary object containing totalLand and totalWater

@@ -10,9 +10,7 @@ using Microsoft.Maps.MapControl;
 using Microsoft.Maps.MapControl.Core;
 using PelvoZa.libSvBingMapsMultiShape;
 using PelvoZa.libSvUtilities.CustomColors;
-using PelvoZa.libSvUtilities.CustomTypes;
 using PelvoZa.libSvUtilities.structures;
-using PelvoZa.libSvUtilities.Utility;
 using PelvoZa.libSvOpenDistricts.DataService;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 

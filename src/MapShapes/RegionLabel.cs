@@ -9,11 +9,8 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts.Criteria;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.libSvUiUtilities;
 
 
 namespace PelvoZa.libSvOpenDistricts.MapShapes

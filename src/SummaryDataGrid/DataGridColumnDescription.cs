@@ -7,7 +7,6 @@ using System.Windows.Media.Animation;
 using System.Linq;
 using System.ComponentModel;
 
-using PelvoZa.libSvUtilities.Interfaces;
 using PelvoZa.libSvOpenDistricts.Criteria;
 
 namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid

@@ -1,9 +1,5 @@
 using System;
 using System.Windows;
-using ServiceConn;
-using libSvUIControls;
-using libSvUtilities;
-using ServiceConn;
 
 namespace PelvoZa.libSvOpenDistricts.ViewModel
 {

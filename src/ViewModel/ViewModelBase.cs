@@ -40,9 +40,7 @@ using PelvoZa.libSvKMZ.KML;
 using PelvoZa.libSvUIControls;
 using PelvoZa.libSvUtilities;
 
-using PelvoZa.libSvUtilities.Error;
 using PelvoZa.libSvUtilities.Commands;
-using PelvoZa.libSvUtilities.CompressionIsolated;
 using PelvoZa.libSvUtilities.Logging;
 
 using PelvoZa.libSvOpenDistricts;
@@ -51,7 +49,6 @@ using PelvoZa.libSvOpenDistricts.Criteria;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 using PelvoZa.libSvOpenDistricts.enumerations;
 using PelvoZa.libSvOpenDistricts.DataService;
-using PelvoZa.libSvOpenDistricts.DerivedData;
 using PelvoZa.libSvOpenDistricts.Districts;
 using PelvoZa.libSvOpenDistricts.MapShapes;
 using PelvoZa.libSvOpenDistricts.MapTools;
@@ -1344,7 +1341,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 ReserveDialog(CmdReportsDistrictPlanPDF);
                 this.districtPlanPrintPdfDlg = new DistrictPlanPrintPdfDlg(OnMemberPropertyChanged, DisplayPanelForDialogs, 
                     this.districtPlan.districtPlanName, this.districtPlan.districtCount, 
-                    new BoundingBoxDTO(this.mapLatLonNW.Latitude, this.mapLatLonNW.Longitude, this.mapLatLonSE.Latitude, this.mapLatLonSE.Longitude));
+                    new libSvDTO.BoundingBoxDTO(this.mapLatLonNW.Latitude, this.mapLatLonNW.Longitude, this.mapLatLonSE.Latitude, this.mapLatLonSE.Longitude));
                 this.districtPlanPrintPdfDlg.Start(CmdReportsDistrictPlanPDFDone);
             }
             catch (Exception ex)
@@ -2304,7 +2301,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     if (0 != sto.districtID)
                     {
                         byte[] tmp = CompressionManager.DecompressToByteArray(sto.mapMultiShapeDTOCompressed);
-                        sto.mapMultiShapeDTO = (MapMultiShapeDTO)SerializationManager.Deserialize(typeof(MapMultiShapeDTO), tmp);
+                        sto.mapMultiShapeDTO = (ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO)SerializationManager.Deserialize(typeof(ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO), tmp);
 
                         this.districtPlan.UpdateDistrictMetaData(sto);
 
@@ -3867,7 +3864,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 
         #region Methods for district plan batch/individual printing
 
-        internal void DistrictPlanPDFPrint(String title, BoundingBoxDTO currentViewBoundingBoxLatLon, 
+        internal void DistrictPlanPDFPrint(String title, libSvDTO.BoundingBoxDTO currentViewBoundingBoxLatLon, 
             enumDistrictPlanPDFPrintSizes printSize, enumDistrictPlanPDFPrintMapAreas mapArea,
             int districtID)
         {
@@ -4480,7 +4477,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             }
             // Shapes arrive compressed and serialized as a list of RegionDTO.
             byte[] tmp = CompressionManager.DecompressToByteArray(sto.compressedRegionList);
-            List<RegionDTO> regionList = (List<RegionDTO>)SerializationManager.Deserialize(typeof(List<RegionDTO>), tmp);
+            List<ServiceConn.DistrBldrSvcRef.RegionDTO> regionList = (List<ServiceConn.DistrBldrSvcRef.RegionDTO>)SerializationManager.Deserialize(typeof(List<ServiceConn.DistrBldrSvcRef.RegionDTO>), tmp);
 
             // Each region becomes a MapRegionDTO carrying its built shape, its center point, and
             // its bounding box as NW latitude, NW longitude, SE latitude, SE longitude.
@@ -4491,7 +4488,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 rgn.boundingBox.southEast.longitude
                 )).ToList();
             lyr.LoadRegions(listWork, null, regionLabel);
-            List<RegionDTO> newRegionList = regionList;
+            List<ServiceConn.DistrBldrSvcRef.RegionDTO> newRegionList = regionList;
             List<int> getData = newRegionList.Select(rgn => rgn.regionID).ToList();
             // Data for exactly the regions just loaded is requested next, completing the ids,
             // shapes and data sequence in OnServiceDALGetRegionListDataCompleted.

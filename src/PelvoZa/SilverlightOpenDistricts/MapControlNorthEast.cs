@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using PelvoZa.libSvOpenDistricts.SummaryDataGrid;
-using PelvoZa.libUISvControls;
-using PelvoZa.permissions;
-using PelvoZa.permissions.districtPlan;
 using PelvoZa.libSvOpenDistricts.MapClients;
 using PelvoZa.libSvOpenDistricts.DataDictionary;
 using PelvoZa.libSvOpenDistricts.MapEngines;

@@ -1,9 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
-using PelvoZa.permissions;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using PelvoZa.libSvOpenDistricts.MapShapes;
-using PelvoZa.libSvOpenDistricts.Utilities;
 
 namespace PelvoZa.SilverlightOpenDistricts
 {
