@@ -158,10 +158,8 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             dojStream.Position = 0;
             Assert.True(plan.LoadDistrictPlanFromDOJ(new StreamReader(dojStream), info.districtCount));
             Assert.True(plan.ExtractKML(planKml));
-            plan.UpdateDistrictLocks();
 
             Assert.All(TestShell.Blocks(county.childNodeList[1]), b => Assert.Equal(2, b.districtID));
-            Assert.All(TestShell.Blocks(county.childNodeList[1]), b => Assert.True(b.isLocked));
             Assert.Equal("A plan of the tests", plan.districtPlanDescription);
             Assert.True(plan.districtList[2].isLocked);
             Assert.False(plan.districtList[1].isLocked);

@@ -53,7 +53,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             layer.zoommin = 1;
             layer.zoommax = 21;
             MapShapeLayer districtMapLayer = new MapShapeLayer(serviceDAL, new Map(), layer, MapShapeLayer.enuMLayerAddLocation.bottom, true, districtLabel, districtFill);
-            districtMapLayer.SetRegionDetails(1, new SolidColorBrush(Colors.Blue), 1, new SolidColorBrush(Colors.Blue));
             districtPlan = new DistrictPlan(districtMapLayer, censusGeometry, districtLabel, districtFill);
             Pump();
             Assert.False(censusGeometry.isInitializeError);
