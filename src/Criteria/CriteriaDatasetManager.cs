@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 
 using PelvoZa.libSvOpenDistricts.DataDictionary;
 using PelvoZa.libSvOpenDistricts.DataService;
