@@ -10,7 +10,6 @@ using Microsoft.Maps.MapControl;
 using Microsoft.Maps.MapControl.Core;
 using PelvoZa.libSvBingMapsMultiShape;
 using PelvoZa.libSvUtilities.CustomColors;
-using PelvoZa.libSvUtilities.structures;
 using PelvoZa.libSvOpenDistricts.DataService;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 
