@@ -8,12 +8,8 @@ using C1.Silverlight.Pdf;
 using System.Collections.Generic;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 

@@ -1,7 +1,5 @@
 using Microsoft.Maps.MapControl.Core;
-using Microsoft.Maps.MapControl.Core.Imagery;
 using PelvoZa.libSvBingMapsMultiShape; 
-using PelvoZa.libSvUtilities.CstmMath;
 using PelvoZa.libSvUtilities.CustomColors;
 using PelvoZa.libSvUtilities.structures;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
@@ -21,12 +19,12 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             double imgInsetDim;
             if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
             {
-                pageOrientation = libSvUtilities.structures.enumPDFPageOrientation.Landscape;
+                pageOrientation = enumPDFPageOrientation.Landscape;
                 imgInsetDim = 12;
             }
             else
             {
-                pageOrientation = libSvUtilities.structures.enumPDFPageOrientation.Portrait;
+                pageOrientation = enumPDFPageOrientation.Portrait;
                 imgInsetDim = 40;
             }
 

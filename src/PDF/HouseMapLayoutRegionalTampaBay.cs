@@ -6,13 +6,9 @@ using System.Resources;
 using C1.Silverlight.Pdf;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts.MapShapes;
 using PelvoZa.libSvOpenDistricts.Districts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 using PelvoZa.libSvDTO;

@@ -9,10 +9,7 @@ using C1.Silverlight.Pdf;
 using PelvoZa.libSvBingMapsMultiShape;
 using PelvoZa.libSvOpenDistricts;
 
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 

@@ -12,7 +12,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
         public static Color districtBoundaryHighlightColor = Colors.Transparent;
         public static Color districtBoundaryBorderColor = Colors.Black;
         public static double districtBoundaryBorderThickness = 1.0;
-        public static Color districtLabelColor = CustomColors.RGB.GetColorFromHex(1.0, "B22222"); // Firebrick
+        public static Color districtLabelColor = PelvoZa.libSvUtilities.CustomColors.RGB.GetColorFromHex(1.0, "B22222"); // Firebrick
         public static int districtLabelPadding = 2;
 
         public static Color countyBoundaryHighlightColor = Colors.Transparent;
@@ -41,7 +41,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
         public static Pen majorHighwayBoundaryBorderHighlightPen = new Pen(majorHighwayBoundaryBorderHighlightColor, majorHighwayBoundaryBorderHighlightThickness);
         public static Color majorHighwayLabelColor = Colors.Transparent;
 
-        public static Color shorelineBoundaryBorderColor = CustomColors.RGB.GetColorFromHex(1.0, "00BFFF");
+        public static Color shorelineBoundaryBorderColor = PelvoZa.libSvUtilities.CustomColors.RGB.GetColorFromHex(1.0, "00BFFF");
         public static Color shorelineBoundaryHighlightColor = Colors.Transparent;
         public static double shorelineBoundaryBorderThickness = 0.15;
         public static double shorelineBoundaryBorderHighlightThickness = 0.40;

@@ -65,11 +65,13 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
         /// <param name="args"></param>
         void GetRegionShapesInViewCompleted(object sender, GetRegionShapesInViewCompletedEventArgs args) {
             if(null!=args.Error) {
-                throw args.Error;
+                pdfMap.GetRegionShapesError(args.Error.Message);
+                return;
                 }
 
             if(null==args.Result) {
-                throw new Exception("Unable to get shapes in view - no further information available");
+                pdfMap.GetRegionShapesError("Unable to get shapes in view - no further information available");
+                return;
                 }
 
             if(string.Empty!=args.Result.errorMessage&&null!=args.Result.errorMessage) {

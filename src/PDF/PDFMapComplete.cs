@@ -1,6 +1,0 @@
-using System;
-
-namespace PelvoZa.libSvOpenDistricts.PDF
-{
-    public delegate void PDFMapCompleteEventHandler(Object sender, PDFMapCompleteEventArgs e);
-}
