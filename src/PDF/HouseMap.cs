@@ -210,11 +210,11 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             }
             isMapDrawn = true;
 
-            PDFShapeNameManager regionNameManager = new PDFShapeNameManager(this);
             Pen districtBorderPen = new Pen(HouseMapPens.districtBoundaryBorderColor, HouseMapPens.districtBoundaryBorderThickness);
             foreach (HouseMapInset inset in insetList)
             {
                 Rect rect = inset.insetXYRect;
+                PDFShapeNameManager regionNameManager = new PDFShapeNameManager(this);
                 if (inset.showBorder)
                 {
                     pdf.FillRectangle(Colors.White, rect.X, rect.Y, rect.Width, rect.Height);
@@ -256,13 +256,13 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                         }
                     }
                 }
+                regionNameManager.Draw();
 
                 if (inset.showBorder)
                 {
                     pdf.DrawRectangle(HouseMapPens.houseMapOutlinePen, rect.X, rect.Y, rect.Width, rect.Height);
                 }
             }
-            regionNameManager.Draw();
 
             PDFPoint mapBorderOrigin = new PDFPoint(mapBorderRect.X, mapBorderRect.Y);
             foreach (HouseMapLabel label in insetLabelList)
