@@ -1,7 +1,7 @@
 using Microsoft.Maps.MapControl.Core;
+using Microsoft.Maps.MapControl.Core.Imagery;
 using PelvoZa.libSvBingMapsMultiShape; 
 using PelvoZa.libSvUtilities.CustomColors;
-using PelvoZa.libSvUtilities.structures;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using PelvoZa.libSvOpenDistricts.Districts;
 
