@@ -4,14 +4,9 @@ using System.Windows;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts.Criteria;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
 
-using PelvoZa.libSvUiUtilities;
-using PelvoZa.libSvUiUtilities.UserServices;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 using PelvoZa.libSvOpenDistricts.PDF;
 

@@ -4,16 +4,11 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 using PelvoZa.libSvOpenDistricts.PDF;
-using PelvoZa.libSvUIControls.Util;
 
 namespace PelvoZa.libSvOpenDistricts.Dialogs
 {

@@ -4,15 +4,10 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts.Criteria;
 using PelvoZa.libSvOpenDistricts.Districts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
 
-using PelvoZa.libSvUiUtilities;
-using PelvoZa.libSvUiUtilities.UserServices;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 using System.Windows.Controls.Data; // Silverlight custom validation controls

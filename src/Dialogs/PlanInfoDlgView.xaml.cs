@@ -6,16 +6,11 @@ using System.Windows.Media.Animation;
 using System.Windows.Data;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 using PelvoZa.libSvOpenDistricts.PDF;
-using PelvoZa.libSvUIControls.Util;
 
 namespace PelvoZa.libSvOpenDistricts.Dialogs
 {

@@ -4,12 +4,8 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 
 using PelvoZa.libSvBingMapsMultiShape;
-using PelvoZa.libSvBingMapsMultiShape.MapShapes;
 using PelvoZa.libSvOpenDistricts;
-using PelvoZa.ServiceConn.CommonSvcRef;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
-using PelvoZa.ServiceConn.PublicDataSvcRef;
-using PelvoZa.ServiceConn.PrivilegedUserSvcRef;
 using PelvoZa.libSvOpenDistricts.Dialogs;
 
 using PelvoZa.libSvOpenDistricts.PDF;

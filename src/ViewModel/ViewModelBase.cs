@@ -785,7 +785,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             // Undo is offered only while the census geometry history reports something to undo.
             // The undo itself runs through BuildDistrictUsing, so it is refused during a build and
             // redraws the changed districts.
-            if (!this.censusGeometry.history.isUndoAvailable)
+            if (this.censusGeometry.history == null || !this.censusGeometry.history.isUndoAvailable)
             {
                 return false;
             }
