@@ -2530,6 +2530,13 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             set { _cmdPrintMapOK = value; }
         }
 
+        DelegateCommand _cmdPrintMapCancel;
+        public DelegateCommand CmdPrintMapCancel
+        {
+            get { return _cmdPrintMapCancel; }
+            set { _cmdPrintMapCancel = value; }
+        }
+
         DelegateCommand _cmdReportsBatchPDF;
         public DelegateCommand CmdReportsBatchPDF
         {
@@ -2724,6 +2731,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             CmdFilePrintOK = DelegateCommand.CreateCommand(this, CmdFilePrintOKExecute, CmdFilePrintOKCanExecute);
             CmdPrintMap = DelegateCommand.CreateCommand(this, CmdPrintMapExecute, CmdPrintMapCanExecute);
             CmdPrintMapOK = DelegateCommand.CreateCommand(this, CmdPrintMapOKExecute, CmdPrintMapOKCanExecute);
+            CmdPrintMapCancel = DelegateCommand.CreateCommand(this, CmdPrintMapCancelExecute, CmdPrintMapCancelCanExecute);
             CmdReportsBatchPDF = DelegateCommand.CreateCommand(this, CmdReportsBatchPDFExecute, CmdReportsBatchPDFCanExecute);
             CmdReportsBatchPDFClose = DelegateCommand.CreateCommand(this, CmdReportsBatchPDFCloseExecute, CmdReportsBatchPDFCloseCanExecute);
             CmdReportsDistrictPlanPDF = DelegateCommand.CreateCommand(this, CmdReportsDistrictPlanPDFExecute, CmdReportsDistrictPlanPDFCanExecute);
