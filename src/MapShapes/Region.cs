@@ -226,7 +226,7 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
 
         public void ReplaceFillColor()
         {
-            this.regionShape.Fill = regionFill.GetRegionFillColorBrush(regionID, dataList);
+            this.regionShape.Fill = layer.showFill ? regionFill.GetRegionFillColorBrush(regionID, dataList) : new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Transparent);
         }
     }
 }

@@ -200,6 +200,7 @@ namespace SilverlightOpenDistricts.Tests
         public void BuildShadedTakesTheShadedRegionsOfTheBuildLayer()
         {
             Start("Explore");
+            Switch("Counties", "chkLayerFill", false);
             Switch("Voting Districts", "chkLayerShow", true);
             Switch("Voting Districts", "chkLayerFill", true);
             // MainPage has no choice of the fill criterion (the legend's): the first one, total population
@@ -208,11 +209,13 @@ namespace SilverlightOpenDistricts.Tests
             List<int> shaded = Layer("Voting Districts").layerRegionList
                 .Where(r => ((SolidColorBrush)r.regionShape.Fill).Color != Colors.Transparent).Select(r => r.regionID).ToList();
             Assert.Contains(93, shaded);
+            Assert.All(Layer("Counties").layerRegionList, r => Assert.Equal(Colors.Transparent, ((SolidColorBrush)r.regionShape.Fill).Color));
 
             Shell.Run("click btnBuildShaded");
             Assert.All(shaded, vtd => Assert.Equal(2, vm.censusGeometry.censusGeometryNodeList[vtd].districtID));
             Assert.Equal(2, DistrictOfVTD93());
             vm.regionFill.selectedDatasetCriteriaIndex = -1;
+            Switch("Voting Districts", "chkLayerFill", false);
             Switch("Voting Districts", "chkLayerShow", false);
         }
 
