@@ -111,16 +111,21 @@ namespace PelvoZa.libSvOpenDistricts.PDF
 
             Rect titleRect = new Rect(margin, margin, docWidth - 2.0 * margin, docHeight * 0.05);
             double top = titleRect.Y + titleRect.Height + margin;
+            double availableHeight = docHeight - top - margin;
+            double side;
             Rect panelRect;
+            // the map border is square: the layouts' bounding boxes and insets are laid out for a square map
             if (isLandscape)
             {
-                mapBorderRect = new Rect(margin, top, (docWidth - 3.0 * margin) * 0.78, docHeight - top - margin);
-                panelRect = new Rect(mapBorderRect.Right + margin, top, docWidth - mapBorderRect.Right - 2.0 * margin, mapBorderRect.Height);
+                side = Math.Min(availableHeight, (docWidth - 3.0 * margin) * 0.78);
+                mapBorderRect = new Rect(margin, top, side, side);
+                panelRect = new Rect(mapBorderRect.Right + margin, top, docWidth - mapBorderRect.Right - 2.0 * margin, side);
             }
             else
             {
-                mapBorderRect = new Rect(margin, top, docWidth - 2.0 * margin, (docHeight - top - 2.0 * margin) * 0.85);
-                panelRect = new Rect(margin, mapBorderRect.Bottom + margin, mapBorderRect.Width, docHeight - mapBorderRect.Bottom - 2.0 * margin);
+                side = Math.Min(docWidth - 2.0 * margin, (availableHeight - margin) * 0.85);
+                mapBorderRect = new Rect((docWidth - side) / 2.0, top, side, side);
+                panelRect = new Rect(margin, mapBorderRect.Bottom + margin, docWidth - 2.0 * margin, docHeight - mapBorderRect.Bottom - 2.0 * margin);
             }
 
             HouseMapTitle.Draw(pdf, titleRect, mainTitle, HouseMapPens.borderPen);
