@@ -4057,7 +4057,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     foreach (District d in this.districtPlan.districtList)
                     {
                         // Districts without vertices have no drawn shape and get no request.
-                        if(d.districtMultiMapShape.Vertices.Count > 0)
+                        if(null != d.districtMultiMapShape && d.districtMultiMapShape.Vertices.Count > 0)
                         {
                             requestList.Add(new HouseMapRequest(enumDistrictPlanPDFPrintMapAreas.DISTRICT, printSize, this.districtPlan, title, 
                                 fileRoot + "_District_" + d.districtID.ToString("000") + 

@@ -18,35 +18,26 @@ using UglyToad.PdfPig;
 using UglyToad.PdfPig.Content;
 using Xunit;
 
-namespace PelvoZa.libSvOpenDistricts.Tests.PDF
+namespace SilverlightOpenDistricts.Tests
 {
     /// <summary>
     /// The PDF jobs driven through the shell (App, MainPage and its view model) on the DistrBldr service
     /// replacement, as a user drives them: a plan of three districts, each one county of the census grid
     /// (district 1 in the north-west corner, 2 in the middle, 3 in the south-east corner).
     /// </summary>
-    public class PDFMapTests
+    public class PDFJobTests
     {
         private static MainPage mainPage;
         private static ViewModelBase viewModel;
 
-        public PDFMapTests()
+        public PDFJobTests()
         {
-            if (null == mainPage)
-            {
-                App app = new App();
-                app.RaiseStartup();
-                mainPage = (MainPage)app.RootVisual;
-                viewModel = (ViewModelBase)mainPage.DataContext;
-                Pump();
-            }
-            // the shell is the screen, with no window left open (the welcome window, another test's dialog)
-            Application.Current.RootVisual = mainPage;
-            foreach (ChildWindow window in ChildWindow.OpenWindows)
+            mainPage = (MainPage)Application.Current.RootVisual;
+            viewModel = Shell.viewModel;
+            foreach (ChildWindow window in ChildWindow.OpenWindows.ToList())
             {
                 window.Close();
             }
-            Assert.True(viewModel.isInitializeComplete);
 
             viewModel.districtPlan.InitializeDistrictPlan("Test Plan", "A plan of the PDF tests", 3, "Test", "Test");
             List<CensusGeometryNode> counties = CensusGeometry.censusGeometryInstance.censusGeometryNodeList.Where(n => n.uogType == 2).ToList();
@@ -82,7 +73,7 @@ namespace PelvoZa.libSvOpenDistricts.Tests.PDF
         /// </summary>
         private static byte[] PrintPlan(string area, string region)
         {
-            string path = Path.Combine(Path.GetTempPath(), "PDFMapTests." + Guid.NewGuid().ToString("N") + ".pdf");
+            string path = Path.Combine(Path.GetTempPath(), "PDFJobTests." + Guid.NewGuid().ToString("N") + ".pdf");
             TextReader input = Console.In;
             Console.SetIn(new StringReader(path + Environment.NewLine));
             try
@@ -137,7 +128,7 @@ namespace PelvoZa.libSvOpenDistricts.Tests.PDF
 
         private static string NewIsolatedStorage()
         {
-            string storage = Path.Combine(Path.GetTempPath(), "PDFMapTests." + Guid.NewGuid().ToString("N"));
+            string storage = Path.Combine(Path.GetTempPath(), "PDFJobTests." + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(storage);
             Environment.SetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE", storage);
             return storage;
