@@ -20,6 +20,7 @@ namespace SilverlightOpenDistricts.Tests
     {
         public static readonly string folder = Path.Combine(Path.GetTempPath(), "SilverlightOpenDistricts.Tests." + Guid.NewGuid().ToString("N"));
         public static readonly ViewModelBase viewModel;
+        public static readonly bool welcomeShown;
 
         static Shell()
         {
@@ -29,6 +30,7 @@ namespace SilverlightOpenDistricts.Tests
             Host.Start();
             viewModel = (ViewModelBase)((FrameworkElement)Application.Current.RootVisual).DataContext;
             Assert.True(viewModel.isInitializeComplete);
+            welcomeShown = ChildDialogOpen("Welcome");
             Run("click OKButton"); // the welcome window
         }
 
