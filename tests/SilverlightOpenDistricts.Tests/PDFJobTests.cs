@@ -32,8 +32,8 @@ namespace SilverlightOpenDistricts.Tests
 
         public PDFJobTests()
         {
-            mainPage = (MainPage)Application.Current.RootVisual;
             viewModel = Shell.viewModel;
+            mainPage = (MainPage)Application.Current.RootVisual;
             foreach (ChildWindow window in ChildWindow.OpenWindows.ToList())
             {
                 window.Close();
