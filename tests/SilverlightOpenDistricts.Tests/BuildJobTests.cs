@@ -203,9 +203,7 @@ namespace SilverlightOpenDistricts.Tests
             Switch("Counties", "chkLayerFill", false);
             Switch("Voting Districts", "chkLayerShow", true);
             Switch("Voting Districts", "chkLayerFill", true);
-            // MainPage has no choice of the fill criterion (the legend's): the first one, total population
-            vm.regionFill.selectedDatasetCriteriaIndex = 0;
-            Deployment.Current.Dispatcher.ProcessQueue();
+            Shell.Run("select cmbFillCriteria Total Population");
             List<int> shaded = Layer("Voting Districts").layerRegionList
                 .Where(r => ((SolidColorBrush)r.regionShape.Fill).Color != Colors.Transparent).Select(r => r.regionID).ToList();
             Assert.Contains(93, shaded);
