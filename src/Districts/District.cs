@@ -24,6 +24,8 @@ namespace PelvoZa.libSvOpenDistricts.Districts
         {
             this.districtID = districtID;
             this.displayName = displayName;
+            // a district not yet built has an empty shape, which the KML writer and the batch PDF skip
+            this.districtMultiMapShape = new MapMultiGeometry();
         }
 
         #region Members
