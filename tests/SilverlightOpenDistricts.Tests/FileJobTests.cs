@@ -20,11 +20,11 @@ namespace SilverlightOpenDistricts.Tests
         const string Vtd93 = "lasso 28.30 -85.05 28.30 -84.45 28.82 -84.45 28.82 -85.05";
         const string Vtd93Row = "| 1 | -6166224 | 100879 |";
 
-        /// <summary>A new plan of 3 districts with VTD 93 lassoed into the district given.</summary>
-        static void PlanWithVtd93(string district = "1")
+        /// <summary>A new plan (3 districts unless told) with VTD 93 lassoed into district 1.</summary>
+        static void PlanWithVtd93(string districtCount = "3")
         {
-            Shell.NewPlan("3");
-            Shell.Run("select lstDistricts " + district);
+            Shell.NewPlan(districtCount);
+            Shell.Run("select lstDistricts 1");
             Shell.Run("select cmbMapMode Lasso");
             Shell.Run(Vtd93);
         }
@@ -125,6 +125,30 @@ namespace SilverlightOpenDistricts.Tests
         }
 
         [Fact]
+        public void CloudFileOfAnUnknownTypeIsRefusedAndThePlanKept()
+        {
+            PlanWithVtd93();
+            File.WriteAllText(Path.Combine(Shell.folder, "cloud", "CurrentPlans", "notes.txt"), "120290001001001,1");
+            TextWriter output = Console.Out;
+            StringWriter printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                Shell.Run("click btnFileImportCloud");
+                Shell.Run("click OKButton");
+                Shell.Run("select lstBx_fileNameList notes.txt");
+                Shell.Run("click OKButton");
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
+            Assert.Contains("MessageBox: Sorry, don't know how to import files of type [ TXT]", printed.ToString());
+            Assert.Equal("Test Plan", Shell.viewModel.districtPlan.districtPlanName);
+            Assert.StartsWith(Vtd93Row, Grid("summaryGrid")[1]);
+        }
+
+        [Fact]
         public void EditLeavesASnapshotInIsolatedStorage()
         {
             DateTime before = DateTime.Now;
@@ -171,14 +195,18 @@ namespace SilverlightOpenDistricts.Tests
         [Fact]
         public void TargetPopulationMovesTheDeviations()
         {
-            PlanWithVtd93();
+            // 4 districts: a new plan keeps the target typed while its district count stays the same
+            PlanWithVtd93("4");
             Shell.Run("click btnPrefDistrict");
-            Assert.Equal("6267103", ((TextBox)UIDriver.Find("txtBx_targetPopulation")).Text);
+            Assert.Equal("4700327", ((TextBox)UIDriver.Find("txtBx_targetPopulation")).Text);
             Shell.Run("type txtBx_targetPopulation 100000");
             Shell.Run("click OKButton");
             Assert.Equal("| 1 | 879 | 100879 | 78644 | 16996 | 22992 |", Grid("summaryGrid")[1]);
             Assert.Equal("| 2 | -100000 | 0 | 0 | 0 | 0 |", Grid("summaryGrid")[2]);
             Assert.Equal("879", Text("txtWorkingDeviation"));
+            Shell.Run("click btnPrefDistrict");
+            Shell.Run("type txtBx_targetPopulation 4700327");
+            Shell.Run("click OKButton");
         }
 
         static void CriteriaDatasets(string grid, string label, string fill)
