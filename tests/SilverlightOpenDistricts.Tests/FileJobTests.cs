@@ -25,6 +25,7 @@ namespace SilverlightOpenDistricts.Tests
         {
             Shell.NewPlan(districtCount);
             Shell.Run("select lstDistricts 1");
+            Shell.Run("select cmbBuildLayer Voting Districts");
             Shell.Run("select cmbMapMode Lasso");
             Shell.Run(Vtd93);
         }
@@ -231,6 +232,7 @@ namespace SilverlightOpenDistricts.Tests
                 // MainPage offers no choice of the criteria shown: "% Black" labels, "Under Voting Age" fill
                 Shell.viewModel.regionLabel.selectedDatasetCriteriaIndex = 1;
                 Shell.viewModel.regionFill.selectedDatasetCriteriaIndex = 2;
+                Shell.Run("view 27.75 -83.8 7"); // the whole state: every county in view
                 Shell.Run("select lstLayers Counties");
                 Shell.Run("click chkLayerNames");
                 var counties = Shell.viewModel.mapLayerList.Single(l => l.layerName == "Counties").layerRegionList;
