@@ -229,12 +229,13 @@ namespace SilverlightOpenDistricts.Tests
                 Assert.Equal("| District | Deviation | Total Population | % Black | % Hispanic | % Black - % Hispanic | Black / Hispanic Balance |", Grid("summaryGrid")[0]);
                 Assert.StartsWith("| 1 | -6166224 | 100879 | 16.8", Grid("summaryGrid")[1]);
 
-                // MainPage offers no choice of the criteria shown: "% Black" labels, "Under Voting Age" fill
-                Shell.viewModel.regionLabel.selectedDatasetCriteriaIndex = 1;
-                Shell.viewModel.regionFill.selectedDatasetCriteriaIndex = 2;
+                // "% Black" labels, "Under Voting Age" fill
+                Shell.Run("select cmbLabelCriteria 1");
+                Shell.Run("select cmbFillCriteria 2");
                 Shell.Run("view 27.75 -83.8 7"); // the whole state: every county in view
                 Shell.Run("select lstLayers Counties");
                 Shell.Run("click chkLayerNames");
+                Shell.Run("click chkLayerFill");
                 var counties = Shell.viewModel.mapLayerList.Single(l => l.layerName == "Counties").layerRegionList;
                 Assert.Equal(36, counties.Count);
                 Assert.True(counties.Select(r => ((SolidColorBrush)r.regionShape.Fill).Color).Distinct().Count() > 10);
@@ -246,6 +247,7 @@ namespace SilverlightOpenDistricts.Tests
             finally
             {
                 Shell.Run("click chkLayerNames");
+                Shell.Run("click chkLayerFill");
                 Shell.viewModel.regionLabel.selectedDatasetCriteriaIndex = -1;
                 Shell.viewModel.regionFill.selectedDatasetCriteriaIndex = -1;
                 CriteriaDatasets("Census Only", "Census Only", "Census Only");
