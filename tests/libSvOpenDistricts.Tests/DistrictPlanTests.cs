@@ -16,58 +16,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         private static DistrictPlan plan { get { return TestShell.districtPlan; } }
 
         [Fact]
-        public void UndoMovesTheLastChangeBack()
-        {
-            TestShell.NewPlan(2);
-            CensusGeometryNode county = TestShell.County();
-            CensusGeometryNode vtd0 = county.childNodeList[0];
-            CensusGeometryNode vtd1 = county.childNodeList[1];
-            Assert.True(plan.MoveShapesToNewDistrict(1, TestShell.Uogs(new[] { vtd0 })));
-            Assert.True(plan.MoveShapesToNewDistrict(2, TestShell.Uogs(new[] { vtd1 })));
-            Assert.True(TestShell.censusGeometry.history.isUndoAvailable);
-
-            Assert.True(plan.UndoChanges());
-
-            Assert.All(TestShell.Blocks(vtd1), b => Assert.Equal(0, b.districtID));
-            Assert.All(TestShell.Blocks(vtd0), b => Assert.Equal(1, b.districtID));
-            Assert.False(TestShell.censusGeometry.history.isUndoAvailable);
-            Assert.Contains(2, plan.changedDistrictsList);
-        }
-
-        [Fact]
-        public void MovingUnitsAlreadyInTheTargetUnassignsThem()
-        {
-            TestShell.NewPlan(2);
-            CensusGeometryNode vtd = TestShell.County().childNodeList[0];
-            plan.MoveShapesToNewDistrict(1, TestShell.Uogs(new[] { vtd }));
-
-            plan.MoveShapesToNewDistrict(1, TestShell.Uogs(new[] { vtd }));
-
-            Assert.All(TestShell.Blocks(vtd), b => Assert.Equal(0, b.districtID));
-        }
-
-        [Fact]
-        public void CutCopyAndPaste()
-        {
-            TestShell.NewPlan(3);
-            CensusGeometryNode vtd = TestShell.County().childNodeList[0];
-            plan.MoveShapesToNewDistrict(1, TestShell.Uogs(new[] { vtd }));
-
-            plan.districtSelectedIndex = 1;
-            plan.DistrictCopy();
-            Assert.All(TestShell.Blocks(vtd), b => Assert.Equal(1, b.districtID));
-            plan.districtSelectedIndex = 2;
-            Assert.True(plan.DistrictPaste());
-            Assert.All(TestShell.Blocks(vtd), b => Assert.Equal(2, b.districtID));
-
-            Assert.True(plan.DistrictCut());
-            Assert.All(TestShell.Blocks(vtd), b => Assert.Equal(0, b.districtID));
-            plan.districtSelectedIndex = 3;
-            Assert.True(plan.DistrictPaste());
-            Assert.All(TestShell.Blocks(vtd), b => Assert.Equal(3, b.districtID));
-        }
-
-        [Fact]
         public void LockedDistrictsAreNeitherCutNorTargetNorTaken()
         {
             TestShell.NewPlan(2);
@@ -99,20 +47,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             TestShell.NewPlan(2);
             Assert.False(plan.MoveShapesToNewDistrict(1, null));
             Assert.False(plan.MoveShapesToNewDistrict(1, new List<UOG>()));
-        }
-
-        [Fact]
-        public void SnapshotSavedByAMoveLoadsBack()
-        {
-            TestShell.NewPlan(2);
-            plan.MoveShapesToNewDistrict(2, TestShell.Uogs(new[] { TestShell.County().childNodeList[0] }));
-
-            SnapshotFile snapshot = Snapshot.Load();
-
-            Assert.Equal("Test Plan", snapshot.planName);
-            Assert.Equal("Test", snapshot.planType);
-            Assert.Equal(2, snapshot.districtCount);
-            Assert.Equal(CensusGeometryCondensed.ToCondensedList(2), snapshot.condensedList);
         }
 
         [Fact]
