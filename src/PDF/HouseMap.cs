@@ -81,6 +81,36 @@ namespace PelvoZa.libSvOpenDistricts.PDF
         }
         #endregion
 
+        #region Protected methods
+        /// <summary>
+        /// The layout of one inset that fills the map border with the usual layers (the current view and the
+        /// regional layouts): orientation and inset font by paper size, then the document is drawn.
+        /// </summary>
+        protected void DrawSingleInsetMap(enumDistrictPlanPDFPrintSizes pageSize, BoundingBoxDTO boundingBoxLatLon)
+        {
+            double insetMapFontSize;
+            if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
+            {
+                this.pageOrientation = enumPDFPageOrientation.Landscape;
+                insetMapFontSize = 12.0;
+            }
+            else
+            {
+                this.pageOrientation = enumPDFPageOrientation.Portrait;
+                insetMapFontSize = 40.0;
+            }
+
+            HouseMapInset inset = new HouseMapInset(0.0, 0.0, 1.0, 1.0, boundingBoxLatLon, insetMapFontSize, true);
+            inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.shorelines));
+            inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.majorHighways));
+            inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.expressways));
+            inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.counties));
+            insetList.Add(inset);
+
+            GetDataAndDrawDocument();
+        }
+        #endregion
+
         #region Public methods
         /// <summary>
         /// Widen the shorter side of the box about its center so that it covers as many degrees
