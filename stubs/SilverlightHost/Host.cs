@@ -92,7 +92,13 @@ A save or open dialog reads the file's path from the next line (an empty line ca
         {
             Point p = map.LocationToViewportPoint(location);
             if (down) map.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(p));
-            if (up) map.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
+            if (up)
+            {
+                // the button comes up on the topmost shape under the mouse, then on the map beneath it
+                MapMultiShapeBase shape = ShapeAt(location);
+                if (shape != null) shape.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
+                map.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
+            }
         }
 
         static void Lasso(List<Location> points)
@@ -107,13 +113,18 @@ A save or open dialog reads the file's path from the next line (an empty line ca
         {
             Point p = map.LocationToViewportPoint(location);
             map.RaiseMouseMove(new MouseEventArgs(p));
-            MapMultiShapeBase shape = map.Children.OfType<MapLayer>().Where(l => l.Visibility == Visibility.Visible)
-                .SelectMany(l => l.Children.OfType<MapMultiShapeBase>())
-                .LastOrDefault(s => s.Visibility == Visibility.Visible && Inside(s, location));
+            MapMultiShapeBase shape = ShapeAt(location);
             if (shape == hovered) return;
             if (hovered != null) hovered.RaiseMouseLeave(new MouseEventArgs(p));
             hovered = shape;
             if (shape != null) shape.RaiseMouseEnter(new MouseEventArgs(p));
+        }
+
+        static MapMultiShapeBase ShapeAt(Location location)
+        {
+            return map.Children.OfType<MapLayer>().Where(l => l.Visibility == Visibility.Visible)
+                .SelectMany(l => l.Children.OfType<MapMultiShapeBase>())
+                .LastOrDefault(s => s.Visibility == Visibility.Visible && Inside(s, location));
         }
 
         static bool Inside(MapMultiShapeBase shape, Location l)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 using Microsoft.Maps.MapControl;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using PelvoZa.libSvOpenDistricts.Districts;
@@ -39,7 +38,8 @@ namespace PelvoZa.SilverlightOpenDistricts
 
             Region.RegionMouseEnter += OnRegionMouseEnter;
             Region.RegionMouseLeave += OnRegionMouseLeave;
-            Region.RegionMouseLeftButtonUp += OnRegionMouseLeftButtonUp;
+            // a click on a region shows its information as the mouse entering it does
+            Region.RegionMouseLeftButtonUp += OnRegionMouseEnter;
             viewModel.regionDataList.CollectionChanged += OnRegionDataListChanged;
 
             viewModel.Initialize(mainMap, dialogPanel, summaryGrid, "");
@@ -100,11 +100,6 @@ namespace PelvoZa.SilverlightOpenDistricts
         {
             regionInfoPopUp = null;
             gridRegionInfo.Visibility = Visibility.Collapsed;
-        }
-
-        private void OnRegionMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
-        {
-            // a click keeps the region's information shown until the mouse leaves the region
         }
         #endregion
     }
