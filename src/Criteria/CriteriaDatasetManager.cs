@@ -29,19 +29,14 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
         #endregion
 
         #region private vars
-        private static CriteriaDatasetManager _criteriaDatasetManagerInstance;
         private static Dictionary<string, CriteriaSubscriberInfo> subscriberList = new Dictionary<string, CriteriaSubscriberInfo>();
-
-        private ServiceDAL serviceDAL;
-        private LayersDataDictionary _layersDataDictionary;
         #endregion
 
         #region Constructor
         public CriteriaDatasetManager(ServiceDAL serviceDAL)
         {
-            _criteriaDatasetManagerInstance = this;
-            this.serviceDAL = serviceDAL;
-            this._layersDataDictionary = new LayersDataDictionary(serviceDAL);
+            // the layers' data dictionary keeps its own instance (LayersDataDictionary.layersDataDictionaryInstance)
+            new LayersDataDictionary(serviceDAL);
         }
         #endregion
 
