@@ -131,7 +131,7 @@ namespace System.Windows.Automation
                 return;
             }
             string detail = Detail(e);
-            bool container = depth > 0 && detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e is Popup || e.GetType() == typeof(ContentControl) || e is ScrollViewer);
+            bool container = depth > 0 && detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e is Popup || e.GetType() == typeof(ContentControl));
             if (!container) Line(sb, depth, e.GetType().Name + name + (detail == null ? "" : " " + detail));
             if (e is DataGrid grid) { PrintRows(sb, grid, depth + 1); return; }
             if (e is ButtonBase || e is Selector) return;
@@ -158,7 +158,6 @@ namespace System.Windows.Automation
                 var items = ic.Items.Take(30).Select(ic.GetDisplayText).ToList();
                 parts.Add("items(" + ic.Items.Count + ")=[" + string.Join(", ", items) + (ic.Items.Count > 30 ? ", ..." : "") + "]");
             }
-            if (e is Image img && img.Source is Media.Imaging.BitmapImage bi && bi.UriSource != null) parts.Add("source=" + bi.UriSource.OriginalString);
             if (e is Shape sh && sh.Fill != null) parts.Add("fill=" + sh.Fill);
             if (e is Control c && !c.IsEnabled) parts.Add("(disabled)");
             return parts.Count == 0 ? null : string.Join(" ", parts);

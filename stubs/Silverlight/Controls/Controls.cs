@@ -202,56 +202,9 @@ namespace System.Windows.Controls
         public override IEnumerable<UIElement> LogicalChildren { get { return Content == null ? Enumerable.Empty<UIElement>() : new[] { Content }; } }
     }
 
-    public enum ScrollBarVisibility { Disabled, Auto, Hidden, Visible }
-
-    public class ScrollViewer : ContentControl
-    {
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get; set; }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get; set; } = ScrollBarVisibility.Visible;
-    }
-
     public class Button : ButtonBase { }
 
-    public class HyperlinkButton : ButtonBase
-    {
-        public Uri NavigateUri { get; set; }
-        public string TargetName { get; set; }
-
-        protected override void OnClick()
-        {
-            base.OnClick();
-            if (NavigateUri != null) Browser.HtmlPage.Window.Navigate(NavigateUri, TargetName ?? "_self");
-        }
-    }
-
     public class CheckBox : ToggleButton { }
-
-    public class RadioButton : ToggleButton
-    {
-        public string GroupName { get; set; }
-
-        protected override void OnToggle()
-        {
-            if (IsChecked != true) IsChecked = true;
-        }
-
-        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
-        {
-            base.OnPropertyChanged(dp, oldValue, newValue);
-            if (dp != IsCheckedProperty || !(newValue is bool b) || !b) return;
-            UIElement root = this;
-            while (root is FrameworkElement fe && fe.Parent != null && (GroupName != null || fe == this)) root = fe.Parent;
-            foreach (var other in Automation.UIDriver.Descendants(root).OfType<RadioButton>())
-                if (other != this && other.GroupName == GroupName) other.IsChecked = false;
-        }
-    }
-
-    public class Image : FrameworkElement
-    {
-        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(ImageSource), typeof(Image));
-        public ImageSource Source { get { return (ImageSource)GetValue(SourceProperty); } set { SetValue(SourceProperty, value); } }
-        public Stretch Stretch { get; set; } = Stretch.Uniform;
-    }
 
     public static class ToolTipService
     {
@@ -374,6 +327,4 @@ namespace System.Windows.Shapes
         public double RadiusX { get; set; }
         public double RadiusY { get; set; }
     }
-
-    public class Ellipse : Shape { }
 }

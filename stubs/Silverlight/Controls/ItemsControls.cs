@@ -147,13 +147,6 @@ namespace System.Windows.Controls
         public FontWeight FontWeight { get; set; }
     }
 
-    public class DataGridCheckBoxColumn : DataGridBoundColumn { }
-
-    public class DataGridTemplateColumn : DataGridColumn
-    {
-        public DataTemplate CellTemplate { get; set; }
-    }
-
     /// <summary>A grid of rows (ItemsSource) by columns; it only holds them (the host prints them).</summary>
     public class DataGrid : Control
     {

@@ -82,24 +82,6 @@ namespace System.Windows.Media.Imaging
 
     public class BitmapImage : BitmapSource
     {
-        Uri uriSource;
-
-        public BitmapImage() { }
-        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
-
-        /// <summary>Setting it reads the bytes of an embedded resource (/Assembly;component/path) or a file, when there is one.</summary>
-        public Uri UriSource
-        {
-            get { return uriSource; }
-            set
-            {
-                uriSource = value;
-                if (value == null) return;
-                var info = Application.GetResourceStream(value);
-                if (info != null) using (info.Stream) SetSource(info.Stream);
-                else if (value.IsAbsoluteUri && value.IsFile && File.Exists(value.LocalPath)) using (var fs = File.OpenRead(value.LocalPath)) SetSource(fs);
-            }
-        }
     }
 
     public class WriteableBitmap : BitmapSource

@@ -462,7 +462,6 @@ namespace System.Windows.Markup
             if (type == typeof(FontWeight)) return typeof(FontWeights).GetProperty(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase).GetValue(null);
             if (type == typeof(FontFamily)) return new FontFamily(s);
             if (type == typeof(Uri)) return new Uri(s, UriKind.RelativeOrAbsolute);
-            if (typeof(ImageSource).IsAssignableFrom(type)) return new Media.Imaging.BitmapImage(new Uri(s, UriKind.RelativeOrAbsolute));
             if (type == typeof(Input.Cursor)) return typeof(Input.Cursors).GetProperty(s, BindingFlags.Public | BindingFlags.Static).GetValue(null);
             if (type == typeof(Type))
             {
