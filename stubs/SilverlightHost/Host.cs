@@ -21,7 +21,7 @@ namespace SilverlightHost
   type NAME TEXT                type TEXT into the text box of that x:Name
   select NAME ITEM              select ITEM (an index or the item's text) in the list or combo box of that x:Name
   view LAT LON ZOOM             set the map view
-  mapclick LAT LON              click on the map at that point
+  mapclick LAT LON [MAP]        click on the map (or the map of that x:Name, e.g. miniMap) at that point
   lasso LAT LON LAT LON ...     draw a lasso on the map through those points
   hover LAT LON                 move the mouse over the map to that point
   screen                        print the visible screen
@@ -59,7 +59,7 @@ A save or open dialog reads the file's path from the next line (an empty line ca
                 case "type": ok = words.Length > 1 && UIDriver.Type(words[1], Rest(words, 2)); break;
                 case "select": ok = words.Length > 2 && UIDriver.Select(words[1], Rest(words, 2)); break;
                 case "view": map.SetView(new Location(Number(words[1]), Number(words[2])), Number(words[3])); break;
-                case "mapclick": MouseAt(Points(words)[0], true, true); break;
+                case "mapclick": MouseAt(words.Length > 3 ? (Map)UIDriver.Find(words[3]) : map, Points(words)[0], true, true); break;
                 case "lasso": Lasso(Points(words)); break;
                 case "hover": Hover(Points(words)[0]); break;
                 case "screen": Console.WriteLine(UIDriver.Dump()); break;
@@ -88,24 +88,24 @@ A save or open dialog reads the file's path from the next line (an empty line ca
             return points;
         }
 
-        static void MouseAt(Location location, bool down, bool up)
+        static void MouseAt(Map target, Location location, bool down, bool up)
         {
-            Point p = map.LocationToViewportPoint(location);
-            if (down) map.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(p));
+            Point p = target.LocationToViewportPoint(location);
+            if (down) target.RaiseMouseLeftButtonDown(new MouseButtonEventArgs(p));
             if (up)
             {
                 // the button comes up on the topmost shape under the mouse, then on the map beneath it
-                MapMultiShapeBase shape = ShapeAt(location);
+                MapMultiShapeBase shape = ShapeAt(target, location);
                 if (shape != null) shape.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
-                map.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
+                target.RaiseMouseLeftButtonUp(new MouseButtonEventArgs(p));
             }
         }
 
         static void Lasso(List<Location> points)
         {
-            MouseAt(points[0], true, false);
+            MouseAt(map, points[0], true, false);
             foreach (Location l in points.Skip(1)) map.RaiseMouseMove(new MouseEventArgs(map.LocationToViewportPoint(l)));
-            MouseAt(points[points.Count - 1], false, true);
+            MouseAt(map, points[points.Count - 1], false, true);
         }
 
         /// <summary>The mouse leaves the shape it was over and enters the topmost visible shape under the point.</summary>
@@ -113,16 +113,16 @@ A save or open dialog reads the file's path from the next line (an empty line ca
         {
             Point p = map.LocationToViewportPoint(location);
             map.RaiseMouseMove(new MouseEventArgs(p));
-            MapMultiShapeBase shape = ShapeAt(location);
+            MapMultiShapeBase shape = ShapeAt(map, location);
             if (shape == hovered) return;
             if (hovered != null) hovered.RaiseMouseLeave(new MouseEventArgs(p));
             hovered = shape;
             if (shape != null) shape.RaiseMouseEnter(new MouseEventArgs(p));
         }
 
-        static MapMultiShapeBase ShapeAt(Location location)
+        static MapMultiShapeBase ShapeAt(Map target, Location location)
         {
-            return map.Children.OfType<MapLayer>().Where(l => l.Visibility == Visibility.Visible)
+            return target.Children.OfType<MapLayer>().Where(l => l.Visibility == Visibility.Visible)
                 .SelectMany(l => l.Children.OfType<MapMultiShapeBase>())
                 .LastOrDefault(s => s.Visibility == Visibility.Visible && Inside(s, location));
         }

@@ -49,6 +49,15 @@ namespace SilverlightOpenDistricts.Tests
             return districts.Count == 1 ? districts[0] : -2;
         }
 
+        /// <summary>The text of the item a list or combo box shows as selected; null for none.</summary>
+        static string Selected(string name)
+        {
+            ListBox list = UIDriver.Find(name) as ListBox;
+            ComboBox combo = UIDriver.Find(name) as ComboBox;
+            object item = list != null ? list.SelectedItem : combo.SelectedItem;
+            return item == null ? null : (list != null ? list.GetDisplayText(item) : combo.GetDisplayText(item));
+        }
+
         static int Population(int district)
         {
             return SummaryDataGridManager.GetPopulationDeviation(district) + SummaryDataGridManager.GetTargetPopulation(district);
@@ -87,7 +96,9 @@ namespace SilverlightOpenDistricts.Tests
             Assert.All(counties.layerRegionList, r => Assert.True(r.regionShape.Visibility == Visibility.Visible && r.regionShape.Vertices[0].Count > 3));
             Assert.Empty(Layer("Voting Districts").layerRegionList);
 
-            Shell.Run("view 25.0 -80.5 10");
+            // a click on the mini-map recentres the main map there
+            Shell.Run("mapclick 25.0 -80.5 miniMap");
+            Assert.Equal(25.0, Host.map.Center.Latitude, 3);
             Assert.Equal(new[] { 36 }, counties.layerRegionList.Select(r => r.regionID));
         }
 
@@ -134,6 +145,7 @@ namespace SilverlightOpenDistricts.Tests
 
             Shell.Run("click btnFileNew");
             Shell.Run("click OKButton");
+            Assert.Equal("State House", Selected("cmbDistrictPlanType"));
             Shell.Run("type txtBx_PlanName Congress Plan");
             Shell.Run("select cmbDistrictPlanType Congress");
             Shell.Run("click OKButton");
@@ -157,9 +169,16 @@ namespace SilverlightOpenDistricts.Tests
 
             Shell.Run("click btnBuildTargetUnassigned");
             Assert.Equal(0, vm.districtPlan.selectedDistrict);
+            Assert.Equal("Unassigned", Selected("lstDistricts"));
             Shell.Run(lassoVTD93);
             Assert.Equal(0, DistrictOfVTD93());
             Assert.Equal(0, Population(3));
+
+            // the list follows the target: choosing 3 again selects it, and a new plan shows district 1
+            SelectDistrict(3);
+            SelectDistrict(1);
+            Shell.NewPlan();
+            Assert.Equal("1", Selected("lstDistricts"));
         }
 
         [Fact]

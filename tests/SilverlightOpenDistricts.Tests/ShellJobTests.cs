@@ -130,13 +130,16 @@ namespace SilverlightOpenDistricts.Tests
 
             Button left = (Button)UIDriver.Find("btnToggleShowLeftMenu");
             Button right = (Button)UIDriver.Find("btnToggleShowRightMenu");
-            string leftBefore = (string)left.Content, rightBefore = (string)right.Content;
             Shell.Run("click btnToggleShowLeftMenu");
             Shell.Run("click btnToggleShowRightMenu");
-            Assert.NotEqual(leftBefore, left.Content);
-            Assert.NotEqual(rightBefore, right.Content);
-            Assert.Equal(Shell.viewModel.isLeftMenuVisible ? "<<" : ">>", left.Content);
-            Assert.Equal(Shell.viewModel.isRightMenuVisible ? ">>" : "<<", right.Content);
+            Assert.Equal(">>", left.Content);
+            Assert.Equal("<<", right.Content);
+            Assert.False(Shown("btnFileNew") || Shown("lstLayers"));
+            Assert.True(Shown("mainMap"));
+            Shell.Run("click btnToggleShowLeftMenu");
+            Shell.Run("click btnToggleShowRightMenu");
+            Assert.Equal("<<", left.Content);
+            Assert.True(Shown("btnFileNew") && Shown("lstLayers"));
 
             Shell.Run("click btnHelpAbout");
             Assert.True(Shown("pnlHelpAbout"));

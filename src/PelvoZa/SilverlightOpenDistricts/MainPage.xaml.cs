@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Microsoft.Maps.MapControl;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using PelvoZa.libSvOpenDistricts.Districts;
@@ -55,6 +56,17 @@ namespace PelvoZa.SilverlightOpenDistricts
             if (district != null && viewModel.CmdDistrictSelect.CanExecute(district))
             {
                 viewModel.CmdDistrictSelect.Execute(district);
+            }
+        }
+        #endregion
+
+        #region Mini map
+        private void miniMap_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            Location location = miniMap.ViewportPointToLocation(e.GetPosition(miniMap));
+            if (viewModel.CmdMiniMapMouseClick.CanExecute(location))
+            {
+                viewModel.CmdMiniMapMouseClick.Execute(location);
             }
         }
         #endregion

@@ -201,7 +201,12 @@ namespace System.Windows.Controls.Primitives
         {
             if (syncing) return;
             object item = SelectedItem;
-            if (item == null) return;
+            if (item == null)
+            {
+                // an index set before the items arrived selects its item once they are there
+                if (SelectedIndex >= 0 && SelectedIndex < Items.Count) SelectedItem = Items[SelectedIndex];
+                return;
+            }
             int index = Items.IndexOf(item);
             if (index < 0 && SelectedIndex >= 0) SelectedItem = null;
             else Sync(() => SelectedIndex = index);
