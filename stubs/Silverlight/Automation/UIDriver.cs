@@ -1,5 +1,5 @@
 // Stand-in for the user at the Silverlight plug-in: the host and the tests find elements by x:Name on the screen
-// (Application.RootVisual, open pop-ups and open ChildWindows), click, type, select, and print the visible screen as text.
+// (Application.RootVisual and open ChildWindows), click, type, select, and print the visible screen as text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,8 +9,6 @@ using System.Text;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
-using System.Windows.Media;
-using System.Windows.Shapes;
 
 namespace System.Windows.Automation
 {
@@ -20,11 +18,10 @@ namespace System.Windows.Automation
         public static string LastError { get; private set; }
 
         #region finding
-        /// <summary>What is on screen: the root visual, open pop-ups outside the tree, then the open ChildWindows (topmost last).</summary>
+        /// <summary>What is on screen: the root visual, then the open ChildWindows (topmost last).</summary>
         public static IEnumerable<UIElement> Roots()
         {
             if (Application.Current != null && Application.Current.RootVisual != null) yield return Application.Current.RootVisual;
-            foreach (var p in Popup.OpenPopups) if (p.Parent == null) yield return p;
             foreach (var w in ChildWindow.OpenWindows) yield return w;
         }
 
@@ -38,7 +35,7 @@ namespace System.Windows.Automation
 
         static IEnumerable<UIElement> Visible(UIElement e)
         {
-            if (e.Visibility != Visibility.Visible || (e is Popup p && !p.IsOpen)) yield break;
+            if (e.Visibility != Visibility.Visible) yield break;
             yield return e;
             foreach (var c in e.LogicalChildren.ToList())
                 foreach (var d in Visible(c)) yield return d;
@@ -66,7 +63,7 @@ namespace System.Windows.Automation
         #endregion
 
         #region actions
-        /// <summary>Clicks a button, check box, radio or toggle button; false (see LastError) when it is missing or disabled.</summary>
+        /// <summary>Clicks a button or check box; false (see LastError) when it is missing or disabled.</summary>
         public static bool Click(string name)
         {
             var b = Find<ButtonBase>(name, "a button");
@@ -121,7 +118,7 @@ namespace System.Windows.Automation
 
         static void Print(StringBuilder sb, UIElement e, int depth)
         {
-            if (e.Visibility != Visibility.Visible || (e is Popup p && !p.IsOpen)) return;
+            if (e.Visibility != Visibility.Visible) return;
             var fe = e as FrameworkElement;
             string name = fe == null || string.IsNullOrEmpty(fe.Name) ? "" : " " + fe.Name;
             string custom = e.DescribeForHost();
@@ -131,7 +128,7 @@ namespace System.Windows.Automation
                 return;
             }
             string detail = Detail(e);
-            bool container = depth > 0 && detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e is Popup || e.GetType() == typeof(ContentControl));
+            bool container = depth > 0 && detail == null && name.Length == 0 && (e is Panel || e is Border || e is UserControl || e.GetType() == typeof(ContentControl));
             if (!container) Line(sb, depth, e.GetType().Name + name + (detail == null ? "" : " " + detail));
             if (e is DataGrid grid) { PrintRows(sb, grid, depth + 1); return; }
             if (e is ButtonBase || e is Selector) return;
@@ -158,7 +155,6 @@ namespace System.Windows.Automation
                 var items = ic.Items.Take(30).Select(ic.GetDisplayText).ToList();
                 parts.Add("items(" + ic.Items.Count + ")=[" + string.Join(", ", items) + (ic.Items.Count > 30 ? ", ..." : "") + "]");
             }
-            if (e is Shape sh && sh.Fill != null) parts.Add("fill=" + sh.Fill);
             if (e is Control c && !c.IsEnabled) parts.Add("(disabled)");
             return parts.Count == 0 ? null : string.Join(" ", parts);
         }

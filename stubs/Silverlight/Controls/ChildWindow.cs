@@ -14,8 +14,6 @@ namespace System.Windows.Controls
         bool? dialogResult;
 
         public object Title { get { return GetValue(TitleProperty); } set { SetValue(TitleProperty, value); } }
-        public bool HasCloseButton { get; set; } = true;
-        public Media.Brush OverlayBrush { get; set; }
         public event EventHandler Closed;
 
         /// <summary>The open windows, the last opened last.</summary>
@@ -53,7 +51,6 @@ namespace System.Windows.Controls
         string path;
 
         public string Filter { get; set; }
-        public int FilterIndex { get; set; } = 1;
         public string DefaultExt { get; set; }
         public string SafeFileName { get { return path == null ? "" : Path.GetFileName(path); } }
 
@@ -78,10 +75,8 @@ namespace System.Windows.Controls
     public class OpenFileDialog
     {
         public string Filter { get; set; }
-        public int FilterIndex { get; set; } = 1;
         public bool Multiselect { get; set; }
         public FileInfo File { get; private set; }
-        public IEnumerable<FileInfo> Files { get { return File == null ? new FileInfo[0] : new[] { File }; } }
 
         /// <summary>Asks on the console for the path of the file to open (the next input line; an empty line or end of input cancels).</summary>
         public bool? ShowDialog()

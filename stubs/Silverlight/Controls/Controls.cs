@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's System.Windows.Controls (System.Windows.dll and the SDK's System.Windows.Controls.dll):
-// panels, content controls, buttons, text, images and shapes as plain objects (nothing is drawn).
+// panels, content controls, buttons and text as plain objects (nothing is drawn).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -48,9 +48,6 @@ namespace System.Windows.Controls
         public double FontSize { get; set; } = 11;
         public FontFamily FontFamily { get; set; }
         public FontWeight FontWeight { get; set; }
-        public HorizontalAlignment HorizontalContentAlignment { get; set; }
-        public VerticalAlignment VerticalContentAlignment { get; set; }
-        public int TabIndex { get; set; }
         public bool IsEnabled { get { return (bool)GetValue(IsEnabledProperty); } set { SetValue(IsEnabledProperty, value); } }
     }
 
@@ -73,13 +70,7 @@ namespace System.Windows.Controls
     public class Canvas : Panel
     {
         public static readonly DependencyProperty LeftProperty = DependencyProperty.Register("Left", typeof(double), typeof(Canvas), 0.0);
-        public static readonly DependencyProperty TopProperty = DependencyProperty.Register("Top", typeof(double), typeof(Canvas), 0.0);
-        public static readonly DependencyProperty ZIndexProperty = DependencyProperty.Register("ZIndex", typeof(int), typeof(Canvas), 0);
         public static void SetLeft(UIElement element, double length) { element.SetValue(LeftProperty, length); }
-        public static double GetLeft(UIElement element) { return (double)element.GetValue(LeftProperty); }
-        public static void SetTop(UIElement element, double length) { element.SetValue(TopProperty, length); }
-        public static double GetTop(UIElement element) { return (double)element.GetValue(TopProperty); }
-        public static void SetZIndex(UIElement element, int value) { element.SetValue(ZIndexProperty, value); }
     }
 
     public class RowDefinition : DependencyObject
@@ -110,17 +101,9 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty RowProperty = DependencyProperty.Register("Row", typeof(int), typeof(Grid), 0);
         public static readonly DependencyProperty ColumnProperty = DependencyProperty.Register("Column", typeof(int), typeof(Grid), 0);
-        public static readonly DependencyProperty RowSpanProperty = DependencyProperty.Register("RowSpan", typeof(int), typeof(Grid), 1);
-        public static readonly DependencyProperty ColumnSpanProperty = DependencyProperty.Register("ColumnSpan", typeof(int), typeof(Grid), 1);
         public RowDefinitionCollection RowDefinitions { get; } = new RowDefinitionCollection();
         public ColumnDefinitionCollection ColumnDefinitions { get; } = new ColumnDefinitionCollection();
-        public bool ShowGridLines { get; set; }
         public static void SetRow(UIElement element, int value) { element.SetValue(RowProperty, value); }
-        public static int GetRow(UIElement element) { return (int)element.GetValue(RowProperty); }
-        public static void SetColumn(UIElement element, int value) { element.SetValue(ColumnProperty, value); }
-        public static int GetColumn(UIElement element) { return (int)element.GetValue(ColumnProperty); }
-        public static void SetRowSpan(UIElement element, int value) { element.SetValue(RowSpanProperty, value); }
-        public static void SetColumnSpan(UIElement element, int value) { element.SetValue(ColumnSpanProperty, value); }
     }
 
     [ContentProperty("Child")]
@@ -146,8 +129,6 @@ namespace System.Windows.Controls
         public FontWeight FontWeight { get; set; }
         public Brush Foreground { get; set; }
         public Thickness Padding { get; set; }
-        public TextWrapping TextWrapping { get; set; }
-        public TextAlignment TextAlignment { get; set; }
     }
 
     public class TextChangedEventArgs : RoutedEventArgs { }
@@ -158,10 +139,6 @@ namespace System.Windows.Controls
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(TextBox), "");
         public string Text { get { return (string)GetValue(TextProperty); } set { SetValue(TextProperty, value ?? ""); } }
         public bool IsReadOnly { get; set; }
-        public bool AcceptsReturn { get; set; }
-        public int MaxLength { get; set; }
-        public TextWrapping TextWrapping { get; set; }
-        public TextAlignment TextAlignment { get; set; }
         public event TextChangedEventHandler TextChanged;
 
         protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
@@ -176,7 +153,6 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty ContentProperty = DependencyProperty.Register("Content", typeof(object), typeof(ContentControl));
         public object Content { get { return GetValue(ContentProperty); } set { SetValue(ContentProperty, value); } }
-        public DataTemplate ContentTemplate { get; set; }
 
         protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
         {
@@ -210,7 +186,6 @@ namespace System.Windows.Controls
     {
         public static readonly DependencyProperty ToolTipProperty = DependencyProperty.Register("ToolTip", typeof(object), typeof(ToolTipService));
         public static void SetToolTip(DependencyObject element, object value) { element.SetValue(ToolTipProperty, value); }
-        public static object GetToolTip(DependencyObject element) { return element.GetValue(ToolTipProperty); }
     }
 }
 
@@ -256,10 +231,6 @@ namespace System.Windows.Controls.Primitives
     {
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(ToggleButton), (bool?)false);
         public bool? IsChecked { get { return (bool?)GetValue(IsCheckedProperty); } set { SetValue(IsCheckedProperty, value); } }
-        public bool IsThreeState { get; set; }
-        public event RoutedEventHandler Checked;
-        public event RoutedEventHandler Unchecked;
-        public event RoutedEventHandler Indeterminate;
 
         protected override void OnClick()
         {
@@ -269,62 +240,7 @@ namespace System.Windows.Controls.Primitives
 
         protected virtual void OnToggle()
         {
-            IsChecked = IsChecked == true ? (IsThreeState ? (bool?)null : false) : IsChecked == null ? false : true;
+            IsChecked = IsChecked == false;
         }
-
-        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
-        {
-            base.OnPropertyChanged(dp, oldValue, newValue);
-            if (dp != IsCheckedProperty) return;
-            var args = new RoutedEventArgs { OriginalSource = this };
-            var b = (bool?)newValue;
-            if (b == true) Checked?.Invoke(this, args);
-            else if (b == false) Unchecked?.Invoke(this, args);
-            else Indeterminate?.Invoke(this, args);
-        }
-    }
-
-    /// <summary>A pop-up: its Child shows while IsOpen (the host's screen print lists open pop-ups that are not in the tree).</summary>
-    [ContentProperty("Child")]
-    public class Popup : FrameworkElement
-    {
-        public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register("IsOpen", typeof(bool), typeof(Popup), false);
-        static readonly List<Popup> open = new List<Popup>();
-        UIElement child;
-
-        public UIElement Child { get { return child; } set { Orphan(this, child); child = value; Adopt(this, value); } }
-        public bool IsOpen { get { return (bool)GetValue(IsOpenProperty); } set { SetValue(IsOpenProperty, value); } }
-        public double HorizontalOffset { get; set; }
-        public double VerticalOffset { get; set; }
-        public event EventHandler Opened;
-        public event EventHandler Closed;
-
-        public static IList<Popup> OpenPopups { get { return open.ToArray(); } }
-        public override IEnumerable<UIElement> LogicalChildren { get { return child == null ? Enumerable.Empty<UIElement>() : new[] { child }; } }
-
-        protected override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
-        {
-            base.OnPropertyChanged(dp, oldValue, newValue);
-            if (dp != IsOpenProperty) return;
-            if ((bool)newValue) { open.Add(this); Opened?.Invoke(this, EventArgs.Empty); }
-            else { open.Remove(this); Closed?.Invoke(this, EventArgs.Empty); }
-        }
-    }
-}
-
-namespace System.Windows.Shapes
-{
-    public abstract class Shape : FrameworkElement
-    {
-        public Brush Fill { get; set; }
-        public Brush Stroke { get; set; }
-        public double StrokeThickness { get; set; } = 1;
-        public Stretch Stretch { get; set; }
-    }
-
-    public class Rectangle : Shape
-    {
-        public double RadiusX { get; set; }
-        public double RadiusY { get; set; }
     }
 }

@@ -35,7 +35,6 @@ namespace System.Windows.Controls
         public ItemCollection Items { get; private set; }
         public IEnumerable ItemsSource { get { return (IEnumerable)GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
         public string DisplayMemberPath { get; set; }
-        public DataTemplate ItemTemplate { get; set; }
         public override IEnumerable<UIElement> LogicalChildren { get { return Items.OfType<UIElement>(); } }
 
         /// <summary>The text the user sees for an item: its content, its DisplayMemberPath value, or its ToString().</summary>
@@ -75,17 +74,9 @@ namespace System.Windows.Controls
     public class ListBoxItem : ContentControl { }
     public class ComboBoxItem : ListBoxItem { }
 
-    public enum SelectionMode { Single, Multiple, Extended }
+    public class ListBox : Selector { }
 
-    public class ListBox : Selector
-    {
-        public SelectionMode SelectionMode { get; set; }
-    }
-
-    public class ComboBox : Selector
-    {
-        public bool IsDropDownOpen { get; set; }
-    }
+    public class ComboBox : Selector { }
 
     public class SelectionChangedEventArgs : RoutedEventArgs
     {
@@ -118,8 +109,6 @@ namespace System.Windows.Controls
         public object Header { get; set; }
         public DataGridLength Width { get; set; } = DataGridLength.Auto;
         public bool IsReadOnly { get; set; }
-        public bool CanUserSort { get; set; } = true;
-        public string SortMemberPath { get; set; }
         public Visibility Visibility { get; set; }
 
         /// <summary>The text of this column's cell for a row item.</summary>
@@ -134,9 +123,7 @@ namespace System.Windows.Controls
         {
             if (Binding == null) return "";
             object v = BindingExpression.Evaluate(item, Binding.Path == null ? null : Binding.Path.Path);
-            if (Binding.Converter != null) v = Binding.Converter.Convert(v, typeof(string), Binding.ConverterParameter, CultureInfo.CurrentCulture);
-            if (Binding.StringFormat != null && v != null)
-                return string.Format(CultureInfo.CurrentCulture, Binding.StringFormat.Contains("{") ? Binding.StringFormat : "{0:" + Binding.StringFormat + "}", v);
+            if (Binding.Converter != null) v = Binding.Converter.Convert(v, typeof(string), null, CultureInfo.CurrentCulture);
             return v == null ? "" : Convert.ToString(v, CultureInfo.CurrentCulture);
         }
     }
@@ -158,10 +145,6 @@ namespace System.Windows.Controls
         public int FrozenColumnCount { get; set; }
         public bool AutoGenerateColumns { get; set; } = true;
         public bool IsReadOnly { get; set; }
-        public bool CanUserSortColumns { get; set; } = true;
-        public bool CanUserReorderColumns { get; set; } = true;
-        public bool CanUserResizeColumns { get; set; } = true;
-        public double RowHeight { get; set; } = double.NaN;
         public event SelectionChangedEventHandler SelectionChanged;
 
         /// <summary>The columns shown: the declared ones, or (AutoGenerateColumns) one per public property of the items.</summary>

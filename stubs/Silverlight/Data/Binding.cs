@@ -30,10 +30,8 @@ namespace System.Windows.Data
         public PropertyPath Path { get; set; }
         public BindingMode Mode { get; set; } = BindingMode.OneWay;
         public IValueConverter Converter { get; set; }
-        public object ConverterParameter { get; set; }
         public object Source { get; set; }
         public string ElementName { get; set; }
-        public string StringFormat { get; set; }
     }
 
     /// <summary>A binding in force between an element's property and its source path.</summary>
@@ -54,7 +52,6 @@ namespace System.Windows.Data
         }
 
         public Binding ParentBinding { get; private set; }
-        public object DataItem { get; private set; }
         internal string PropertyName { get; private set; }
 
         void OnTargetValueChanged(DependencyObject o, string name)
@@ -86,7 +83,7 @@ namespace System.Windows.Data
         internal void Refresh()
         {
             Unsubscribe();
-            object value = DataItem = Source();
+            object value = Source();
             leafOwner = null;
             leafStep = null;
             var steps = PathSteps(ParentBinding.Path == null ? null : ParentBinding.Path.Path);
@@ -128,9 +125,7 @@ namespace System.Windows.Data
         {
             Type targetType = TargetType();
             if (ParentBinding.Converter != null)
-                value = ParentBinding.Converter.Convert(value, targetType, ParentBinding.ConverterParameter, CultureInfo.CurrentCulture);
-            if (ParentBinding.StringFormat != null && value != null)
-                value = string.Format(CultureInfo.CurrentCulture, ParentBinding.StringFormat.Contains("{") ? ParentBinding.StringFormat : "{0:" + ParentBinding.StringFormat + "}", value);
+                value = ParentBinding.Converter.Convert(value, targetType, null, CultureInfo.CurrentCulture);
             object converted;
             if (!XamlLoader.TryConvert(value, targetType, out converted)) return;
             updatingTarget = true;
@@ -164,7 +159,7 @@ namespace System.Windows.Data
             try
             {
                 if (ParentBinding.Converter != null)
-                    value = ParentBinding.Converter.ConvertBack(value, sourceType, ParentBinding.ConverterParameter, CultureInfo.CurrentCulture);
+                    value = ParentBinding.Converter.ConvertBack(value, sourceType, null, CultureInfo.CurrentCulture);
             }
             catch (Exception) { return; }
             object converted;
@@ -244,9 +239,7 @@ namespace System.Windows.Data
         }
 
         public SortDescriptionCollection SortDescriptions { get; private set; }
-        public IEnumerable SourceCollection { get { return source; } }
         public int Count { get { return view.Count; } }
-        public object GetItemAt(int index) { return view[index]; }
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         public void Refresh()

@@ -1,4 +1,4 @@
-// Stand-in for Silverlight's isolated storage (System.IO.IsolatedStorage in System.Windows.dll): the site/application
+// Stand-in for Silverlight's isolated storage (System.IO.IsolatedStorage in System.Windows.dll): the site
 // store is a folder on disk (SILVERLIGHT_ISOLATED_STORAGE, else "IsolatedStorage" under the user's local application
 // data) with Silverlight's quota rules: 1 MB to start, IncreaseQuotaTo, writes past the quota fail.
 using System;
@@ -32,7 +32,6 @@ namespace System.IO.IsolatedStorage
         }
 
         public static IsolatedStorageFile GetUserStoreForSite() { return new IsolatedStorageFile(); }
-        public static IsolatedStorageFile GetUserStoreForApplication() { return new IsolatedStorageFile(); }
 
         #region quota
         public long Quota
@@ -115,15 +114,7 @@ namespace System.IO.IsolatedStorage
             return new DateTimeOffset(File.GetCreationTimeUtc(FullPath(path)));
         }
 
-        public DateTimeOffset GetLastWriteTime(string path)
-        {
-            return new DateTimeOffset(File.GetLastWriteTimeUtc(FullPath(path)));
-        }
-
         public IsolatedStorageFileStream OpenFile(string path, FileMode mode) { return new IsolatedStorageFileStream(path, mode, this); }
-        public IsolatedStorageFileStream OpenFile(string path, FileMode mode, FileAccess access) { return new IsolatedStorageFileStream(path, mode, access, this); }
-        public IsolatedStorageFileStream OpenFile(string path, FileMode mode, FileAccess access, FileShare share) { return new IsolatedStorageFileStream(path, mode, access, share, this); }
-        public IsolatedStorageFileStream CreateFile(string path) { return new IsolatedStorageFileStream(path, FileMode.Create, this); }
         #endregion
 
         public void Dispose() { }
@@ -137,17 +128,11 @@ namespace System.IO.IsolatedStorage
         public IsolatedStorageFileStream(string path, FileMode mode, IsolatedStorageFile isf)
             : this(path, mode, mode == FileMode.Append ? FileAccess.Write : FileAccess.ReadWrite, FileShare.None, isf) { }
 
-        public IsolatedStorageFileStream(string path, FileMode mode, FileAccess access, IsolatedStorageFile isf)
-            : this(path, mode, access, FileShare.None, isf) { }
-
         public IsolatedStorageFileStream(string path, FileMode mode, FileAccess access, FileShare share, IsolatedStorageFile isf)
             : base(Open(path, mode, isf), mode, access, share, 1)
         {
             store = isf;
         }
-
-        public IsolatedStorageFileStream(string path, FileMode mode)
-            : this(path, mode, IsolatedStorageFile.GetUserStoreForApplication()) { }
 
         static string Open(string path, FileMode mode, IsolatedStorageFile isf)
         {

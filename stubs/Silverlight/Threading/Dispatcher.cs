@@ -18,8 +18,6 @@ namespace System.Windows.Threading
             BeginInvoke(() => d.DynamicInvoke(args));
         }
 
-        public bool CheckAccess() { return true; }
-
         /// <summary>Runs queued work, including work queued while running, until the queue is empty (or maxItems ran).</summary>
         public int ProcessQueue(int maxItems = int.MaxValue)
         {
@@ -37,8 +35,6 @@ namespace System.Windows.Threading
             }
             return n;
         }
-
-        public int PendingCount { get { lock (queue) return queue.Count; } }
     }
 }
 

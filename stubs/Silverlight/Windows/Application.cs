@@ -1,7 +1,6 @@
 // Stand-in for Silverlight's Application (System.Windows.dll) with XAML loading and resources embedded in the assemblies,
 // MessageBox (prints), HtmlPage (prints what it would open) and PrintDocument (prints what it would print).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,18 +11,9 @@ namespace System.Windows
 {
     public class StartupEventArgs : EventArgs
     {
-        public StartupEventArgs(IDictionary<string, string> initParams) { InitParams = initParams; }
-        public IDictionary<string, string> InitParams { get; private set; }
     }
 
     public delegate void StartupEventHandler(object sender, StartupEventArgs e);
-
-    public class ApplicationUnhandledExceptionEventArgs : EventArgs
-    {
-        public ApplicationUnhandledExceptionEventArgs(Exception ex, bool handled) { ExceptionObject = ex; Handled = handled; }
-        public Exception ExceptionObject { get; private set; }
-        public bool Handled { get; set; }
-    }
 
     public class Application
     {
@@ -48,27 +38,12 @@ namespace System.Windows
         }
 
         public event StartupEventHandler Startup;
-        public event EventHandler Exit;
-        public event EventHandler<ApplicationUnhandledExceptionEventArgs> UnhandledException;
 
         #region host
         /// <summary>The host raises Startup once after creating the application (the plug-in does it in Silverlight).</summary>
-        public void RaiseStartup(IDictionary<string, string> initParams = null)
+        public void RaiseStartup()
         {
-            Startup?.Invoke(this, new StartupEventArgs(initParams ?? new Dictionary<string, string>()));
-        }
-
-        public void RaiseExit()
-        {
-            Exit?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>Hands an exception to the UnhandledException handlers; true when one marked it handled.</summary>
-        public bool RaiseUnhandledException(Exception ex)
-        {
-            var e = new ApplicationUnhandledExceptionEventArgs(ex, false);
-            UnhandledException?.Invoke(this, e);
-            return e.Handled;
+            Startup?.Invoke(this, new StartupEventArgs());
         }
         #endregion
 
@@ -109,9 +84,7 @@ namespace System.Windows
             string wanted = Normalize(path);
             string res = asm.GetManifestResourceNames().FirstOrDefault(r => string.Equals(Normalize(r), wanted, StringComparison.OrdinalIgnoreCase));
             if (res == null) return null;
-            string ext = Path.GetExtension(wanted).ToLowerInvariant();
-            string type = ext == ".xaml" ? "application/xaml+xml" : ext == ".png" ? "image/png" : ext == ".jpg" || ext == ".jpeg" ? "image/jpeg" : "application/octet-stream";
-            return new StreamResourceInfo(asm.GetManifestResourceStream(res), type);
+            return new StreamResourceInfo(asm.GetManifestResourceStream(res));
         }
 
         static string Normalize(string p)
@@ -128,12 +101,6 @@ namespace System.Windows
             Console.WriteLine("MessageBox: " + messageBoxText);
             return MessageBoxResult.OK;
         }
-
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button)
-        {
-            Console.WriteLine("MessageBox: " + caption + ": " + messageBoxText);
-            return MessageBoxResult.OK;
-        }
     }
 }
 
@@ -141,9 +108,8 @@ namespace System.Windows.Resources
 {
     public class StreamResourceInfo
     {
-        public StreamResourceInfo(Stream stream, string contentType) { Stream = stream; ContentType = contentType; }
+        public StreamResourceInfo(Stream stream) { Stream = stream; }
         public Stream Stream { get; private set; }
-        public string ContentType { get; private set; }
     }
 }
 
@@ -160,11 +126,6 @@ namespace System.Windows.Browser
         {
             Console.WriteLine("HtmlPage: would open " + navigateToUri.OriginalString + " in " + target);
         }
-
-        public void Navigate(Uri navigateToUri)
-        {
-            Navigate(navigateToUri, "_self");
-        }
     }
 }
 
@@ -173,7 +134,6 @@ namespace System.Windows.Printing
     public class PrintPageEventArgs : EventArgs
     {
         public UIElement PageVisual { get; set; }
-        public Size PrintableArea { get; internal set; }
         public bool HasMorePages { get; set; }
     }
 
@@ -188,7 +148,7 @@ namespace System.Windows.Printing
             PrintPageEventArgs e;
             do
             {
-                e = new PrintPageEventArgs { PrintableArea = new Size(816, 1056) };
+                e = new PrintPageEventArgs();
                 PrintPage?.Invoke(this, e);
                 page++;
                 string visual = e.PageVisual == null ? "nothing" : e.PageVisual.DescribeForHost() ?? e.PageVisual.GetType().Name;

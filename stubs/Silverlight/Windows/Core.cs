@@ -66,19 +66,12 @@ namespace System.Windows
         public bool HasValue(DependencyProperty dp) { return values.ContainsKey(dp); }
 
         protected virtual void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue) { }
-
-        public Threading.Dispatcher Dispatcher { get { return Deployment.Current.Dispatcher; } }
-
-        public bool CheckAccess() { return true; }
     }
 
     public enum Visibility { Visible, Collapsed }
     public enum HorizontalAlignment { Left, Center, Right, Stretch }
     public enum VerticalAlignment { Top, Center, Bottom, Stretch }
-    public enum TextAlignment { Center, Left, Right, Justify }
-    public enum TextWrapping { Wrap, NoWrap }
     public enum MessageBoxResult { None, OK, Cancel, Yes, No }
-    public enum MessageBoxButton { OK, OKCancel }
 
     public struct Point
     {
@@ -141,8 +134,6 @@ namespace System.Windows
 
     public static class FontWeights
     {
-        public static FontWeight Normal { get { return new FontWeight { weight = 400 }; } }
-        public static FontWeight SemiBold { get { return new FontWeight { weight = 600 }; } }
         public static FontWeight Bold { get { return new FontWeight { weight = 700 }; } }
         public static FontWeight ExtraBold { get { return new FontWeight { weight = 800 }; } }
     }
@@ -172,7 +163,6 @@ namespace System.Windows
         public event Input.MouseButtonEventHandler MouseLeftButtonUp;
         public event Input.MouseButtonEventHandler MouseLeftButtonDown;
         public event Input.KeyEventHandler KeyUp;
-        public event Input.KeyEventHandler KeyDown;
 
         public void RaiseMouseEnter(Input.MouseEventArgs e) { MouseEnter?.Invoke(this, e); }
         public void RaiseMouseLeave(Input.MouseEventArgs e) { MouseLeave?.Invoke(this, e); }
@@ -180,7 +170,6 @@ namespace System.Windows
         public void RaiseMouseLeftButtonDown(Input.MouseButtonEventArgs e) { MouseLeftButtonDown?.Invoke(this, e); }
         public void RaiseMouseLeftButtonUp(Input.MouseButtonEventArgs e) { MouseLeftButtonUp?.Invoke(this, e); }
         public void RaiseKeyUp(Input.KeyEventArgs e) { KeyUp?.Invoke(this, e); }
-        public void RaiseKeyDown(Input.KeyEventArgs e) { KeyDown?.Invoke(this, e); }
 
         /// <summary>The elements under this one (panel children, content, child); the tree walks, FindName, DataContext inheritance and the host's screen print use it.</summary>
         public virtual IEnumerable<UIElement> LogicalChildren { get { return Enumerable.Empty<UIElement>(); } }
@@ -194,7 +183,6 @@ namespace System.Windows
         public static readonly DependencyProperty DataContextProperty = DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement));
 
         internal readonly List<BindingExpression> bindings = new List<BindingExpression>();
-        Style style;
 
         public string Name { get; set; }
         public object Tag { get; set; }
@@ -215,15 +203,9 @@ namespace System.Windows
         public Thickness Margin { get; set; }
         public double Width { get; set; } = double.NaN;
         public double Height { get; set; } = double.NaN;
-        public double MinWidth { get; set; }
-        public double MinHeight { get; set; }
-        public double MaxWidth { get; set; } = double.PositiveInfinity;
-        public double MaxHeight { get; set; } = double.PositiveInfinity;
         public HorizontalAlignment HorizontalAlignment { get; set; }
         public VerticalAlignment VerticalAlignment { get; set; }
-        public Input.Cursor Cursor { get; set; }
         public ResourceDictionary Resources { get; set; } = new ResourceDictionary();
-        public Style Style { get { return style; } set { style = value; if (value != null) value.ApplyTo(this); } }
         public event RoutedEventHandler Loaded;
         public void RaiseLoaded() { Loaded?.Invoke(this, new RoutedEventArgs()); }
 
@@ -325,33 +307,6 @@ namespace System.Windows
     public class ResourceDictionary : Dictionary<object, object>
     {
     }
-
-    /// <summary>A style: its setters are applied to the element it is set on.</summary>
-    [Markup.ContentProperty("Setters")]
-    public class Style : DependencyObject
-    {
-        public Type TargetType { get; set; }
-        public List<Setter> Setters { get; } = new List<Setter>();
-
-        internal void ApplyTo(FrameworkElement e)
-        {
-            foreach (var s in Setters) Markup.XamlLoader.SetMember(e, s.Property, s.Value);
-        }
-    }
-
-    public class Setter : DependencyObject
-    {
-        public string Property { get; set; }
-        public object Value { get; set; }
-    }
-
-    /// <summary>A template: kept as XAML text, never instantiated (nothing is drawn).</summary>
-    public class FrameworkTemplate : DependencyObject
-    {
-        public string Xaml { get; internal set; }
-    }
-
-    public class DataTemplate : FrameworkTemplate { }
 }
 
 namespace System.Windows.Markup

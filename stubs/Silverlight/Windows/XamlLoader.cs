@@ -23,7 +23,7 @@ namespace System.Windows.Markup
     {
         static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
         static readonly string[] PresentationNamespaces = { "System.Windows", "System.Windows.Controls", "System.Windows.Controls.Primitives",
-            "System.Windows.Shapes", "System.Windows.Media", "System.Windows.Documents", "System.Windows.Media.Imaging", "System.Windows.Data",
+            "System.Windows.Media", "System.Windows.Documents", "System.Windows.Media.Imaging", "System.Windows.Data",
             "System.Windows.Media.Animation" };
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
@@ -51,11 +51,6 @@ namespace System.Windows.Markup
             Type type = ResolveType(el.Name.Namespace, el.Name.LocalName);
             if (type == null) throw new XamlParseException("Unknown XAML element type " + el.Name);
             object obj = Activator.CreateInstance(type);
-            if (obj is FrameworkTemplate template)
-            {
-                template.Xaml = el.ToString();
-                return obj;
-            }
             ctx.Stack.Add(obj);
             Fill(obj, el, ctx);
             ctx.Stack.RemoveAt(ctx.Stack.Count - 1);
@@ -144,7 +139,6 @@ namespace System.Windows.Markup
         static object Key(KeyValuePair<string, object> kv)
         {
             if (kv.Key != null) return kv.Key;
-            if (kv.Value is Style s && s.TargetType != null) return s.TargetType;
             throw new XamlParseException("A resource has no x:Key: " + kv.Value);
         }
 
@@ -213,10 +207,8 @@ namespace System.Windows.Markup
                             case "Path": b.Path = new PropertyPath((string)v); break;
                             case "Mode": b.Mode = (BindingMode)Enum.Parse(typeof(BindingMode), (string)v, true); break;
                             case "Converter": b.Converter = (IValueConverter)v; break;
-                            case "ConverterParameter": b.ConverterParameter = v; break;
                             case "Source": b.Source = v; break;
                             case "ElementName": b.ElementName = (string)v; break;
-                            case "StringFormat": b.StringFormat = (string)v; break;
                         }
                     }
                     return b;
@@ -462,7 +454,6 @@ namespace System.Windows.Markup
             if (type == typeof(FontWeight)) return typeof(FontWeights).GetProperty(s, BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase).GetValue(null);
             if (type == typeof(FontFamily)) return new FontFamily(s);
             if (type == typeof(Uri)) return new Uri(s, UriKind.RelativeOrAbsolute);
-            if (type == typeof(Input.Cursor)) return typeof(Input.Cursors).GetProperty(s, BindingFlags.Public | BindingFlags.Static).GetValue(null);
             if (type == typeof(Type))
             {
                 int colon = s.IndexOf(':');
