@@ -36,7 +36,7 @@ namespace C1.Silverlight.Pdf
         public C1PdfDocument(PaperKind paperKind)
         {
             page = document.AddPage();
-            PageSize = new Size(8.5 * C1.Silverlight.PdfUnits.PointsPerInch, 11 * C1.Silverlight.PdfUnits.PointsPerInch);
+            PageSize = new Size(8.5 * 72, 11 * 72); // points, 72 to the inch
             NumberDecimalDigits = 2;
         }
 

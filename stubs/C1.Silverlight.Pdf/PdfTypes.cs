@@ -37,12 +37,3 @@ namespace C1.Silverlight.Pdf
         public double Width { get; set; }
     }
 }
-
-namespace C1.Silverlight
-{
-    /// <summary>Unit of sizes given to the PDF document: points, 72 to the inch.</summary>
-    public static class PdfUnits
-    {
-        public const double PointsPerInch = 72.0;
-    }
-}

@@ -10,11 +10,8 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 {
     public class DistrBldrClient
     {
-        private string endpointConfigurationName;
-
         public DistrBldrClient(string endpointConfigurationName)
         {
-            this.endpointConfigurationName = endpointConfigurationName;
         }
 
         #region Events

@@ -1,15 +1,10 @@
-// Stand-in for the Bing Maps Silverlight control (Microsoft.Maps.MapControl.Core and .Core.Imagery): base types of modes and shapes.
+// Stand-in for the Bing Maps Silverlight control (Microsoft.Maps.MapControl.Core and .Core.Imagery): the base type of shapes.
 using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace Microsoft.Maps.MapControl.Core
 {
-    /// <summary>Base of the map modes (AerialMode, RoadMode).</summary>
-    public abstract class MapMode
-    {
-    }
-
-    /// <summary>Base of MapPolygon and MapPolyline.</summary>
+    /// <summary>Base of MapPolyline.</summary>
     public abstract class MapShapeBase : Control
     {
         public LocationCollection Locations { get; set; }

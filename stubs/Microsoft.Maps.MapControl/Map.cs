@@ -16,7 +16,6 @@ namespace Microsoft.Maps.MapControl
         public Location(double latitude, double longitude) { Latitude = latitude; Longitude = longitude; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public double Altitude { get; set; }
         public override string ToString() { return Latitude.ToString("F6") + "," + Longitude.ToString("F6"); }
     }
 
@@ -35,8 +34,6 @@ namespace Microsoft.Maps.MapControl
         public double West { get; set; }
         public Location Northwest { get { return new Location(North, West); } }
         public Location Southeast { get { return new Location(South, East); } }
-        public Location Center { get { return new Location((North + South) / 2, (East + West) / 2); } }
-        public double Width { get { return East - West; } }
         public double Height { get { return North - South; } }
     }
 
@@ -48,30 +45,14 @@ namespace Microsoft.Maps.MapControl
         public static readonly PositionOrigin Center = new PositionOrigin(0.5, 0.5);
         public static readonly PositionOrigin TopLeft = new PositionOrigin(0, 0);
     }
-    public enum AnimationLevel { None, Full, UserInput }
-
-    public class AerialMode : MapMode
-    {
-    }
-
-    public class RoadMode : MapMode
-    {
-    }
 
     public class MapEventArgs : EventArgs
     {
     }
 
-    public class MapMouseEventArgs : MapEventArgs
-    {
-        public MapMouseEventArgs(Point viewportPoint) { ViewportPoint = viewportPoint; }
-        public Point ViewportPoint { get; private set; }
-        public bool Handled { get; set; }
-    }
-
     /// <summary>
     /// The map: a centre and a zoom level over a fixed viewport, Web Mercator with 256-pixel tiles.
-    /// View changes (also from bindings) raise ViewChangeStart/OnFrame/End through the dispatcher, as the
+    /// View changes (also from bindings) raise ViewChangeStart/End through the dispatcher, as the
     /// real control raises them after its animation starts.
     /// </summary>
     [ContentProperty("Children")]
@@ -94,9 +75,7 @@ namespace Microsoft.Maps.MapControl
         }
 
         public event EventHandler<MapEventArgs> ViewChangeStart;
-        public event EventHandler<MapEventArgs> ViewChangeOnFrame;
         public event EventHandler<MapEventArgs> ViewChangeEnd;
-        public event EventHandler<MapMouseEventArgs> MouseClick;
 
         public Location Center
         {
@@ -116,11 +95,6 @@ namespace Microsoft.Maps.MapControl
         public UIElementCollection Children { get; private set; }
 
         public override IEnumerable<UIElement> LogicalChildren { get { return Children; } }
-        public object CredentialsProvider { get; set; }
-        public MapMode Mode { get; set; }
-        public AnimationLevel AnimationLevel { get; set; }
-        public Visibility ScaleVisibility { get; set; }
-        public Visibility NavigationVisibility { get; set; }
 
         public LocationRect BoundingRectangle
         {
@@ -162,14 +136,6 @@ namespace Microsoft.Maps.MapControl
             double size = WorldSize(ZoomLevel);
             Point c = ToUnit(Center);
             return FromUnit(new Point(c.X + (viewportPoint.X - ViewportSize.Width / 2) / size, c.Y + (viewportPoint.Y - ViewportSize.Height / 2) / size));
-        }
-
-        /// <summary>False when the point lies above or below the world map.</summary>
-        public bool TryViewportPointToLocation(Point viewportPoint, out Location location)
-        {
-            double y = ToUnit(Center).Y + (viewportPoint.Y - ViewportSize.Height / 2) / WorldSize(ZoomLevel);
-            location = (y < 0 || y > 1) ? null : ViewportPointToLocation(viewportPoint);
-            return location != null;
         }
         #endregion Web Mercator
 
@@ -215,7 +181,7 @@ namespace Microsoft.Maps.MapControl
             }
         }
 
-        /// <summary>One Start/OnFrame/End series per dispatcher turn, however many changes were made in it.</summary>
+        /// <summary>One Start/End pair per dispatcher turn, however many changes were made in it.</summary>
         void QueueViewChange()
         {
             if (viewChangePending)
@@ -227,17 +193,10 @@ namespace Microsoft.Maps.MapControl
             {
                 viewChangePending = false;
                 ViewChangeStart?.Invoke(this, new MapEventArgs());
-                ViewChangeOnFrame?.Invoke(this, new MapEventArgs());
                 ViewChangeEnd?.Invoke(this, new MapEventArgs());
             });
         }
         #endregion View changes
-
-        /// <summary>Raised by the host for a click at a viewport point.</summary>
-        public void RaiseMouseClick(MapMouseEventArgs e)
-        {
-            MouseClick?.Invoke(this, e);
-        }
 
         /// <summary>The host prints this line instead of the layers.</summary>
         public override string DescribeForHost() { return Describe(); }

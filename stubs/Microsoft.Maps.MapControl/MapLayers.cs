@@ -16,9 +16,7 @@ namespace Microsoft.Maps.MapControl
         public static readonly DependencyProperty PositionOriginProperty = DependencyProperty.Register("PositionOrigin", typeof(PositionOrigin), typeof(MapLayer), PositionOrigin.TopLeft);
 
         public static void SetPosition(DependencyObject element, Location location) { element.SetValue(PositionProperty, location); }
-        public static Location GetPosition(DependencyObject element) { return (Location)element.GetValue(PositionProperty); }
         public static void SetPositionOrigin(DependencyObject element, PositionOrigin origin) { element.SetValue(PositionOriginProperty, origin); }
-        public static PositionOrigin GetPositionOrigin(DependencyObject element) { return (PositionOrigin)element.GetValue(PositionOriginProperty); }
 
         public void AddChild(UIElement element, Location location, PositionOrigin origin)
         {
@@ -26,10 +24,6 @@ namespace Microsoft.Maps.MapControl
             SetPositionOrigin(element, origin);
             Children.Add(element);
         }
-    }
-
-    public class MapPolygon : MapShapeBase
-    {
     }
 
     public class MapPolyline : MapShapeBase

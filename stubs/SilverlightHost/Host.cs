@@ -17,7 +17,7 @@ namespace SilverlightHost
     {
         public const string Help =
 @"Commands (one a line):
-  click NAME                    click the button, check box or radio button of that x:Name
+  click NAME                    click the button or check box of that x:Name
   type NAME TEXT                type TEXT into the text box of that x:Name
   select NAME ITEM              select ITEM (an index or the item's text) in the list or combo box of that x:Name
   view LAT LON ZOOM             set the map view
