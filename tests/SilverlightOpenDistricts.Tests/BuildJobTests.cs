@@ -255,6 +255,7 @@ namespace SilverlightOpenDistricts.Tests
         public void LockedDistrictsKeepTheirUnits()
         {
             Start("Lasso");
+            vm.districtPlan.districtLockAllState = false; // a new plan keeps the Lock All toggle of the plan before
             Shell.Run(lassoVTD93);
             Shell.Run("click btnBuildLockDistrict");
             Assert.True(vm.districtPlan.districtList[2].isLocked);
@@ -264,13 +265,14 @@ namespace SilverlightOpenDistricts.Tests
 
             SelectDistrict(2);
             Shell.Run("click btnBuildLockDistrict");
+            Assert.False(vm.districtPlan.districtList[2].isLocked);
             SelectDistrict(5);
             Shell.Run("click btnBuildLockDistrictAll");
-            bool allLocked = vm.districtPlan.districtList[2].isLocked;
-            if (!allLocked) Shell.Run("click btnBuildLockDistrictAll"); // the toggle kept an earlier plan's state
+            Assert.All(vm.districtPlan.districtList.Skip(1), d => Assert.True(d.isLocked));
             Shell.Run(lassoVTD93);
             Assert.Equal(2, DistrictOfVTD93());
             Shell.Run("click btnBuildLockDistrictAll");
+            Assert.All(vm.districtPlan.districtList.Skip(1), d => Assert.False(d.isLocked));
             Shell.Run(lassoVTD93);
             Assert.Equal(5, DistrictOfVTD93());
         }

@@ -25,10 +25,11 @@ namespace SilverlightOpenDistricts.Tests
     /// replacement, as a user drives them: a plan of three districts, each one county of the census grid
     /// (district 1 in the north-west corner, 2 in the middle, 3 in the south-east corner).
     /// </summary>
-    public class PDFJobTests
+    public class PDFJobTests : IDisposable
     {
         private static MainPage mainPage;
         private static ViewModelBase viewModel;
+        private readonly string isolatedStorage = Environment.GetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE");
 
         public PDFJobTests()
         {
@@ -49,6 +50,12 @@ namespace SilverlightOpenDistricts.Tests
             viewModel.BuildDistrictShapesAll();
             Pump();
             Assert.Equal(0, viewModel.districtBuildRequestCount);
+        }
+
+        /// <summary>The batch tests point isolated storage at a folder of their own; the other tests get the shell's back.</summary>
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE", isolatedStorage);
         }
 
         #region helpers

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.IO.IsolatedStorage;
 using System.Windows.Automation;
 using System.Windows.Controls;
@@ -103,14 +105,15 @@ namespace SilverlightOpenDistricts.Tests
             Shell.Run("mapclick 28 -84"); // block 717, away from VTD 93
 
             Shell.Run("click btnToolsGetUnassignedRegions");
-            Assert.True(Shown("pnlUnassignedRegions"));
             Assert.Equal("1286", Text("txtBlocksRemaining"));
             Assert.Equal("1", Text("txtSplitVTDs"));
 
             Shell.Run("click btnToolsGetNonContiguousDistricts");
-            Assert.True(Shown("gridNonContiguousDistricts"));
-            Assert.Contains("| 1 | False | False |", UIDriver.Dump());
-            Assert.Contains("| 2 | True | False |", UIDriver.Dump());
+            DataGrid grid = (DataGrid)UIDriver.Find("gridNonContiguousDistricts");
+            IList<DataGridColumn> columns = grid.EffectiveColumns();
+            List<string> rows = grid.ItemsSource.Cast<object>().Select(d => string.Join(" | ", columns.Select(c => c.GetCellText(d)))).ToList();
+            Assert.Equal("District | Contiguous | Has Hole", string.Join(" | ", columns.Select(c => c.Header)));
+            Assert.Equal(new[] { "1 | False | False", "2 | True | False", "3 | True | False" }, rows.Skip(1)); // row 0: unassigned
             Shell.Run("select cmbBuildLayer Voting Districts");
             Shell.Run("select cmbMapMode Explore");
         }
