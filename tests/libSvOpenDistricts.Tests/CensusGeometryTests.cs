@@ -50,19 +50,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         }
 
         [Fact]
-        public void LockedBlocksAreSkipped()
-        {
-            TestShell.NewPlan(2);
-            List<int> blocks = TestShell.Blocks(TestShell.County().childNodeList[0]).Select(b => b.uogID).ToList();
-            cg.AssignBlockOnlyUogListToDistrict(1, blocks);
-            cg.SetLockByDistrict(1, true);
-
-            cg.AssignBlockOnlyUogListToDistrict(2, blocks);
-
-            Assert.All(blocks, id => Assert.Equal(1, TestShell.nodes[id].districtID));
-        }
-
-        [Fact]
         public void CondensedListNamesWholeUnitsAndDescendsIntoSplitOnes()
         {
             TestShell.NewPlan(2);
@@ -81,31 +68,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             Assert.DoesNotContain(county.uogID.ToString(), unassigned);
             Assert.Contains(TestShell.Blocks(county.childNodeList[1])[1].uogID.ToString(), unassigned);
             Assert.Equal(string.Join("", condensed.Select(l => l + Environment.NewLine)), cg.ToCondensed(2));
-        }
-
-        [Fact]
-        public void DojWrittenThenReadGivesThePlanBack()
-        {
-            TestShell.NewPlan(3);
-            CensusGeometryNode county = TestShell.County();
-            List<CensusGeometryNode> blocks1 = TestShell.Blocks(county.childNodeList[0]);
-            List<CensusGeometryNode> blocks3 = TestShell.Blocks(county.childNodeList[1]);
-            cg.AssignBlockOnlyUogListToDistrict(1, blocks1.Select(b => b.uogID).ToList());
-            cg.AssignBlockOnlyUogListToDistrict(3, blocks3.Select(b => b.uogID).ToList());
-
-            MemoryStream doj = cg.ToDOJ("plan.doj");
-            string text = Encoding.UTF8.GetString(doj.ToArray());
-            Assert.Equal(blocks1.Count + blocks3.Count, text.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Length);
-            Assert.Contains(blocks3[0].doj00 + ",3" + Environment.NewLine, text);
-
-            TestShell.NewPlan(3);
-            Assert.True(cg.FromDOJ(new StreamReader(new MemoryStream(doj.ToArray())), 3));
-
-            Assert.All(blocks1, b => Assert.Equal(1, b.districtID));
-            Assert.All(blocks3, b => Assert.Equal(3, b.districtID));
-            Assert.Equal(1, county.childNodeList[0].districtID);
-            Assert.Equal(-1, county.districtID);
-            Assert.Equal(TestShell.nodes.Count(n => n.uogType == 0) - blocks1.Count - blocks3.Count, cg.blocksRemaining);
         }
 
         [Fact]

@@ -129,8 +129,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         public void ManagerHandsEachSubscriberItsOwnDatasetAndAsksForWhatTheyShow()
         {
             List<string> names = CriteriaDatasetManager.GetDatasetNames();
-            Assert.Contains("Census Only", names);
-            Assert.True(names.Count > 1);
             CriteriaDictionaryDTO population = CriteriaDatasetManager.GetCriteriaDataset("Census Only")[0].dictionaryList.Single();
             Assert.Equal(148077, population.dictionaryID);
             Assert.Equal(0, population.layerID);

@@ -6,14 +6,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Maps.MapControl;
-using PelvoZa.libSvCommonUtilities;
 using PelvoZa.libSvOpenDistricts.Census;
 using PelvoZa.libSvOpenDistricts.Criteria;
 using PelvoZa.libSvOpenDistricts.DataService;
 using PelvoZa.libSvOpenDistricts.Districts;
 using PelvoZa.libSvOpenDistricts.MapShapes;
 using PelvoZa.libSvOpenDistricts.SummaryDataGrid;
-using PelvoZa.libSvUtilities;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using Xunit;
 
@@ -27,9 +25,7 @@ namespace PelvoZa.libSvOpenDistricts.Tests
     /// </summary>
     internal static class TestShell
     {
-        public static readonly ServiceDAL serviceDAL;
         public static readonly CensusGeometry censusGeometry;
-        public static readonly SummaryDataGridManager dataGridManager;
         public static readonly DistrictPlan districtPlan;
 
         static TestShell()
@@ -38,11 +34,11 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             Directory.CreateDirectory(storage);
             Environment.SetEnvironmentVariable("SILVERLIGHT_ISOLATED_STORAGE", storage);
 
-            serviceDAL = new ServiceDAL("");
+            ServiceDAL serviceDAL = new ServiceDAL("");
             CensusGeometry.CensusGeometryInitialized += delegate { };
             censusGeometry = new CensusGeometry(serviceDAL);
             new CriteriaDatasetManager(serviceDAL);
-            dataGridManager = new SummaryDataGridManager(serviceDAL, new DataGrid());
+            SummaryDataGridManager dataGridManager = new SummaryDataGridManager(serviceDAL, new DataGrid());
             DistrictLabel districtLabel = new DistrictLabel(new RegionLabelAppearance(Colors.Blue, "Arial", Colors.White, 12, "Arial", Colors.Yellow, 11), dataGridManager);
             DistrictFill districtFill = new DistrictFill();
 
@@ -85,34 +81,6 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         public static CensusGeometryNode County()
         {
             return nodes.First(n => n.uogType == 2 && n.childNodeList.Count >= 2 && n.childNodeList.All(v => v.childNodeList.Count >= 2));
-        }
-
-        public static List<UOG> Uogs(IEnumerable<CensusGeometryNode> list)
-        {
-            return list.Select(n => new UOG(n.uogID)).ToList();
-        }
-
-        /// <summary>
-        /// asks the server for the shape of every district holding units, as ViewModelBase.GetDistrictShapeCompleted takes it in
-        /// </summary>
-        public static void BuildDistrictShapes()
-        {
-            List<string> condensed = CensusGeometryCondensed.ToCondensedList(districtPlan.districtCount);
-            for (int districtID = 1; districtID <= districtPlan.districtCount; districtID++)
-            {
-                serviceDAL.GetDistrictShape(districtID, condensed[districtID], OnDistrictShape);
-            }
-            Pump();
-        }
-
-        private static void OnDistrictShape(object sender, GetDistrictShapeCompletedEventArgs args)
-        {
-            Assert.Null(args.Error);
-            DistrictShapeSTO sto = args.Result;
-            byte[] data = CompressionManager.DecompressToByteArray(sto.mapMultiShapeDTOCompressed);
-            sto.mapMultiShapeDTO = (MapMultiShapeDTO)SerializationManager.Deserialize(typeof(MapMultiShapeDTO), data);
-            districtPlan.UpdateDistrictMetaData(sto);
-            districtPlan.UpdateDistrictShape(sto.districtID, MapShapeTools.ConvertServiceDTOtoLibSvDTO(sto.mapMultiShapeDTO));
         }
     }
 }
