@@ -262,6 +262,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                         continue;
                     }
                     Pen fillPen = new Pen(DistrictColors.GetColorFromIndex(district.districtID));
+                    List<Point[]> rings = new List<Point[]>();
                     foreach (LocationCollection ring in district.districtMultiMapShape.Vertices)
                     {
                         List<Point> points = new List<Point>();
@@ -269,8 +270,16 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                         {
                             points.Add(new Point(location.Longitude, location.Latitude));
                         }
-                        DrawPolygonWithFill(points, districtBorderPen, fillPen, inset.latLonInView, rect, inset.zoomLevel);
+                        rings.Add(ConvertLatLonToXYList(points, inset.latLonInView, rect, ConvertZoomLevelToRoundingDecimalPoints(inset.zoomLevel)));
                     }
+                    // the rings filled as one even-odd figure, so that a hole stays empty, then each ring's border
+                    pdf.SetClipRect(rect);
+                    pdf.FillPolygon(fillPen.Color, rings);
+                    foreach (Point[] ring in rings)
+                    {
+                        pdf.DrawPolygon(districtBorderPen, ring);
+                    }
+                    pdf.ResetClipRect();
                 }
 
                 foreach (HouseMapLayerRegions layer in inset.mapLayerRegionsList)

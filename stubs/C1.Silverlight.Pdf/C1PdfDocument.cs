@@ -191,6 +191,20 @@ namespace C1.Silverlight.Pdf
             }
         }
 
+        /// <summary>Fills the rings as one figure, even-odd, so that a ring inside another (a hole) stays empty.</summary>
+        public void FillPolygon(Color color, IEnumerable<Point[]> rings)
+        {
+            XGraphicsPath path = new XGraphicsPath { FillMode = XFillMode.Alternate };
+            foreach (Point[] points in rings.Where(r => r.Length >= 3))
+            {
+                path.AddPolygon(ToXPoints(points));
+            }
+            if (color.A != 0)
+            {
+                Graphics.DrawPath(new XSolidBrush(ToXColor(color)), path);
+            }
+        }
+
         public void DrawRectangle(Pen pen, double x, double y, double width, double height)
         {
             Graphics.DrawRectangle(ToXPen(pen), R(x), R(y), R(width), R(height));

@@ -15,7 +15,8 @@ using PelvoZa.libSvOpenDistricts.StorageIsolated;
 using PelvoZa.libSvOpenDistricts.ViewModel;
 using PelvoZa.SilverlightOpenDistricts;
 using UglyToad.PdfPig;
-using UglyToad.PdfPig.Content;
+using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Graphics.Colors;
 using Xunit;
 
 namespace SilverlightOpenDistricts.Tests
@@ -108,13 +109,13 @@ namespace SilverlightOpenDistricts.Tests
             Color labelColor = HouseMapPens.districtLabelColor;
             using (PdfDocument pdf = PdfDocument.Open(pdfBytes))
             {
-                return pdf.GetPage(1).GetWords().Where(w => w.Letters.All(l => IsColor(l, labelColor))).Select(w => w.Text).ToList();
+                return pdf.GetPage(1).GetWords().Where(w => w.Letters.All(l => IsColor(l.Color, labelColor))).Select(w => w.Text).ToList();
             }
         }
 
-        private static bool IsColor(Letter letter, Color color)
+        private static bool IsColor(IColor pdfColor, Color color)
         {
-            (double r, double g, double b) = letter.Color.ToRGBValues();
+            (double r, double g, double b) = pdfColor.ToRGBValues();
             return Math.Abs(r * 255 - color.R) < 2 && Math.Abs(g * 255 - color.G) < 2 && Math.Abs(b * 255 - color.B) < 2;
         }
 
@@ -146,6 +147,36 @@ namespace SilverlightOpenDistricts.Tests
             Assert.Contains("GOLD COAST", text);
             Assert.Contains("Map Generated On", text);
             Assert.Contains("County", text);
+        }
+
+        [Fact]
+        public void DistrictHolePrintsEmpty()
+        {
+            // district 1 also takes the eight voting districts around the one at (29.10, -84.12), left out
+            Shell.Run("view 27.75 -83.8 7");
+            Shell.Run("select lstDistricts 1");
+            Shell.Run("select cmbBuildLayer Voting Districts");
+            Shell.Run("select cmbMapMode Click");
+            foreach (string lat in new[] { "28.56", "29.10", "29.65" })
+            {
+                foreach (string lon in new[] { "-84.75", "-84.12", "-83.48" })
+                {
+                    if (lat + lon != "29.10-84.12") Shell.Run("mapclick " + lat + " " + lon);
+                }
+            }
+            Shell.Run("select cmbMapMode Explore");
+            Assert.True(viewModel.districtPlan.districtList[1].hasHole);
+
+            using (PdfDocument pdf = PdfDocument.Open(PrintPlan("District", null))) // the dialog's district is 1
+            {
+                // each fill in district 1's colour as its rings' boxes (the rings are boxes on the census grid)
+                List<List<PdfRectangle>> fills = pdf.GetPage(1).Paths.Where(p => p.IsFilled && IsColor(p.FillColor, DistrictColors.GetColorFromIndex(1)))
+                    .Select(p => p.Select(ring => ring.GetBoundingRectangle().Value).ToList()).ToList();
+                List<PdfRectangle> rings = fills.SelectMany(f => f).ToList();
+                PdfPoint hole = rings.Single(r => rings.Any(o => o.Left < r.Left && r.Right < o.Right && o.Bottom < r.Bottom && r.Top < o.Top)).Centroid;
+                // even-odd: a fill covers the hole's centre when an odd number of its rings hold it
+                Assert.DoesNotContain(fills, f => f.Count(r => r.Left < hole.X && hole.X < r.Right && r.Bottom < hole.Y && hole.Y < r.Top) % 2 == 1);
+            }
         }
 
         [Fact]
