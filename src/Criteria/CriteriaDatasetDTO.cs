@@ -37,6 +37,12 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
             this._criteriaName = criteriaName;
             this._criteriaType = criteriaType;
             this._dictionaryList = dictionaryList;
+            // the values CriteriaDataset computes: Percent and TotalDifferenceRelativeMagnitude 0 to 100, PercentDifference -100 to 100
+            if (criteriaType == enumCriteriaType.Percent || criteriaType == enumCriteriaType.TotalDifferenceRelativeMagnitude || criteriaType == enumCriteriaType.PercentDifference)
+            {
+                this._valueMin = (criteriaType == enumCriteriaType.PercentDifference) ? -100 : 0;
+                this._valueMax = 100;
+            }
         }
 
         #region Properties

@@ -7,8 +7,10 @@ using System.Windows.Automation;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Maps.MapControl;
+using PelvoZa.libSvOpenDistricts.Criteria;
 using PelvoZa.libSvOpenDistricts.DataDictionary;
 using PelvoZa.libSvOpenDistricts.Districts;
+using PelvoZa.libSvOpenDistricts.MapShapes;
 using SilverlightHost;
 using Xunit;
 
@@ -243,6 +245,13 @@ namespace SilverlightOpenDistricts.Tests
                     .Select(b => UIDriver.Descendants(b).OfType<TextBlock>().Select(t => t.Text).ToArray()).Where(t => t[0].StartsWith("County")).ToList();
                 Assert.Equal(36, labels.Count);
                 Assert.All(labels, t => Assert.InRange(int.Parse(t[1]), 10, 30));
+
+                // "% Voting Age" fill: the counties of the lowest and the highest percentage get different fills
+                Shell.Run("select cmbFillCriteria 3");
+                Func<Region, int> percent = r => { int value; CriteriaDataset.EvaluateCriteria(r.dataList, Shell.viewModel.regionFill.datasetCriteriaList[3], false, out value); return value; };
+                Region low = counties.MinBy(percent), high = counties.MaxBy(percent);
+                Assert.True(percent(low) < percent(high));
+                Assert.NotEqual(((SolidColorBrush)low.regionShape.Fill).Color, ((SolidColorBrush)high.regionShape.Fill).Color);
             }
             finally
             {
