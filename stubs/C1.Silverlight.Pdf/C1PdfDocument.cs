@@ -185,10 +185,7 @@ namespace C1.Silverlight.Pdf
 
         public void FillPolygon(Color color, Point[] points)
         {
-            if (points.Length >= 3 && color.A != 0)
-            {
-                Graphics.DrawPolygon(new XSolidBrush(ToXColor(color)), ToXPoints(points), XFillMode.Alternate);
-            }
+            FillPolygon(color, new[] { points });
         }
 
         /// <summary>Fills the rings as one figure, even-odd, so that a ring inside another (a hole) stays empty.</summary>

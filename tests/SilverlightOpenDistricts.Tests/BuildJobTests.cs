@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Microsoft.Maps.MapControl;
 using PelvoZa.libSvOpenDistricts.Districts;
@@ -52,10 +53,8 @@ namespace SilverlightOpenDistricts.Tests
         /// <summary>The text of the item a list or combo box shows as selected; null for none.</summary>
         static string Selected(string name)
         {
-            ListBox list = UIDriver.Find(name) as ListBox;
-            ComboBox combo = UIDriver.Find(name) as ComboBox;
-            object item = list != null ? list.SelectedItem : combo.SelectedItem;
-            return item == null ? null : (list != null ? list.GetDisplayText(item) : combo.GetDisplayText(item));
+            Selector list = (Selector)UIDriver.Find(name);
+            return list.SelectedItem == null ? null : list.GetDisplayText(list.SelectedItem);
         }
 
         static int Population(int district)
