@@ -205,11 +205,15 @@ namespace PelvoZa.libSvOpenDistricts.Census
                 {
                     IsolatedStorageHelper.DeleteCensusGeometry();
                 }
-                catch { Log.HandleInternalError("There was an error loading the Census Geometry.  Please close all browsers and restart :" + Environment.NewLine + ex.Message); }
+                catch { }
+                Log.HandleInternalError("There was an error loading the Census Geometry.  Please close all browsers and restart :" + Environment.NewLine + ex.Message);
             }
 
 
-            CheckPlanComplete();
+            if (null != censusGeometryNodeList)
+            {
+                CheckPlanComplete();
+            }
             RaiseCensusGeometryInitialized(this);
         }
 
@@ -342,8 +346,8 @@ namespace PelvoZa.libSvOpenDistricts.Census
             else
             {
                 history.Reset();
-                CheckPlanComplete();
             }
+            CheckPlanComplete();
 
         }
 
@@ -584,13 +588,13 @@ namespace PelvoZa.libSvOpenDistricts.Census
             }
             else
             {
-                ResetAllNodesForBypassLoad();
-                
                 if (IsDistrictUogIDListBlocksOnly(districtUogIDList) == false)
                 {
                     Log.HandleInternalError("You tried to load Census block data with list of census ID's that are NOT all census blocks");
                     return false;
                 }
+
+                ResetAllNodesForBypassLoad();
 
                 foreach (DistrictToUogIDStruct assignment in districtUogIDList)
                 {

@@ -60,7 +60,7 @@ namespace PelvoZa.libSvOpenDistricts.DataDictionary
                     _isLayersDataDictionaryInitializeCompleted = value;
                     if (true == value)
                     {
-                        NotifyPropertyChanged("isRegionsDataDictionaryInitializeCompleted");
+                        NotifyPropertyChanged("isLayersDataDictionaryInitializeCompleted");
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Microsoft.Maps.MapControl;
 using PelvoZa.libSvBingMapsMultiShape;
@@ -66,12 +67,12 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                     placemark.ExtendedData.isContiguous = districtPlan.districtList[districtID].isContiguous;
                     placemark.ExtendedData.targetPopulation = SummaryDataGridManager.GetTargetPopulation(districtID);
                     placemark.ExtendedData.latLonAltBox = new kmlLatLonAltBox();
-                    placemark.ExtendedData.latLonAltBox.north = districtPlan.districtList[districtID].boundingBox.northWest.latitude.ToString(LatLongFormatString);
-                    placemark.ExtendedData.latLonAltBox.west  = districtPlan.districtList[districtID].boundingBox.northWest.longitude.ToString(LatLongFormatString);
-                    placemark.ExtendedData.latLonAltBox.south = districtPlan.districtList[districtID].boundingBox.southEast.latitude.ToString(LatLongFormatString);
-                    placemark.ExtendedData.latLonAltBox.east  = districtPlan.districtList[districtID].boundingBox.southEast.longitude.ToString(LatLongFormatString);
+                    placemark.ExtendedData.latLonAltBox.north = districtPlan.districtList[districtID].boundingBox.northWest.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                    placemark.ExtendedData.latLonAltBox.west  = districtPlan.districtList[districtID].boundingBox.northWest.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                    placemark.ExtendedData.latLonAltBox.south = districtPlan.districtList[districtID].boundingBox.southEast.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                    placemark.ExtendedData.latLonAltBox.east  = districtPlan.districtList[districtID].boundingBox.southEast.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
                     placemark.ExtendedData.centerPoint = new kmlPoint();
-                    placemark.ExtendedData.centerPoint.coordinates = districtPlan.districtList[districtID].centerPoint.longitude.ToString(LatLongFormatString) + "," + districtPlan.districtList[districtID].centerPoint.latitude.ToString(LatLongFormatString);
+                    placemark.ExtendedData.centerPoint.coordinates = districtPlan.districtList[districtID].centerPoint.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture) + "," + districtPlan.districtList[districtID].centerPoint.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
                     if (districtPlan.districtList[districtID].subShapeMetadataList.Count > 0)
                     {
                         placemark.ExtendedData.SubShapeList = new kmlDocumentPlacemarkExtendedDataSubShapeList[districtPlan.districtList[districtID].subShapeMetadataList.Count];
@@ -80,10 +81,10 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                         {
                             placemark.ExtendedData.SubShapeList[i] = new kmlDocumentPlacemarkExtendedDataSubShapeList();
                             placemark.ExtendedData.SubShapeList[i].latLonAltBox = new kmlLatLonAltBox();
-                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.north = subShapeInfo.boundingBox.northWest.latitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.west = subShapeInfo.boundingBox.northWest.longitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.south = subShapeInfo.boundingBox.southEast.latitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.east = subShapeInfo.boundingBox.southEast.longitude.ToString(LatLongFormatString);
+                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.north = subShapeInfo.boundingBox.northWest.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.west = subShapeInfo.boundingBox.northWest.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.south = subShapeInfo.boundingBox.southEast.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.SubShapeList[i].latLonAltBox.east = subShapeInfo.boundingBox.southEast.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
                             i++;
                         }
                     }
@@ -95,10 +96,10 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                         {
                             placemark.ExtendedData.holeList[i] = new kmlDocumentPlacemarkExtendedDataSubShapeList();
                             placemark.ExtendedData.holeList[i].latLonAltBox = new kmlLatLonAltBox();
-                            placemark.ExtendedData.holeList[i].latLonAltBox.north = subShapeInfo.boundingBox.northWest.latitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.holeList[i].latLonAltBox.west = subShapeInfo.boundingBox.northWest.longitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.holeList[i].latLonAltBox.south = subShapeInfo.boundingBox.southEast.latitude.ToString(LatLongFormatString);
-                            placemark.ExtendedData.holeList[i].latLonAltBox.east = subShapeInfo.boundingBox.southEast.longitude.ToString(LatLongFormatString);
+                            placemark.ExtendedData.holeList[i].latLonAltBox.north = subShapeInfo.boundingBox.northWest.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.holeList[i].latLonAltBox.west = subShapeInfo.boundingBox.northWest.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.holeList[i].latLonAltBox.south = subShapeInfo.boundingBox.southEast.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
+                            placemark.ExtendedData.holeList[i].latLonAltBox.east = subShapeInfo.boundingBox.southEast.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture);
                             i++;
                         }
                     }
@@ -114,7 +115,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                         List<string> coords = new List<string>();
                         foreach (Location p in foo)
                         {
-                            coords.Add(p.Longitude.ToString(LatLongFormatString) + "," + p.Latitude.ToString(LatLongFormatString));
+                            coords.Add(p.Longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture) + "," + p.Latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture));
                         }
 
                         placemark.MultiGeometry[shape].Polygon[i2] = new kmlDocumentPlacemarkMultiGeometryPolygon();
@@ -126,7 +127,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
                     placemark.MultiGeometry[shape].Point = new kmlPoint[1];
                     placemark.MultiGeometry[shape].Point[0] = new kmlPoint();
-                    placemark.MultiGeometry[shape].Point[0].coordinates = districtPlan.districtList[districtID].centerPoint.longitude.ToString(LatLongFormatString) + "," + districtPlan.districtList[districtID].centerPoint.latitude.ToString(LatLongFormatString) + ",0"; ;
+                    placemark.MultiGeometry[shape].Point[0].coordinates = districtPlan.districtList[districtID].centerPoint.longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture) + "," + districtPlan.districtList[districtID].centerPoint.latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture) + ",0"; ;
                     placemark.MultiGeometry[shape].Point[0].name = "d=" + districtID.ToString();
 
                     kmlElement.Items[0].Placemark[districtID - 1] = placemark;
@@ -164,7 +165,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
             // initialize to blank
             if (newKml.Items[0].name == null)
             {
-                newKml.Items[0].name = "";
+                districtPlan.districtPlanName = "";
             }
             else
             {
@@ -267,8 +268,8 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                 {
                     throw new Exception("District [" + districtID.ToString() + "] has an invalid centerpoint, cannot load KML file");
                 }
-                districtPlan.districtList[districtID].centerPoint.longitude = double.Parse(split[0]);
-                districtPlan.districtList[districtID].centerPoint.latitude = double.Parse(split[1]);
+                districtPlan.districtList[districtID].centerPoint.longitude = double.Parse(split[0], CultureInfo.InvariantCulture);
+                districtPlan.districtList[districtID].centerPoint.latitude = double.Parse(split[1], CultureInfo.InvariantCulture);
 
                 if (placemark.ExtendedData.SubShapeList != null)
                 {
@@ -324,8 +325,8 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                             foreach (string foo in split2)
                             {
                                 string[] split3 = foo.Split(new char[] { ',' });
-                                double longitude = double.Parse(split3[0]);
-                                double latitude = double.Parse(split3[1]);
+                                double longitude = double.Parse(split3[0], CultureInfo.InvariantCulture);
+                                double latitude = double.Parse(split3[1], CultureInfo.InvariantCulture);
                                 Location location = new Location(latitude, longitude);
                                 mapShape.Add(location);
 
@@ -360,11 +361,11 @@ namespace PelvoZa.libSvOpenDistricts.Districts
         {
             BoundingBoxDTO boundingBox = new BoundingBoxDTO();
             boundingBox.northWest = new PointDTO();
-            boundingBox.northWest.latitude = double.Parse(north);
-            boundingBox.northWest.longitude = double.Parse(west);
+            boundingBox.northWest.latitude = double.Parse(north, CultureInfo.InvariantCulture);
+            boundingBox.northWest.longitude = double.Parse(west, CultureInfo.InvariantCulture);
             boundingBox.southEast = new PointDTO();
-            boundingBox.southEast.latitude = double.Parse(south);
-            boundingBox.southEast.longitude = double.Parse(east);
+            boundingBox.southEast.latitude = double.Parse(south, CultureInfo.InvariantCulture);
+            boundingBox.southEast.longitude = double.Parse(east, CultureInfo.InvariantCulture);
 
             // normalize coordinates from unknown clients
             double temp;
@@ -386,7 +387,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
         private static Location BuildPoint(string lat, string lon)
         {
-            Location newPointDTO = new Location(double.Parse(lat), double.Parse(lon));
+            Location newPointDTO = new Location(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture));
             return newPointDTO;
         }
     }

@@ -568,8 +568,8 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
                 mrBoundingBox.northWest.latitude = mr.northWestLat;
                 mrBoundingBox.northWest.longitude = mr.northWestLng;
                 mrBoundingBox.southEast = new PointDTO();
-                mrBoundingBox.southEast.latitude = mr.northWestLat;
-                mrBoundingBox.southEast.longitude = mr.northWestLng;
+                mrBoundingBox.southEast.latitude = mr.southEastLat;
+                mrBoundingBox.southEast.longitude = mr.southEastLng;
 
                 Region rgn = new Region(
                     mr.regionID,

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 using Microsoft.Maps.MapControl;
 
@@ -82,7 +83,7 @@ namespace PelvoZa.libSvOpenDistricts.MapTools
             List<string> pointList = new List<string>();
             foreach (Microsoft.Maps.MapControl.Location loc in locationCollection)
             {
-                pointList.Add(loc.Longitude + " " + loc.Latitude);
+                pointList.Add(loc.Longitude.ToString(CultureInfo.InvariantCulture) + " " + loc.Latitude.ToString(CultureInfo.InvariantCulture));
             }
             return "(" + string.Join(",", pointList) + ")";
         }

@@ -59,6 +59,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                     {
                         IsolatedStorageIncreaseDialog increaseDialog = new IsolatedStorageIncreaseDialog();
                         increaseDialog.SaveToIsolatedStorageWithDialog(directoryName, fileName, false, "", data);
+                        return false;
                     }
                     else
                     {
@@ -118,9 +119,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
-                        string line = string.Empty;
-                        while ((line = reader.ReadLine()) != null)
-                            data += line;
+                        data = reader.ReadToEnd();
                     }
                 }   
             }
@@ -156,7 +155,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         {
             //get all directories
             List<string> directories = new List<string>();
-            IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
+            using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
             string[] temArray = iStore.GetDirectoryNames("*");
             foreach (string dir in temArray)
             {
@@ -179,7 +178,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         public static DateTime GetFileCreationTime(string directoryName, string fileName)
         {
             // Create a store for the application.
-            IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
+            using IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
 
             return myStore.GetCreationTime(directoryName + "\\" + fileName).UtcDateTime; ;
         }
@@ -196,7 +195,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         public static List<string> GetFilesInSubDirectory(string subDirectoryName, string fileName)
         {
             //get dirs
-            IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
+            using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
             List<string> stringList = new List<string>();
             string combo = Path.Combine(subDirectoryName, fileName);
 
@@ -222,7 +221,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         public static void DeleteFilesInSubdirectory(string subDirectoryName)
         {
 
-            IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
+            using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
 
             // Get files in the subfolder.
             string[] fileNames = iStore.GetFileNames(subDirectoryName + "\\*");
@@ -240,7 +239,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         public static List<string> GetFilesInRootDirectory(string directoryName)
         {
             //get dirs
-            IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
+            using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
             List<string> stringList = new List<string>();
             
             // Get files in the subfolder.
@@ -259,7 +258,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         {
             if (!DirectoryExists(directoryName))
             {
-                IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
+                using IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
                 myStore.CreateDirectory(directoryName);
             }
         }
@@ -268,7 +267,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         {
             if (DirectoryExists(directoryName))
             {
-                IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
+                using IsolatedStorageFile myStore = IsolatedStorageFile.GetUserStoreForSite();
                 myStore.DeleteDirectory(directoryName);
             }
         }
@@ -278,7 +277,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
             //get dirs
             if (FileExists(subDirectoryName, fileName))
             {
-                IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
+                using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
                 iStore.DeleteFile(subDirectoryName + "\\" + fileName);
             }
         }

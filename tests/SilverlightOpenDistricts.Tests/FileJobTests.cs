@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -99,6 +100,28 @@ namespace SilverlightOpenDistricts.Tests
             Assert.Equal("From DOJ", Shell.viewModel.districtPlan.districtPlanName);
             Assert.StartsWith(Vtd93Row, Grid("summaryGrid")[1]);
             Assert.Equal("1287", Text("txtBlocksRemaining"));
+        }
+
+        [Fact]
+        public void PlanLassoedSavedAndImportedUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                PlanWithVtd93();
+                Assert.StartsWith(Vtd93Row, Grid("summaryGrid")[1]);
+                string kmz = Save("KMZ", "comma.kmz");
+
+                Shell.NewPlan("5");
+                ImportFile(kmz);
+                Assert.StartsWith(Vtd93Row, Grid("summaryGrid")[1]);
+                Assert.InRange(Shell.viewModel.districtPlan.districtList[1].districtMultiMapShape.Vertices[0][0].Latitude, 28, 29);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace SilverlightOpenDistricts.Tests
                 long quota = store.Quota;
                 byte[] data = new byte[store.AvailableFreeSpace + 100000];
 
-                IsolatedStorageManager.SaveData(data, "SnapShotDirectory", "Big.obj");
+                Assert.False(IsolatedStorageManager.SaveData(data, "SnapShotDirectory", "Big.obj"));
                 Assert.True(Shell.ChildDialogOpen("IsolatedStorageIncreaseDialogWindow"));
                 Shell.Run("click CancelButton");
                 Assert.Equal(quota, store.Quota);
@@ -90,6 +90,14 @@ namespace SilverlightOpenDistricts.Tests
                 Assert.Equal(data.Length, IsolatedStorageManager.LoadBinaryData("SnapShotDirectory", "Big.obj").Length);
                 IsolatedStorageManager.Deletefile("SnapShotDirectory", "Big.obj");
             }
+        }
+
+        [Fact]
+        public void SavedTextLoadsBackWithItsLineBreaks()
+        {
+            Assert.True(IsolatedStorageManager.SaveData("a,1\nb,2\n", "SnapShotDirectory", "Text.txt"));
+            Assert.Equal("a,1\nb,2\n", IsolatedStorageManager.LoadStringData("SnapShotDirectory", "Text.txt"));
+            IsolatedStorageManager.Deletefile("SnapShotDirectory", "Text.txt");
         }
 
         [Fact]

@@ -99,10 +99,13 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         public void DojLoadRefusesUnitsThatAreNotBlocks()
         {
             TestShell.NewPlan(2);
-            // units other than blocks have no DOJ id (" ")
+            CensusGeometryNode block = TestShell.Blocks(TestShell.County())[0];
+            cg.AssignBlockOnlyUogListToDistrict(1, new List<int> { block.uogID });
+            // units other than blocks have no DOJ id (" "); the plan is kept
             Assert.False(cg.FromDOJ(Reader(" ,1\n"), 2));
 
-            Assert.All(TestShell.Blocks(TestShell.County()), b => Assert.Equal(0, b.districtID));
+            Assert.Equal(1, block.districtID);
+            Assert.All(TestShell.Blocks(TestShell.County()).Skip(1), b => Assert.Equal(0, b.districtID));
         }
 
         [Fact]

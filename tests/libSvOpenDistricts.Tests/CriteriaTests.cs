@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using PelvoZa.libSvOpenDistricts.Criteria;
+using PelvoZa.libSvOpenDistricts.MapShapes;
 using PelvoZa.ServiceConn.DistrBldrSvcRef;
 using Xunit;
 
@@ -148,6 +149,20 @@ namespace PelvoZa.libSvOpenDistricts.Tests
             CriteriaDatasetManager.Subscribe(names[1], "TestFill");
             CriteriaDatasetManager.Subscribe(names[1], "TestLabel");
             Assert.Equal("", CriteriaDatasetManager.GetActiveDictionaryIDs().dictionaryIDList);
+        }
+
+        [Fact]
+        public void FillCriteriaChangeComesWithTheNewDataset()
+        {
+            Assert.NotNull(TestShell.censusGeometry);
+            RegionFill fill = new RegionFill();
+            List<ObservableCollection<CriteriaDatasetDTO>> seen = new List<ObservableCollection<CriteriaDatasetDTO>>();
+            fill.RegionFillCriteriaChanged += delegate { seen.Add(fill.datasetCriteriaList); };
+
+            fill.LoadCriteriaDataset(CriteriaDatasetManager.GetDatasetNames()[1]);
+
+            Assert.NotEmpty(seen);
+            Assert.All(seen, list => Assert.Same(fill.datasetCriteriaList, list));
         }
     }
 }

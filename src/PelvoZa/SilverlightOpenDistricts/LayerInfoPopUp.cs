@@ -63,7 +63,7 @@ namespace PelvoZa.SilverlightOpenDistricts
         {
             LayerInfoItem layerInfoItem = new LayerInfoItem();
         
-            layerInfoItem.columnBrush = ColorLib.GetSolidColorBrushFromResourceName("popUpTextBlockHighlightBrush");
+            layerInfoItem.columnBrush = brush;
     
             AddLayerInfoItem(layerInfoItem);
         }

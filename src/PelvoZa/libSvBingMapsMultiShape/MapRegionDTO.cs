@@ -3,8 +3,7 @@ using System;
 namespace PelvoZa.libSvBingMapsMultiShape
 {
     /// <summary>
-    /// A region ready to be put on a map layer: its shape, centre and north-west corner (the south-east
-    /// corner that callers pass is not kept: nothing reads it).
+    /// A region ready to be put on a map layer: its shape, centre and north-west/south-east corners.
     /// </summary>
     public class MapRegionDTO
     {
@@ -18,6 +17,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
             this.centerLatY = centerLatY;
             this.northWestLat = northWestLat;
             this.northWestLng = northWestLng;
+            this.southEastLat = southEastLat;
+            this.southEastLng = southEastLng;
         }
 
         #region properties
@@ -28,6 +29,8 @@ namespace PelvoZa.libSvBingMapsMultiShape
         public double centerLatY { get; private set; }
         public double northWestLat { get; private set; }
         public double northWestLng { get; private set; }
+        public double southEastLat { get; private set; }
+        public double southEastLng { get; private set; }
         #endregion
     }
 }
