@@ -113,7 +113,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
             object sender, StartupGetCensusGeometryCompletedEventArgs args)
         {
 
-            if (!IsError("GetCensusGeometryCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetCensusGeometryCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 RaiseGetCensusGeometryCompleted(this, args.Result);
             }
@@ -186,7 +186,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
 
                     client.GetRegionIDsInViewCompleted += ServiceGetRegionIDsInViewCompleted;
 
-                    client.GetRegionIDsInViewAsync(layerID, viewWindow.North, viewWindow.East, viewWindow.South, viewWindow.West);
+                    client.GetRegionIDsInViewAsync(layerID, viewWindow.North, viewWindow.East, viewWindow.South, viewWindow.West, layerID);
                     incrementGetRegionIDsInViewActiveCount(layerID);
                 }
             }
@@ -199,9 +199,9 @@ namespace PelvoZa.libSvOpenDistricts.DataService
         private void ServiceGetRegionIDsInViewCompleted(
             object sender, GetRegionIDsInViewCompletedEventArgs args)
         {
-            decrementGetRegionIDsInViewActiveCount(args.Result.layerID);
+            decrementGetRegionIDsInViewActiveCount((int)args.UserState);
 
-            if (!IsError("GetRegionIDsInViewCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetRegionIDsInViewCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 if (IsGetRegionIDsInViewPendingRequest(args.Result.layerID))
                 {
@@ -476,7 +476,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
             object sender, StartupGetLayersCompletedEventArgs args)
         {
 
-            if (!IsError("GetLayersCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetLayersCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 RaiseGetLayersCompleted(this, args.Result);
             }
@@ -548,7 +548,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
             object sender, StartupGetDistrictPlanTypesCompletedEventArgs args)
         {
 
-            if (!IsError("GetDistrictPlanTypesCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetDistrictPlanTypesCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 RaiseGetDistrictPlanTypeCompleted(this, args.Result);
             }
@@ -845,7 +845,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
 
                     client.GetRegionListShapesCompleted += ServiceGetRegionListShapesCompleted;
 
-                    client.GetRegionListShapesAsync(zoomLevel, layerID, regionIDObCol);
+                    client.GetRegionListShapesAsync(zoomLevel, layerID, regionIDObCol, layerID);
                     incrementGetRegionListShapesActiveCount(layerID);
                 }
             }
@@ -858,9 +858,9 @@ namespace PelvoZa.libSvOpenDistricts.DataService
         private void ServiceGetRegionListShapesCompleted(
             object sender, GetRegionListShapesCompletedEventArgs args)
         {
-            decrementGetRegionListShapesActiveCount(args.Result.layerID);
+            decrementGetRegionListShapesActiveCount((int)args.UserState);
 
-            if (!IsError("GetRegionListShapesCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetRegionListShapesCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 if (IsGetRegionListShapesPendingRequest(args.Result.layerID))
                 {
@@ -1024,7 +1024,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
             object sender, GetLayerDataDictionaryCompletedEventArgs args)
         {
 
-            if (!IsError("GetLayersCompleted", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && !IsError("GetLayersCompleted", args.Error, args.Result, args.Result.errorMessage))
             {
                 RaiseGetLayerDataDictionariesCompleted(this, args.Result);
             }

@@ -228,7 +228,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
         private void GetDistrictDataSummaryCompleted(object sender,
             GetDistrictDataSummaryCompletedEventArgs args) {
             serviceDAL.getDistrictDataSummaryRequestCount -= 1;
-            if (!ServiceDAL.IsError("GetDistrictDataSummaryCompleted", args.Error, args.Result,
+            if (!Log.HandleException(args.Error) && !ServiceDAL.IsError("GetDistrictDataSummaryCompleted", args.Error, args.Result,
                 args.Result.errorMessage)) {
                 try {
                     ReplaceDistrictDataSummary(args.Result);

@@ -59,10 +59,10 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
                 (r, e) => Raise(GetDistrictShapeCompleted, new GetDistrictShapeCompletedEventArgs(r, e)));
         }
 
-        public void GetRegionIDsInViewAsync(int layerID, double north, double east, double south, double west)
+        public void GetRegionIDsInViewAsync(int layerID, double north, double east, double south, double west, object userState = null)
         {
             Post(() => DistrBldrServer.GetRegionIDsInView(layerID, north, east, south, west),
-                (r, e) => Raise(GetRegionIDsInViewCompleted, new GetRegionIDsInViewCompletedEventArgs(r, e)));
+                (r, e) => Raise(GetRegionIDsInViewCompleted, new GetRegionIDsInViewCompletedEventArgs(r, e, userState)));
         }
 
         public void GetCloudFileInfoAsync(string directoryName)
@@ -125,10 +125,10 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
                 (r, e) => Raise(GetRegionListDataCompleted, new GetRegionListDataCompletedEventArgs(r, e)));
         }
 
-        public void GetRegionListShapesAsync(double zoomLevel, int layerID, ObservableCollection<int> regionIDList)
+        public void GetRegionListShapesAsync(double zoomLevel, int layerID, ObservableCollection<int> regionIDList, object userState = null)
         {
             Post(() => DistrBldrServer.GetRegionListShapes(zoomLevel, layerID, regionIDList),
-                (r, e) => Raise(GetRegionListShapesCompleted, new GetRegionListShapesCompletedEventArgs(r, e)));
+                (r, e) => Raise(GetRegionListShapesCompleted, new GetRegionListShapesCompletedEventArgs(r, e, userState)));
         }
 
         public void GetLayerDataDictionaryAsync()
@@ -172,13 +172,13 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
 
     #region Completed event arguments
     /// <summary>
-    /// Generated-proxy style: reading Result when Error is set throws
+    /// Generated-proxy style: reading Result when Error is set throws; UserState is the caller's, as given to XxxAsync
     /// </summary>
     public class DistrBldrCompletedEventArgs<TResult> : AsyncCompletedEventArgs
     {
         private object result;
 
-        public DistrBldrCompletedEventArgs(object result, Exception error) : base(error, false, null)
+        public DistrBldrCompletedEventArgs(object result, Exception error, object userState = null) : base(error, false, userState)
         {
             this.result = result;
         }
@@ -206,7 +206,7 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
     { public GetDistrictShapeCompletedEventArgs(object result, Exception error) : base(result, error) { } }
 
     public class GetRegionIDsInViewCompletedEventArgs : DistrBldrCompletedEventArgs<RegionIDsSTO>
-    { public GetRegionIDsInViewCompletedEventArgs(object result, Exception error) : base(result, error) { } }
+    { public GetRegionIDsInViewCompletedEventArgs(object result, Exception error, object userState = null) : base(result, error, userState) { } }
 
     public class GetCloudFileInfoCompletedEventArgs : DistrBldrCompletedEventArgs<CloudFileInfoSTO>
     { public GetCloudFileInfoCompletedEventArgs(object result, Exception error) : base(result, error) { } }
@@ -239,7 +239,7 @@ namespace PelvoZa.ServiceConn.DistrBldrSvcRef
     { public GetRegionListDataCompletedEventArgs(object result, Exception error) : base(result, error) { } }
 
     public class GetRegionListShapesCompletedEventArgs : DistrBldrCompletedEventArgs<RegionsShapesSTO>
-    { public GetRegionListShapesCompletedEventArgs(object result, Exception error) : base(result, error) { } }
+    { public GetRegionListShapesCompletedEventArgs(object result, Exception error, object userState = null) : base(result, error, userState) { } }
 
     public class GetLayerDataDictionaryCompletedEventArgs : DistrBldrCompletedEventArgs<DataDictionarySTO>
     { public GetLayerDataDictionaryCompletedEventArgs(object result, Exception error) : base(result, error) { } }
