@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 
@@ -27,7 +28,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                 {
                     if (DataGridColumnDescriptionValueType.floatDataType == description.valueType)
                     {
-                        values.Add(gridRow.valuesList[i++].floatValue.ToString());
+                        values.Add(gridRow.valuesList[i++].floatValue.ToString(CultureInfo.InvariantCulture));
                     }
                     else if (DataGridColumnDescriptionValueType.intDataType == description.valueType)
                     {

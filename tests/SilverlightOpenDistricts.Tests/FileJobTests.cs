@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -193,6 +194,27 @@ namespace SilverlightOpenDistricts.Tests
             string csv = Path.Combine(Shell.folder, "summary.csv");
             Shell.Run("click btnFileSaveDataGrid", csv);
             Assert.Equal(rows.Select(r => r.Trim('|', ' ').Replace(" | ", ",")), File.ReadAllLines(csv));
+        }
+
+        [Fact]
+        public void SummaryGridSavesPercentsAsCsvUnderACommaDecimalCulture()
+        {
+            PlanWithVtd93();
+            CriteriaDatasets("Census Minority", "Census Only", "Census Only");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string csv = Path.Combine(Shell.folder, "percents.csv");
+                Shell.Run("click btnFileSaveDataGrid", csv);
+                Assert.All(File.ReadAllLines(csv), l => Assert.Equal(7, l.Split(',').Length));
+                Assert.StartsWith("1,-6166224,100879,16.8", File.ReadAllLines(csv)[1]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                CriteriaDatasets("Census Only", "Census Only", "Census Only");
+            }
         }
 
         [Fact]
