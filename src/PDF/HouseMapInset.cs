@@ -29,7 +29,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                 }
                 return true;
             }
-            set { _isRetrieved = value; }
+            set { foreach (HouseMapLayerRegions item in mapLayerRegionsList) item.isRetrieved = value; }
          }
 
         public HouseMapInset(double originWidthPercent, double originHeightPercent, double rectWidthPercent, double rectHeightPercent,
