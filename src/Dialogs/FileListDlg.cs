@@ -61,7 +61,7 @@ namespace PelvoZa.libSvOpenDistricts.Dialogs
                     {
                         selectedFileName = _fileNameList[fileNameListSelectedIndex].fileName;
                     }
-                    NotifyPropertyChanged("fileOpenFileNameListSelectedIndex");
+                    NotifyPropertyChanged("fileNameListSelectedIndex");
                 }
             }
         }

@@ -47,7 +47,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
 
             // Draw The East & West Letter Labels
             DrawLetter(pdf, compassLetterE,
-                new PDFPoint(compassOrigin.x + compassWidth - compassLetterW.textBoxSize.Width,
+                new PDFPoint(compassOrigin.x + compassWidth - compassLetterE.textBoxSize.Width,
                     compassOrigin.y + compassRadius - (compassLetterE.textBoxSize.Height / 2.0))
                 );
             DrawLetter(pdf, compassLetterW,

@@ -35,6 +35,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                 BitmapSource bs = new BitmapImage();
                 bs.SetSource(sriLogo.Stream);  
                 WriteableBitmap imageBitmap = new WriteableBitmap(bs);
+                sriLogo.Stream.Close();
 
                 //draw image 
                 pdf.DrawImage(imageBitmap, areaImage); 

@@ -123,7 +123,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                 Log.NotifyUser("The Summary Grid criteria you specified doesn't have Census Total Population in it.  " +
                     "District deviation from desired population will not work.");
             }
-            return index;
+            return found ? index : -1;
         }
 
         private static bool IsDataGridColumnTotalPopulation(DataGridColumnDescription col) {
