@@ -123,7 +123,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                 Log.NotifyUser("The Summary Grid criteria you specified doesn't have Census Total Population in it.  " +
                     "District deviation from desired population will not work.");
             }
-            return index;
+            return found ? index : -1;
         }
 
         private static bool IsDataGridColumnTotalPopulation(DataGridColumnDescription col) {
@@ -228,7 +228,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
         private void GetDistrictDataSummaryCompleted(object sender,
             GetDistrictDataSummaryCompletedEventArgs args) {
             serviceDAL.getDistrictDataSummaryRequestCount -= 1;
-            if (!ServiceDAL.IsError("GetDistrictDataSummaryCompleted", args.Error, args.Result,
+            if (!Log.HandleException(args.Error) && !ServiceDAL.IsError("GetDistrictDataSummaryCompleted", args.Error, args.Result,
                 args.Result.errorMessage)) {
                 try {
                     ReplaceDistrictDataSummary(args.Result);

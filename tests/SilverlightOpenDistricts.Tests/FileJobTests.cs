@@ -219,6 +219,27 @@ namespace SilverlightOpenDistricts.Tests
         }
 
         [Fact]
+        public void SummaryGridSavesPercentsAsCsvUnderACommaDecimalCulture()
+        {
+            PlanWithVtd93();
+            CriteriaDatasets("Census Minority", "Census Only", "Census Only");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                string csv = Path.Combine(Shell.folder, "percents.csv");
+                Shell.Run("click btnFileSaveDataGrid", csv);
+                Assert.All(File.ReadAllLines(csv), l => Assert.Equal(7, l.Split(',').Length));
+                Assert.StartsWith("1,-6166224,100879,16.8", File.ReadAllLines(csv)[1]);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                CriteriaDatasets("Census Only", "Census Only", "Census Only");
+            }
+        }
+
+        [Fact]
         public void TargetPopulationMovesTheDeviations()
         {
             // 4 districts: a new plan keeps the target typed while its district count stays the same
