@@ -1092,6 +1092,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             catch (Exception ex)
             {
                 Log.NotifyUser("Error starting Batch PDF print : " + ex.Message);
+                ReleaseDialog(CmdReportsBatchPDF);
             }
         }
         private void StartBatchPDFPrint(bool result)
@@ -1347,6 +1348,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             catch (Exception ex)
             {
                 Log.NotifyUser("Error starting PDF print : " + ex.Message);
+                ReleaseDialog(CmdReportsDistrictPlanPDF);
             }
         }
         private void CmdReportsDistrictPlanPDFDone(bool result)
@@ -1510,7 +1512,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             }
             if (null == args.Result)
             {
-                Log.HandleInternalError("Error getting File Info from service " + args.Error.Message);
+                Log.HandleInternalError("Error getting File Info from service ");
                 ReleaseDialog(CmdFileImportCloud);
                 return;
             }
@@ -2116,9 +2118,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             {
                 // Server error check
                 CheckForServerTimeoutGettingLassoUogIDs(args);
-                // ServiceDAL.IsError covers transport and server errors; only a clean answer is
+                // A transport error is reported before the result is read, a missing result is
+                // skipped, and ServiceDAL.IsError covers server errors; only a clean answer is
                 // turned into UOG entries.
-                if (!ServiceDAL.IsError("GetShapeUogIDsCompleted",args.Error, args.Result, args.Result.errorMessage))
+                if (!Log.HandleException(args.Error) && null != args.Result && !ServiceDAL.IsError("GetShapeUogIDsCompleted",args.Error, args.Result, args.Result.errorMessage))
                 {
                     List<UOG> lassoList = new List<UOG>();
                     foreach (int uogID in args.Result.uogidList)
@@ -2177,7 +2180,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
         /// </summary>
         private static void CheckForServerTimeoutGettingLassoUogIDs(GetShapeUogIDsCompletedEventArgs args)
         {
-            if (null != args)
+            if (null != args && null == args.Error)
             {
                 if (null != args.Result)
                 {
@@ -2287,7 +2290,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             districtBuildRequestCount--;
             serviceDAL.getDistrictShapeRequestCount--;
 
-            if (!ServiceDAL.IsError("GetDistrictShapeCompleted: District ["+args.Result.districtID.ToString()+"Shape can't be drawn - try adding/removing geography to re-generate district shape  : ", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && null != args.Result && !ServiceDAL.IsError("GetDistrictShapeCompleted: District ["+args.Result.districtID.ToString()+"Shape can't be drawn - try adding/removing geography to re-generate district shape  : ", args.Error, args.Result, args.Result.errorMessage))
             {
                 DistrictShapeSTO sto = args.Result;
 
@@ -3800,11 +3803,12 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 
         public void OnPDFMapComplete(object sender, PDFMapCompleteEventArgs args)
         {
-            // The viewer is hidden first. A failure shows the error dialog; a success asks through
-            // PDFSaveDlg whether to save, with the answer going to PDFSaveFile.
+            // The viewer is hidden first. A failure closes the viewer and shows the error dialog; a
+            // success asks through PDFSaveDlg whether to save, with the answer going to PDFSaveFile.
             isPDFViewVisible = false;
             if (!args.IsSuccess)
             {
+                PDFClose();
                 ShowPDFErrorDlg();
             }
             else

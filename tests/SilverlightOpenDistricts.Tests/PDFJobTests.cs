@@ -213,6 +213,20 @@ namespace SilverlightOpenDistricts.Tests
         }
 
         [Fact]
+        public void PlanPrintsAgainWithOneSavePromptAfterAFailedMap()
+        {
+            Click("btnReportsDistrictPlanPDF");
+            Click("OKButton");
+            // the map fails, as HouseMap reports a server error; the error dialog tells the user
+            PDFdocEvents.RaisePDFMapComplete(viewModel.doc, false);
+            Pump();
+            Click("OKButton");
+
+            Assert.Contains("TEST PLAN", Text(PrintPlan("State", null)));
+            Assert.False(Shell.ChildDialogOpen("PDFSaveDlgView"));
+        }
+
+        [Fact]
         public void BatchWritesEveryMapIntoIsolatedStorageAfterTheQuotaDialog()
         {
             NewIsolatedStorage();
