@@ -1170,8 +1170,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 HtmlPage.Window.Navigate(new Uri("PrintView.aspx", UriKind.Relative), "_blank");
                 isFilePrintActive = false;
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                Log.NotifyUser("Unable to open the print view : " + exc.Message);
+                isFilePrintActive = false;
             }
             finally
             {
@@ -1760,7 +1762,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 try
                 {
                     // ExtractKML hands back the parsed KML and fills dojStream and kmlStream
-                    // through ref; the finally block closes both.
+                    // through ref; the finally block closes both and the file's stream.
                     kml kmlObj = KMZ.ExtractKML(fileDataStream, ref dojStream, ref kmlStream);
 
                     // Extract the metadata
@@ -1809,6 +1811,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     {
                         dojStream.Close();
                     }
+                    fileDataStream.Close();
                 }
             }
             else if (fileType == enumDistrictPlanFormatType.DOJ.ToString())
@@ -1824,22 +1827,24 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             else if (fileType == enumDistrictPlanFormatType.ZIP.ToString())
             {
                 importFileStream = fileDataStream;
+                planLoadPlanInfoDlg = new PlanInfoDlg(OnMemberPropertyChanged, DisplayPanelForDialogs,
+                                                        districtPlanTypes);
                 planLoadPlanInfoDlg.Start(DistrictPlanLoadZIPFileAfterInfoDialog);
             }
             else
             {
                 MessageBox.Show("Sorry, don't know how to import files of type [ " + fileType + "]");
-                if(null != importFileStream)
+                if(null != fileDataStream)
                 {
-                    importFileStream.Close();
+                    fileDataStream.Close();
                 }
             }
 
         }
         private void DistrictPlanLoadDOJAfterInfoDialog(bool result)
         {
-            // On OK the parked stream is loaded with the dialog's answers; the dialog reference is
-            // dropped in both cases.
+            // On OK the parked stream is loaded with the dialog's answers, on cancel it is closed;
+            // the dialog reference is dropped in both cases.
             if(result)
             {
                 DistrictPlanLoadDOJFile(
@@ -1848,6 +1853,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     planLoadPlanInfoDlg.planDistrictCount,
                     planLoadPlanInfoDlg.planTypeID,
                     planLoadPlanInfoDlg.planTypeName);
+            }
+            else if (null != importFileStream)
+            {
+                importFileStream.Close();
             }
             planLoadPlanInfoDlg = null;
         }
