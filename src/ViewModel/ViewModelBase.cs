@@ -1092,6 +1092,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             catch (Exception ex)
             {
                 Log.NotifyUser("Error starting Batch PDF print : " + ex.Message);
+                ReleaseDialog(CmdReportsBatchPDF);
             }
         }
         private void StartBatchPDFPrint(bool result)
@@ -1169,8 +1170,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 HtmlPage.Window.Navigate(new Uri("PrintView.aspx", UriKind.Relative), "_blank");
                 isFilePrintActive = false;
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                Log.NotifyUser("Unable to open the print view : " + exc.Message);
+                isFilePrintActive = false;
             }
             finally
             {
@@ -1347,6 +1350,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             catch (Exception ex)
             {
                 Log.NotifyUser("Error starting PDF print : " + ex.Message);
+                ReleaseDialog(CmdReportsDistrictPlanPDF);
             }
         }
         private void CmdReportsDistrictPlanPDFDone(bool result)
@@ -1510,7 +1514,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             }
             if (null == args.Result)
             {
-                Log.HandleInternalError("Error getting File Info from service " + args.Error.Message);
+                Log.HandleInternalError("Error getting File Info from service ");
                 ReleaseDialog(CmdFileImportCloud);
                 return;
             }
@@ -1758,7 +1762,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 try
                 {
                     // ExtractKML hands back the parsed KML and fills dojStream and kmlStream
-                    // through ref; the finally block closes both.
+                    // through ref; the finally block closes both and the file's stream.
                     kml kmlObj = KMZ.ExtractKML(fileDataStream, ref dojStream, ref kmlStream);
 
                     // Extract the metadata
@@ -1807,6 +1811,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     {
                         dojStream.Close();
                     }
+                    fileDataStream.Close();
                 }
             }
             else if (fileType == enumDistrictPlanFormatType.DOJ.ToString())
@@ -1822,22 +1827,24 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             else if (fileType == enumDistrictPlanFormatType.ZIP.ToString())
             {
                 importFileStream = fileDataStream;
+                planLoadPlanInfoDlg = new PlanInfoDlg(OnMemberPropertyChanged, DisplayPanelForDialogs,
+                                                        districtPlanTypes);
                 planLoadPlanInfoDlg.Start(DistrictPlanLoadZIPFileAfterInfoDialog);
             }
             else
             {
                 MessageBox.Show("Sorry, don't know how to import files of type [ " + fileType + "]");
-                if(null != importFileStream)
+                if(null != fileDataStream)
                 {
-                    importFileStream.Close();
+                    fileDataStream.Close();
                 }
             }
 
         }
         private void DistrictPlanLoadDOJAfterInfoDialog(bool result)
         {
-            // On OK the parked stream is loaded with the dialog's answers; the dialog reference is
-            // dropped in both cases.
+            // On OK the parked stream is loaded with the dialog's answers, on cancel it is closed;
+            // the dialog reference is dropped in both cases.
             if(result)
             {
                 DistrictPlanLoadDOJFile(
@@ -1846,6 +1853,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     planLoadPlanInfoDlg.planDistrictCount,
                     planLoadPlanInfoDlg.planTypeID,
                     planLoadPlanInfoDlg.planTypeName);
+            }
+            else if (null != importFileStream)
+            {
+                importFileStream.Close();
             }
             planLoadPlanInfoDlg = null;
         }
@@ -2116,9 +2127,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             {
                 // Server error check
                 CheckForServerTimeoutGettingLassoUogIDs(args);
-                // ServiceDAL.IsError covers transport and server errors; only a clean answer is
+                // A transport error is reported before the result is read, a missing result is
+                // skipped, and ServiceDAL.IsError covers server errors; only a clean answer is
                 // turned into UOG entries.
-                if (!ServiceDAL.IsError("GetShapeUogIDsCompleted",args.Error, args.Result, args.Result.errorMessage))
+                if (!Log.HandleException(args.Error) && null != args.Result && !ServiceDAL.IsError("GetShapeUogIDsCompleted",args.Error, args.Result, args.Result.errorMessage))
                 {
                     List<UOG> lassoList = new List<UOG>();
                     foreach (int uogID in args.Result.uogidList)
@@ -2177,7 +2189,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
         /// </summary>
         private static void CheckForServerTimeoutGettingLassoUogIDs(GetShapeUogIDsCompletedEventArgs args)
         {
-            if (null != args)
+            if (null != args && null == args.Error)
             {
                 if (null != args.Result)
                 {
@@ -2287,7 +2299,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             districtBuildRequestCount--;
             serviceDAL.getDistrictShapeRequestCount--;
 
-            if (!ServiceDAL.IsError("GetDistrictShapeCompleted: District ["+args.Result.districtID.ToString()+"Shape can't be drawn - try adding/removing geography to re-generate district shape  : ", args.Error, args.Result, args.Result.errorMessage))
+            if (!Log.HandleException(args.Error) && null != args.Result && !ServiceDAL.IsError("GetDistrictShapeCompleted: District ["+args.Result.districtID.ToString()+"Shape can't be drawn - try adding/removing geography to re-generate district shape  : ", args.Error, args.Result, args.Result.errorMessage))
             {
                 DistrictShapeSTO sto = args.Result;
 
@@ -3800,11 +3812,12 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 
         public void OnPDFMapComplete(object sender, PDFMapCompleteEventArgs args)
         {
-            // The viewer is hidden first. A failure shows the error dialog; a success asks through
-            // PDFSaveDlg whether to save, with the answer going to PDFSaveFile.
+            // The viewer is hidden first. A failure closes the viewer and shows the error dialog; a
+            // success asks through PDFSaveDlg whether to save, with the answer going to PDFSaveFile.
             isPDFViewVisible = false;
             if (!args.IsSuccess)
             {
+                PDFClose();
                 ShowPDFErrorDlg();
             }
             else
