@@ -100,13 +100,6 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
         {
             if (criteriaDatasetName != newCriteriaDatasetName)
             {
-                if (datasetCriteriaList != null)
-                {
-                    foreach (CriteriaDatasetDTO datasetMember in datasetCriteriaList)
-                    {
-                        datasetMember.PropertyChanged -= new PropertyChangedEventHandler(datasetMember_PropertyChanged);
-                    }
-                }
                 datasetCriteriaList = CriteriaDatasetManager.Subscribe(newCriteriaDatasetName, RegionFill.CriteriaSubscriberName);
                 criteriaDatasetName = newCriteriaDatasetName;
 

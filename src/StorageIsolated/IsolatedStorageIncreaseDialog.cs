@@ -30,7 +30,7 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                 long dataLength = fileData.Length;
                 long userStoreAvailableSpace = userStore.AvailableFreeSpace;
                 // check to see if you need more space
-                if (userStoreAvailableSpace < dataLength)
+                if (userStoreAvailableSpace <= dataLength)
                 {
                     IsolatedStorageIncreaseDialogWindow isolatedStrgIncreaseWindow = new IsolatedStorageIncreaseDialogWindow();
                     isolatedStrgIncreaseWindow.fileName = fileName;

@@ -77,6 +77,9 @@ namespace SilverlightOpenDistricts.Tests
             {
                 long quota = store.Quota;
                 byte[] data = new byte[store.AvailableFreeSpace + 100000];
+                // exactly the free space asks too
+                Assert.False(IsolatedStorageManager.SaveData(new byte[store.AvailableFreeSpace], "SnapShotDirectory", "Big.obj"));
+                Shell.Run("click CancelButton");
 
                 Assert.False(IsolatedStorageManager.SaveData(data, "SnapShotDirectory", "Big.obj"));
                 Assert.True(Shell.ChildDialogOpen("IsolatedStorageIncreaseDialogWindow"));
