@@ -67,7 +67,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
                     else
                     {
                         MessageBox.Show("Error reading the file, can't extract the data from the line [" + input + "]");
-                        break;
+                        return retVal;
                     }
                 }
 

@@ -383,7 +383,7 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
                         float percent2 = ((((float)data3) / (((float)data4))) * 100);
                         if (percent2 == 0)
                         {
-                            regionComputedDataValueFloat = 0;
+                            regionComputedDataValueFloat = percent1;
                         }
                         else
                         {

@@ -781,8 +781,6 @@ namespace PelvoZa.libSvOpenDistricts.DataService
             }
             catch (Exception ex)
             {
-                regionListDataRequestActiveCount -= 1;
-
                 MessageBox.Show(ex.Message);
             }
         }

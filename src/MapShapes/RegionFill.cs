@@ -9,6 +9,7 @@ using PelvoZa.libSvOpenDistricts.Criteria;
 using System.Linq;
 using PelvoZa.libSvUIControls;
 using PelvoZa.libSvUtilities;
+using PelvoZa.libSvUtilities.Logging;
 
 namespace PelvoZa.libSvOpenDistricts.MapShapes
 {
@@ -154,7 +155,9 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
                     LoadLayerMinMax(layerID, dictionaryID, minDataItem, maxDataitem);
                 }
                 catch (Exception exc)
-                { }
+                {
+                    Log.RecordNonFatalError("Unable to get the min and max of dictionary " + dictionaryID + " on layer " + layerID + " : " + exc.Message);
+                }
 
 
             }

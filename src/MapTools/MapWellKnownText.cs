@@ -14,6 +14,13 @@ namespace PelvoZa.libSvOpenDistricts.MapTools
             {
                 return null;
             }
+            // work on a copy, so the caller's shape keeps its points
+            LocationCollection locationCopy = new LocationCollection();
+            foreach (Location location in locationCollection)
+            {
+                locationCopy.Add(location);
+            }
+            locationCollection = locationCopy;
             for ( int i = 0; i < locationCollection.Count - 1; )
             {
                 if (locationCollection[i] == locationCollection[i+1])

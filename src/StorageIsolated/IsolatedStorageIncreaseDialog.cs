@@ -25,6 +25,10 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
         /// </summary>
         public void SaveToIsolatedStorageWithDialog(string fileDirectory, string fileName, bool isFileDataString, string fileDataString, Byte[] fileData)
         {
+            if (isFileDataString)
+            {
+                fileData = System.Text.Encoding.UTF8.GetBytes(fileDataString);  // the bytes the string save writes, for the space it needs
+            }
             using (IsolatedStorageFile userStore = IsolatedStorageFile.GetUserStoreForSite())
             {
                 long dataLength = fileData.Length;
@@ -76,7 +80,9 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                     try
                     {
                         userStore.IncreaseQuotaTo(isolatedStrgIncreaseWindow.fileData.Length + userStore.Quota);
-                        bool doesFileExistAndIsRemoved = IsolatedStorageManager.SaveData(isolatedStrgIncreaseWindow.fileData, isolatedStrgIncreaseWindow.fileDirectory, isolatedStrgIncreaseWindow.fileName);
+                        bool doesFileExistAndIsRemoved = isolatedStrgIncreaseWindow.isFileDataString
+                            ? IsolatedStorageManager.SaveData(isolatedStrgIncreaseWindow.fileDataString, isolatedStrgIncreaseWindow.fileDirectory, isolatedStrgIncreaseWindow.fileName)
+                            : IsolatedStorageManager.SaveData(isolatedStrgIncreaseWindow.fileData, isolatedStrgIncreaseWindow.fileDirectory, isolatedStrgIncreaseWindow.fileName);
                         if (false == doesFileExistAndIsRemoved)
                         {
                             MessageBox.Show("Unable to store file in local isolated storage");

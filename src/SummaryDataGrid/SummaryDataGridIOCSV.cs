@@ -14,7 +14,8 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
             StreamWriter sw = new StreamWriter(csvMemoryStream);
 
             // write header
-            var header = from descr in summaryDataGrid.summaryDataGridColumnDescriptionList select descr.header;
+            var header = from descr in summaryDataGrid.summaryDataGridColumnDescriptionList
+                         select (descr.header.Contains(",") || descr.header.Contains("\"")) ? "\"" + descr.header.Replace("\"", "\"\"") + "\"" : descr.header;
             var headerList = new List<string>();
             headerList.AddRange(header);
             sw.WriteLine(string.Join(",", headerList));

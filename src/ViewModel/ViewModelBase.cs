@@ -1605,12 +1605,12 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 
                     // get the file name.  Look for '.KMZ' or '.DOJ'
                     String[] tokens = args.Result.fileInfo.fileName.Split('.');
-                    // The text after the first dot is passed as the extension, so plan.kmz yields
+                    // The text after the last dot is passed as the extension, so my.plan.kmz yields
                     // kmz, which DistrictPlanLoadFile uppercases to KMZ. A name with no dot is
                     // skipped without a message.
                     if (tokens.Length > 1)
                     {
-                        DistrictPlanLoadFile(fileDataStream, args.Result.fileInfo.fileName, tokens[1]);
+                        DistrictPlanLoadFile(fileDataStream, args.Result.fileInfo.fileName, tokens[tokens.Length - 1]);
                     }
                 }
                 catch (Exception ex)
@@ -1666,9 +1666,9 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
 
         public void OnRegionFillPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Only isRegionFillOn matters; it changes whether the shaded-build command should be
+            // Only showFill matters; it changes whether the shaded-build command should be
             // enabled, so its CanExecuteChanged is raised.
-            if (e.PropertyName == "isRegionFillOn")
+            if (e.PropertyName == "showFill")
             {
                 this.CmdBuildShaded.RaiseCanExecuteChanged();
             }
@@ -3263,10 +3263,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
         #region Command CmdBuildShaded
         private bool CmdBuildShadedCanExecute(object parameter)
         {
-            // Shaded build needs the district fill shown and the selected build layer visible.
+            // Shaded build needs the region fill shown and the selected build layer visible.
             // OnRegionFillPropertyChanged raises this command's CanExecuteChanged when region fill
             // is toggled.
-            if (districtFill.showFill & !isSelectedBuildLayerHidden)
+            if (regionFill.showFill & !isSelectedBuildLayerHidden)
                 return true;
             return false;
         }

@@ -131,11 +131,11 @@ namespace SilverlightOpenDistricts.Tests
             string doj = Save("DOJ", "cloud.doj");
             string folder = Path.Combine(Shell.folder, "cloud", "CurrentPlans");
             File.Copy(doj, Path.Combine(folder, "plain.doj"), true);
-            using (FileStream gz = File.Create(Path.Combine(folder, "packed.doj.gz")))
+            using (FileStream gz = File.Create(Path.Combine(folder, "packed.doj")))
             using (GZipStream zip = new GZipStream(gz, CompressionMode.Compress))
                 zip.Write(File.ReadAllBytes(doj));
 
-            foreach (string file in new[] { "plain.doj", "packed.doj.gz" })
+            foreach (string file in new[] { "plain.doj", "packed.doj" })
             {
                 Shell.NewPlan("5");
                 Shell.Run("click btnFileImportCloud");

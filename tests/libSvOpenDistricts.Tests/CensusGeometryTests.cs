@@ -71,15 +71,15 @@ namespace PelvoZa.libSvOpenDistricts.Tests
         }
 
         [Fact]
-        public void DojLoadStopsAtAMalformedLine()
+        public void DojLoadRefusesAFileWithAMalformedLine()
         {
             TestShell.NewPlan(2);
             List<CensusGeometryNode> blocks = TestShell.Blocks(TestShell.County().childNodeList[0]);
             string doj = blocks[0].doj00 + ",1\nnot a block line\n" + blocks[1].doj00 + ",2\n";
 
-            Assert.True(cg.FromDOJ(Reader(doj), 2));
+            Assert.False(cg.FromDOJ(Reader(doj), 2));
 
-            Assert.Equal(1, blocks[0].districtID);
+            Assert.Equal(0, blocks[0].districtID);
             Assert.Equal(0, blocks[1].districtID);
         }
 
