@@ -65,12 +65,7 @@ namespace PelvoZa.libSvOpenDistricts.MapTools
 
         public string GetWKT()
         {
-            LocationCollection locations = new LocationCollection();
-            foreach (Location location in lastLassoLocations)
-            {
-                locations.Add(location);
-            }
-            return MapWellKnownText.WktFromLocations(locations);
+            return MapWellKnownText.WktFromLocations(lastLassoLocations);
         }
 
         public void Hide()
