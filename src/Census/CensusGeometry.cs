@@ -230,8 +230,8 @@ namespace PelvoZa.libSvOpenDistricts.Census
 
             CensusGeometryDTO dto = new CensusGeometryDTO();
             dto.uogID = 0;
-            dto.uogType = -1;
-            dto.parentUogID = -2;
+            dto.uogType = CensusGeometryConstants.censusRootNodeUogType;
+            dto.parentUogID = CensusGeometryConstants.noParentNode;
 
             var cgn = new CensusGeometryNode(dto);
             censusGeometryNodeList.Add(cgn);
@@ -266,11 +266,11 @@ namespace PelvoZa.libSvOpenDistricts.Census
         private void CheckPlanComplete() 
         {
             blocksRemaining = censusGeometryNodeList
-                .Where(node => node.districtID == 0 & node.uogType == 0)
+                .Where(node => node.districtID == CensusGeometryConstants.unassignedDistrictID & node.uogType == CensusGeometryConstants.censusBlockUogType)
                 .Select(node => node.districtID).Count();
 
             splitVTDs = censusGeometryNodeList
-                .Where(node => node.districtID == -1 & node.uogType == 1)
+                .Where(node => node.districtID == CensusGeometryConstants.multiDistrictID & node.uogType == CensusGeometryConstants.censusVTDUogType)
                 .Select(node => node.districtID).Count();
                     
         }
@@ -309,7 +309,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
         {
             foreach (CensusGeometryNode node in nodeLockList)
             {
-                if (node.districtID != 0 & node.districtID != -1)
+                if (node.districtID != CensusGeometryConstants.unassignedDistrictID & node.districtID != CensusGeometryConstants.multiDistrictID)
                 {
                     node.isLocked = newLockValue;
                 }
@@ -327,7 +327,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
             // resets district and lock to false
             for (int x = 0; x < censusGeometryNodeList.Count; x++)
             {
-                censusGeometryNodeList[x].districtID = 0;
+                censusGeometryNodeList[x].districtID = CensusGeometryConstants.unassignedDistrictID;
                 censusGeometryNodeList[x].isLocked = false;
             }
 
@@ -364,7 +364,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
             // check to make sure they are all "blocks"
             int errorCount = blockOnlyUogIDList.Join(censusGeometryNodeList, uogID => uogID,
                 node => node.uogID, (uogID, node) => new { uogID, node })
-                .Where(e => e.node.uogType != 0).Select(e => e.node.uogID).Count();
+                .Where(e => e.node.uogType != CensusGeometryConstants.censusBlockUogType).Select(e => e.node.uogID).Count();
 
             if (errorCount > 0)
             {
@@ -391,7 +391,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
                 }
             }
 
-            UpdateNodeListAfterBypass(0);
+            UpdateNodeListAfterBypass(CensusGeometryConstants.censusBlockUogType);
             CheckPlanComplete();
         }
 
@@ -407,7 +407,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
             {
                 uogDistrict.hasChildren = false;
                 uogDistrict.allChildrenInSameDistrict = true;
-                uogDistrict.allChildrenDistrictID = -1;
+                uogDistrict.allChildrenDistrictID = CensusGeometryConstants.multiDistrictID;
             }
             else if (childNodesIDList.Count() == 1)
             {
@@ -419,7 +419,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
             {
                 uogDistrict.hasChildren = true;
                 uogDistrict.allChildrenInSameDistrict = false;
-                uogDistrict.allChildrenDistrictID = -1;
+                uogDistrict.allChildrenDistrictID = CensusGeometryConstants.multiDistrictID;
             }
 
             return uogDistrict;
@@ -444,7 +444,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
         {
             List<CensusGeometryNode> subList = new List<CensusGeometryNode>();
 
-            if (censusGeometryNodeList[uogID].uogType == 0)
+            if (censusGeometryNodeList[uogID].uogType == CensusGeometryConstants.censusBlockUogType)
             {
                 CensusGeometryNode block = new CensusGeometryNode();
                 block.uogID = uogID;
@@ -466,7 +466,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
 
         private void GetUnlockedUogDistricts(ref List<int> districtList, int uogID)
         {
-            if (censusGeometryNodeList[uogID].districtID == -1)
+            if (censusGeometryNodeList[uogID].districtID == CensusGeometryConstants.multiDistrictID)
             {
                 foreach (CensusGeometryNode node in censusGeometryNodeList[uogID].childNodeList)
                 {
@@ -523,7 +523,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
 
         public bool IsDistrictUogIDListBlocksOnly(List<DistrictToUogIDStruct> districtUogIDList)
         {
-            return (districtUogIDList.Where(node => node.uogType != 0).Count() == 0);
+            return (districtUogIDList.Where(node => node.uogType != CensusGeometryConstants.censusBlockUogType).Count() == 0);
         }
 
 
@@ -601,7 +601,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
                     censusGeometryNodeList[assignment.uogID].districtID = assignment.districtID;
                 }
 
-                UpdateNodeListAfterBypass(0);
+                UpdateNodeListAfterBypass(CensusGeometryConstants.censusBlockUogType);
                 CheckPlanComplete();
 
                 return true;
@@ -613,13 +613,13 @@ namespace PelvoZa.libSvOpenDistricts.Census
         {
             foreach (CensusGeometryNode node in censusGeometryNodeList)
             {
-                if (node.uogType == 0)
+                if (node.uogType == CensusGeometryConstants.censusBlockUogType)
                 {
-                    node.districtID = 0; // census blocks
+                    node.districtID = CensusGeometryConstants.unassignedDistrictID; // census blocks
                 }
                 else
                 {
-                    node.districtID = -1; // any VTD, county, or vd (any split area)
+                    node.districtID = CensusGeometryConstants.multiDistrictID; // any VTD, county, or vd (any split area)
                 }
             }
         }

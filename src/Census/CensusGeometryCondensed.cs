@@ -70,7 +70,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
 
         }
 
-        private static void GetDistrictNodes(ref List<List<int>> listOfDistrictUogIDst, int parentNodeIndex, List<CensusGeometryNode> censusGeometryNodeList)
+        private static void GetDistrictNodes(ref List<List<int>> listOfDistrictsUogIDs, int parentNodeIndex, List<CensusGeometryNode> censusGeometryNodeList)
         {
             int district;
             foreach (CensusGeometryNode childUog in censusGeometryNodeList[parentNodeIndex].childNodeList)
@@ -78,12 +78,12 @@ namespace PelvoZa.libSvOpenDistricts.Census
                 district = childUog.districtID;
                 if (district >= 0)    //don't bother with the unassigned uogs
                 {
-                    listOfDistrictUogIDst[district].Add(childUog.uogID);
+                    listOfDistrictsUogIDs[district].Add(childUog.uogID);
                 }
                 else
                 {
                     GetDistrictNodes(
-                        ref listOfDistrictUogIDst,
+                        ref listOfDistrictsUogIDs,
                         childUog.uogID,
                         censusGeometryNodeList);
                 }

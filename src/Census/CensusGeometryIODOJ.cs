@@ -14,15 +14,15 @@ namespace PelvoZa.libSvOpenDistricts.Census
         {
             MemoryStream fileStream = new MemoryStream();
 
-            bool firstTime = false;
+            bool isRootNodeSkipped = false;
 
             foreach (CensusGeometryNode item in censusGeometry.censusGeometryNodeList)
             {
-                if (firstTime)
+                if (isRootNodeSkipped)
                 {
                     if (item.uogType == (int)enumUOGType.CENSUSBLOCKS)
                     {
-                        if (item.districtID != 0)
+                        if (item.districtID != CensusGeometryConstants.unassignedDistrictID)
                         {
                                 string data = item.doj00 + "," + item.districtID + System.Environment.NewLine;
                                 Byte[] dataBytes = (new System.Text.UTF8Encoding()).GetBytes(data);
@@ -31,7 +31,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
                         }
                     }
                 }
-                else firstTime = true;
+                else isRootNodeSkipped = true;
             }
 
             return fileStream;

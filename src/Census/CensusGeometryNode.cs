@@ -32,7 +32,7 @@ namespace PelvoZa.libSvOpenDistricts.Census
         private bool   _isLocked = false;
         private int    _parentuogID;
         private List<CensusGeometryNode> _childNodeList;
-        private int    _districtID = 0 ;
+        private int    _districtID = CensusGeometryConstants.unassignedDistrictID ;
         private string _doj00;
         private int    _uogID;
         private int    _uogType;
@@ -108,8 +108,8 @@ namespace PelvoZa.libSvOpenDistricts.Census
         {   
             #region valid parameters
 
-            if ( -1 == (int)dto.parentUogID ) 
-                parentuogID = -1;
+            if ( databaseNull == dto.parentUogID ) 
+                parentuogID = databaseNull;
             else
                 parentuogID = dto.parentUogID;
 
@@ -122,11 +122,11 @@ namespace PelvoZa.libSvOpenDistricts.Census
             }
              
             doj00 = dto.doj00;
-            uogID = (int)dto.uogID;
-            uogType = (int)dto.uogType;
-            layerID = (int)dto.layerID;
-            regionID = (int)dto.regionID;            
-            districtID = 0;
+            uogID = dto.uogID;
+            uogType = dto.uogType;
+            layerID = dto.layerID;
+            regionID = dto.regionID;            
+            districtID = CensusGeometryConstants.unassignedDistrictID;
 
             #endregion valid parameters 
         }
