@@ -78,16 +78,16 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
 
             var layersToRetrieve = (from criteria in criteriaDictionaryList select criteria.layerID).Distinct();
 
-            SourceDataSpecificationDTO newSpecList;
+            SourceDataSpecificationDTO newSpec;
             IEnumerable<int> dataDictionaryIDforLayer;
             foreach (int layerID in layersToRetrieve)
             {
-                newSpecList  = new SourceDataSpecificationDTO();
+                newSpec  = new SourceDataSpecificationDTO();
                 dataDictionaryIDforLayer = (from criteria in criteriaDictionaryList where criteria.layerID == layerID select criteria.dictionaryID).Distinct();
 
-                newSpecList.sourceLayerID   = layerID;
-                newSpecList.dictionaryIDList = dataDictionaryIDforLayer.ToList();
-                dataList.Add(newSpecList);
+                newSpec.sourceLayerID   = layerID;
+                newSpec.dictionaryIDList = dataDictionaryIDforLayer.ToList();
+                dataList.Add(newSpec);
             }
             return dataList;
         }
@@ -111,7 +111,7 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
                 if (criteriaItem.isQueryCriteria)
                 {
                     var computedValue = 0;
-                    results.Add( PelvoZa.libSvOpenDistricts.Criteria.CriteriaDataset.EvaluateCriteria(regionData, criteriaItem, true, out computedValue));
+                    results.Add( EvaluateCriteria(regionData, criteriaItem, true, out computedValue));
                 }
             }
             foreach (var item in results)
@@ -455,7 +455,7 @@ namespace PelvoZa.libSvOpenDistricts.Criteria
             // of the criteria
             criteriaDataList = (from crit in criteria.dictionaryList
                                 join data in regionData
-                                    on new { n1 = crit.layerID, n2 = crit.dictionaryID } equals new { n1 = data.sourceLayerID, n2 = data.dictionaryID }
+                                    on new { layerID = crit.layerID, dictionaryID = crit.dictionaryID } equals new { layerID = data.sourceLayerID, dictionaryID = data.dictionaryID }
                                 select new QueryCriteriaData(data.sourceLayerID, data.regionID, data.dictionaryID, data.dataValue)
                                 ).ToList<QueryCriteriaData>();
 

@@ -39,10 +39,8 @@ namespace PelvoZa.libSvOpenDistricts.DataDictionary
 
         public static DataDictionaryDTO GetDictionaryIDInfo(int layerID, int dictionaryID)
         {
-            DataDictionaryDTO dictDTO = _layersDataDictionaryInstance.layersDataDictionaryList.
+            return _layersDataDictionaryInstance.layersDataDictionaryList.
                 Where(dict => dict.dictionaryID == dictionaryID).First();
-
-            return dictDTO;
         }
 
         bool _isLayersDataDictionaryInitializeCompleted = false;

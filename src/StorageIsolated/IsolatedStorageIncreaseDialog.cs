@@ -49,16 +49,16 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                 else
                 {
                     // save the file
-                    bool doesFileExistAndIsRemoved = false;
+                    bool isSaved = false;
                     if (isFileDataString)
                     {
-                        doesFileExistAndIsRemoved = IsolatedStorageManager.SaveData(fileDataString, fileDirectory, fileName);
+                        isSaved = IsolatedStorageManager.SaveData(fileDataString, fileDirectory, fileName);
                     }
                     else
                     {
-                        doesFileExistAndIsRemoved = IsolatedStorageManager.SaveData(fileData, fileDirectory, fileName);
+                        isSaved = IsolatedStorageManager.SaveData(fileData, fileDirectory, fileName);
                     }
-                    if (false == doesFileExistAndIsRemoved )
+                    if (false == isSaved )
                     {
                         MessageBox.Show("Sorry, save failed");
                     }
@@ -80,10 +80,10 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
                     try
                     {
                         userStore.IncreaseQuotaTo(isolatedStrgIncreaseWindow.fileData.Length + userStore.Quota);
-                        bool doesFileExistAndIsRemoved = isolatedStrgIncreaseWindow.isFileDataString
+                        bool isSaved = isolatedStrgIncreaseWindow.isFileDataString
                             ? IsolatedStorageManager.SaveData(isolatedStrgIncreaseWindow.fileDataString, isolatedStrgIncreaseWindow.fileDirectory, isolatedStrgIncreaseWindow.fileName)
                             : IsolatedStorageManager.SaveData(isolatedStrgIncreaseWindow.fileData, isolatedStrgIncreaseWindow.fileDirectory, isolatedStrgIncreaseWindow.fileName);
-                        if (false == doesFileExistAndIsRemoved)
+                        if (false == isSaved)
                         {
                             MessageBox.Show("Unable to store file in local isolated storage");
                         }

@@ -156,8 +156,8 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
             //get all directories
             List<string> directories = new List<string>();
             using IsolatedStorageFile iStore = IsolatedStorageFile.GetUserStoreForSite();
-            string[] temArray = iStore.GetDirectoryNames("*");
-            foreach (string dir in temArray)
+            string[] directoryNames = iStore.GetDirectoryNames("*");
+            foreach (string dir in directoryNames)
             {
                 directories.Add(dir);
             }
@@ -284,8 +284,6 @@ namespace PelvoZa.libSvOpenDistricts.StorageIsolated
 
         internal static bool ReserveStorageSpace(long bytesToReserve)
         {
-            long megabytesToReserve = bytesToReserve / 1000000;
-
             if (CheckStorageSize(bytesToReserve))
             {
                 return true;
