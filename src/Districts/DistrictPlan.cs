@@ -59,8 +59,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
             }
 
             kml kmlFile = DistrictPlanDataContract.BuildKML(this);
-            MemoryStream fileStream = kml.Serialize(kmlFile);
-            return fileStream;
+            return kml.Serialize(kmlFile);
         }
 
         public void SetupFileImport(out string filter)
@@ -505,9 +504,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
         public bool LoadDistrictPlanFromDOJ(StreamReader importFileStreamReader, int districtCount)
         {
-            bool isValidDistrictPlan = CensusGeometryIODOJ.FromDOJ(censusGeometry, importFileStreamReader, districtCount);
-            
-            return isValidDistrictPlan;
+            return CensusGeometryIODOJ.FromDOJ(censusGeometry, importFileStreamReader, districtCount);
         }
 
         public string GetDistrictFromRegionID(int layerID, int regionID)
@@ -530,7 +527,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
         public bool DistrictCut()
         {
             List<UOG> uogIDList = GetDistrictUogIDs(districtCount, districtSelectedIndex);
-            if (MoveShapesToNewDistrict(0, uogIDList) == true)
+            if (MoveShapesToNewDistrict(CensusGeometryConstants.unassignedDistrictID, uogIDList) == true)
             {
                 districtClipboard.SaveDistrictsToClipboard(uogIDList);
                 return true;
@@ -670,15 +667,12 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                 {
                     if (this.districtList[selectedDistrict].subShapeMetadataList != null)
                     {
-                        DistrictSubShapeMetadata subShape;
-                        foreach (DistrictSubShapeMetadata subShapeWork in this.districtList[selectedDistrict].subShapeMetadataList)
+                        foreach (DistrictSubShapeMetadata subShape in this.districtList[selectedDistrict].subShapeMetadataList)
                         {
-                            subShape = subShapeWork;
                             this.selectedDistrictSubShapeList.Add(subShape);
                         }
-                        foreach (DistrictSubShapeMetadata subShapeWork in this.districtList[selectedDistrict].subShapeHoleMetadataList)
+                        foreach (DistrictSubShapeMetadata subShape in this.districtList[selectedDistrict].subShapeHoleMetadataList)
                         {
-                            subShape = subShapeWork;
                             this.selectedDistrictHoleList.Add(subShape);
                         }
                         NotifyPropertyChanged("selectedDistrictSubShapeList");
@@ -749,13 +743,13 @@ namespace PelvoZa.libSvOpenDistricts.Districts
         {
             try
             {
-                List<CensusGeometryNode> uogTest = censusGeometry.GetCensusBlocksFromUogIDList(uogIDList);
-                List<CensusGeometryNode> cleanList = uogTest.Where(node => node.isLocked==false).ToList();
+                List<CensusGeometryNode> censusBlockList = censusGeometry.GetCensusBlocksFromUogIDList(uogIDList);
+                List<CensusGeometryNode> cleanList = censusBlockList.Where(node => node.isLocked==false).ToList();
                 this.changedDistrictsList.Clear();
 
 
-                List<int> tempList = cleanList.Where(node => ((node.districtID != 0) && (node.districtID != -1)) ).Select(node => node.districtID).Distinct().ToList();
-                foreach (int i in tempList) {
+                List<int> sourceDistrictIDs = cleanList.Where(node => ((node.districtID != CensusGeometryConstants.unassignedDistrictID) && (node.districtID != CensusGeometryConstants.multiDistrictID)) ).Select(node => node.districtID).Distinct().ToList();
+                foreach (int i in sourceDistrictIDs) {
                     this.changedDistrictsList.Add(i);
                 }
                
@@ -768,7 +762,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                 
 
                 if (cleanList.Where(node => node.districtID != targetDistrictID).Select(node => node.districtID).Count() == 0) {
-                    targetDistrictID = 0;                
+                    targetDistrictID = CensusGeometryConstants.unassignedDistrictID;                
                 }                
 
 

@@ -109,20 +109,20 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                     placemark.MultiGeometry[shape] = new kmlDocumentPlacemarkMultiGeometry();
 
                     placemark.MultiGeometry[shape].Polygon = new kmlDocumentPlacemarkMultiGeometryPolygon[districtPlan.districtList[districtID].districtMultiMapShape.Vertices.Count];
-                    int i2 = 0;
-                    foreach (LocationCollection foo in districtPlan.districtList[districtID].districtMultiMapShape.Vertices)
+                    int polygonIndex = 0;
+                    foreach (LocationCollection ring in districtPlan.districtList[districtID].districtMultiMapShape.Vertices)
                     {
                         List<string> coords = new List<string>();
-                        foreach (Location p in foo)
+                        foreach (Location p in ring)
                         {
                             coords.Add(p.Longitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture) + "," + p.Latitude.ToString(LatLongFormatString, CultureInfo.InvariantCulture));
                         }
 
-                        placemark.MultiGeometry[shape].Polygon[i2] = new kmlDocumentPlacemarkMultiGeometryPolygon();
-                        placemark.MultiGeometry[shape].Polygon[i2].outerBoundaryIs = new kmlDocumentPlacemarkMultiGeometryPolygonOuterBoundaryIs();
-                        placemark.MultiGeometry[shape].Polygon[i2].outerBoundaryIs.linearRing = new kmlDocumentPlacemarkMultiGeometryPolygonOuterBoundaryIsLinearRing();
-                        placemark.MultiGeometry[shape].Polygon[i2].outerBoundaryIs.linearRing.coordinates = String.Join(" ", coords);
-                        i2++;
+                        placemark.MultiGeometry[shape].Polygon[polygonIndex] = new kmlDocumentPlacemarkMultiGeometryPolygon();
+                        placemark.MultiGeometry[shape].Polygon[polygonIndex].outerBoundaryIs = new kmlDocumentPlacemarkMultiGeometryPolygonOuterBoundaryIs();
+                        placemark.MultiGeometry[shape].Polygon[polygonIndex].outerBoundaryIs.linearRing = new kmlDocumentPlacemarkMultiGeometryPolygonOuterBoundaryIsLinearRing();
+                        placemark.MultiGeometry[shape].Polygon[polygonIndex].outerBoundaryIs.linearRing.coordinates = String.Join(" ", coords);
+                        polygonIndex++;
                     }
 
                     placemark.MultiGeometry[shape].Point = new kmlPoint[1];
@@ -321,12 +321,12 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                             // build up the multimap shape
                             LocationCollection mapShape = new LocationCollection();
                             string coordString = polygon.outerBoundaryIs.linearRing.coordinates;
-                            string[] split2 = coordString.Split(new char[] { ' ' });
-                            foreach (string foo in split2)
+                            string[] coordPairs = coordString.Split(new char[] { ' ' });
+                            foreach (string coordPair in coordPairs)
                             {
-                                string[] split3 = foo.Split(new char[] { ',' });
-                                double longitude = double.Parse(split3[0], CultureInfo.InvariantCulture);
-                                double latitude = double.Parse(split3[1], CultureInfo.InvariantCulture);
+                                string[] lonLat = coordPair.Split(new char[] { ',' });
+                                double longitude = double.Parse(lonLat[0], CultureInfo.InvariantCulture);
+                                double latitude = double.Parse(lonLat[1], CultureInfo.InvariantCulture);
                                 Location location = new Location(latitude, longitude);
                                 mapShape.Add(location);
 
@@ -387,8 +387,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
 
         private static Location BuildPoint(string lat, string lon)
         {
-            Location newPointDTO = new Location(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture));
-            return newPointDTO;
+            return new Location(double.Parse(lat, CultureInfo.InvariantCulture), double.Parse(lon, CultureInfo.InvariantCulture));
         }
     }
 }

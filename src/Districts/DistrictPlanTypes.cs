@@ -17,8 +17,8 @@ namespace PelvoZa.libSvOpenDistricts.Districts
         #region Event Code... Initialization Event Arguments
         public static event DistrictPlanTypesInitializedEventHandler DistrictPlanTypesInitialized;
 
-        #region Event Code... Census Geometries Initialized
-        private static void RaiseCensusGeometryInitialized(object sender)
+        #region Event Code... District Plan Types Initialized
+        private static void RaiseDistrictPlanTypesInitialized(object sender)
         {
             if (DistrictPlanTypesInitialized != null)
             {
@@ -235,7 +235,7 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                 isInitializeError = true;
                 MessageBox.Show("There was an error loading the DistrictPlanTypes.  Please refresh the page to restart");
             }
-            RaiseCensusGeometryInitialized(this);
+            RaiseDistrictPlanTypesInitialized(this);
         }
 
         public String GetDistrictPlanTypeNameFromID(String districtPlanTypeID)

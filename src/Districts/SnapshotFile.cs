@@ -46,9 +46,9 @@ namespace PelvoZa.libSvOpenDistricts.Districts
                 // core error
                 throw new Exception("Snapshot load failed, file doesn't exist");
             }
-            Byte[] objectData = IsolatedStorageManager.LoadBinaryData("SnapShotDirectory", "Snapshot.obj");
-            Byte[] ByteData = libSvCommonUtilities.CompressionManager.DecompressToByteArray(objectData);
-            SnapshotFile ssf = (SnapshotFile)SerializationManager.Deserialize(typeof(SnapshotFile), ByteData);
+            Byte[] compressedData = IsolatedStorageManager.LoadBinaryData("SnapShotDirectory", "Snapshot.obj");
+            Byte[] objectData = libSvCommonUtilities.CompressionManager.DecompressToByteArray(compressedData);
+            SnapshotFile ssf = (SnapshotFile)SerializationManager.Deserialize(typeof(SnapshotFile), objectData);
 
             if (null == ssf)
             {
