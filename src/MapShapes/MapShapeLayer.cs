@@ -495,25 +495,24 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
 
         public List<int> SaveRegionsInView(List<int> regionIDsInViewList)
         {
-            List<int> tempRegionIDsToDownload = new List<int>();
+            List<int> regionIDsToRemove = new List<int>();
 
             if (RegionIDsInViewZoomLevel != myBingMap.ZoomLevel)
             {
-                tempRegionIDsToDownload = layerRegionIDList;
+                regionIDsToRemove = layerRegionIDList;
             }
             else
             {
-                tempRegionIDsToDownload = layerRegionIDList.Except(regionIDsInViewList).ToList();
+                regionIDsToRemove = layerRegionIDList.Except(regionIDsInViewList).ToList();
             }
 
             regionIDsInView = regionIDsInViewList;
             RegionIDsInViewZoomLevel = myBingMap.ZoomLevel;
 
-            this.RemoveRegions(tempRegionIDsToDownload);
+            this.RemoveRegions(regionIDsToRemove);
 
             // return the ID's of the regions to download, that are not in the current layer
-            List<int> saveRegionIDsJustFoundInView = regionIDsInView.Except(layerRegionIDList).ToList();
-            return saveRegionIDsJustFoundInView;
+            return regionIDsInView.Except(layerRegionIDList).ToList();
         }
 
         public void ClearRegions()
@@ -539,16 +538,14 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
                 select r;
 
             var delList = new List<Region>();
-            foreach (Region k in rgnsToBeRemoved)
+            foreach (Region rgn in rgnsToBeRemoved)
             {
-                var delta = k as Region;
-                delList.Add(delta);
+                delList.Add(rgn);
             }
-            foreach (Region k in delList)
+            foreach (Region rgn in delList)
             {
-                var delta = k as Region;
-                layerRegionList.Remove(delta);
-                delta.Dispose();
+                layerRegionList.Remove(rgn);
+                rgn.Dispose();
             }
         }
 

@@ -28,9 +28,9 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
 
         public static void AddShapeEventHandlers(MapMultiShapeBase baseShape)
         {
-            ((UIElement)baseShape).MouseEnter += new MouseEventHandler(RegionShapeMouseEnterHandler);
-            ((UIElement)baseShape).MouseLeave += new MouseEventHandler(RegionShapeMouseLeaveHandler);
-            ((UIElement)baseShape).MouseLeftButtonUp += new MouseButtonEventHandler(RegionShapeMouseLeftButtonUpHandler);
+            baseShape.MouseEnter += new MouseEventHandler(RegionShapeMouseEnterHandler);
+            baseShape.MouseLeave += new MouseEventHandler(RegionShapeMouseLeaveHandler);
+            baseShape.MouseLeftButtonUp += new MouseButtonEventHandler(RegionShapeMouseLeftButtonUpHandler);
         }
 
         public static void RegionShapeMouseLeaveHandler(object sender, MouseEventArgs args)
@@ -202,7 +202,7 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
 
         private void RemoveLabelShape()
         {
-            bool result = this.myBingMapLayer.Children.Remove(labelShape);
+            this.myBingMapLayer.Children.Remove(labelShape);
         }
 
         public void ReplaceLabelShape()

@@ -96,8 +96,8 @@ namespace PelvoZa.libSvOpenDistricts.MapShapes
                 const int gridColumns = 1;
                 for (int i = 0; i < gridColumns; i++)
                 {
-                    var rowDefinition = new ColumnDefinition();
-                    gridWithLabelName.ColumnDefinitions.Add(rowDefinition);
+                    var columnDefinition = new ColumnDefinition();
+                    gridWithLabelName.ColumnDefinitions.Add(columnDefinition);
                 }
 
                 var currentRow = 0;
