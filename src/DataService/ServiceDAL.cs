@@ -154,7 +154,7 @@ namespace PelvoZa.libSvOpenDistricts.DataService
 
             if (serviceMethodResult == null)
             {
-                MessageBox.Show(callingMethod + " : " + error.Message.ToString());
+                MessageBox.Show(callingMethod + " : " + error.Message);
             }
             else if (Log.HandleServerError(callingMethod + " : ", serviceErrorMessage))
                 return true;

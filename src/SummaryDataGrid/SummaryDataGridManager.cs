@@ -233,7 +233,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                 try {
                     ReplaceDistrictDataSummary(args.Result);
                 } catch (Exception ex) {
-                    Log.HandleInternalError("Unable to replace district summary: " + ex.Message.ToString());
+                    Log.HandleInternalError("Unable to replace district summary: " + ex.Message);
                 }
             }
         }
@@ -319,7 +319,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                 row.districtID = districtID;
                 row.targetPopulation = targetPopulation;
                 row.lastChanged = true;
-                row.lastChangedTimeStamp = SetLastChangedTimeStamp(districtID);
+                row.lastChangedTimeStamp = GetLastChangedTimeStamp(districtID);
 
                 if (districtID <= (from rw in dataGridList select rw).Count()) {
                     bool isEmpty = false;
@@ -335,7 +335,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                             row.valuesList.Add(new SummaryDataGridRowValue());
                         }
                         row.valuesList[0].intValue = districtID;
-                        row.valuesList[1].intValue = -targetPopulation;// Note: Population deviation
+                        row.valuesList[TpopDevGridColumnIndex].intValue = -targetPopulation;// Note: Population deviation
                         // has been set
                     } else {
                         // Get district population
@@ -382,7 +382,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
             }
         }
 
-        private DateTime SetLastChangedTimeStamp(int districtID) {
+        private DateTime GetLastChangedTimeStamp(int districtID) {
             SummaryDataGridRow districtGridRow = _dataGridList[GetDataGridListDistrictIDIndex(districtID)];
             DateTime timeStamp;
             if (districtGridRow.lastChangedTimeStamp == DateTime.MinValue) {
@@ -445,7 +445,7 @@ namespace PelvoZa.libSvOpenDistricts.SummaryDataGrid
                     int popThisDistrict = row.valuesList[_dataGridTotalPopluationIndex].intValue;
                     if (popThisDistrict > 0) {
                         // Ignore districts without population
-                        workingPopDev += row.valuesList[1].intValue;
+                        workingPopDev += row.valuesList[TpopDevGridColumnIndex].intValue;
                     }
                 } catch (Exception) {
                     MessageBox.Show("Unable to calculate total population deviation for the datagrid");
