@@ -358,13 +358,13 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             ClippedDistrictLabelAnswered();
         }
 
-        internal void GetClippedDistrictLabeIsNotInView()
+        internal void GetClippedDistrictLabelsNotInView()
         {
             // the district has no part in this inset: no label here
             ClippedDistrictLabelAnswered();
         }
 
-        internal void GetClippedDistrictLabeIsError(string message)
+        internal void GetClippedDistrictLabelsError(string message)
         {
             Log.NotifyUser("Unable to place district labels for PDF : " + message);
             RaiseMapComplete(false);

@@ -16,7 +16,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
         public double zoomLevel { get; set; }
         public bool showBorder { get; set; }
 
-        public bool _isRetrieved
+        public bool isRetrieved
         {
             get
             {

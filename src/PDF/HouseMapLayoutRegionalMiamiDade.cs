@@ -16,19 +16,19 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                     string mainTitle)
             : base(pdfDAL, pageSize, districtPlan, mainTitle)
         {
-            double marginWidth;
+            double insetMapFontSize;
             if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
             {
                 this.pageOrientation = enumPDFPageOrientation.Landscape;
-                marginWidth = 12.0;
+                insetMapFontSize = 12.0;
             }
             else
             {
                 this.pageOrientation = enumPDFPageOrientation.Portrait;
-                marginWidth = 40.0;
+                insetMapFontSize = 40.0;
             }
             HouseMapInset iMap = new HouseMapInset(0.0, 0.0, 1.0, 1.0, 
-                                    miamiDadeBoundingBoxLatLon, marginWidth, true);
+                                    miamiDadeBoundingBoxLatLon, insetMapFontSize, true);
 
             iMap.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.shorelines));
             iMap.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.majorHighways));

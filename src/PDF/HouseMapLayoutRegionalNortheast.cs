@@ -17,7 +17,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             DistrictPlan districtPlan, string mainTitle)
             : base(pdfDAL, pageSize, districtPlan, mainTitle)
         {
-            double sizeMultiplier = 7;
+            double insetMapFontSize = 7;
 
             //
             // Assemble the Print Document based on the given page size parameter
@@ -25,16 +25,16 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
             {
                 this.pageOrientation = enumPDFPageOrientation.Landscape;
-                sizeMultiplier = 12;
+                insetMapFontSize = 12;
             }
             else
             {
                 this.pageOrientation = enumPDFPageOrientation.Portrait;
-                sizeMultiplier = 40;
+                insetMapFontSize = 40;
             }
 
             // Northeast regional inset
-            HouseMapInset inset = new HouseMapInset(0, 0.0, 1, 1, northeastBoundingBoxLatLon, sizeMultiplier, true);
+            HouseMapInset inset = new HouseMapInset(0, 0.0, 1, 1, northeastBoundingBoxLatLon, insetMapFontSize, true);
             inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.shorelines));
             inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.majorHighways));
             inset.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.expressways));

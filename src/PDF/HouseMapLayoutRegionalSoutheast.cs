@@ -16,22 +16,22 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             string mainTitle            
         ) : base(pdfDAL, pageSize, districtPlan, mainTitle)
         {
-            double imgInsetDim;
+            double insetMapFontSize;
             if (enumDistrictPlanPDFPrintSizes._8x11 == pageSize)
             {
                 pageOrientation = enumPDFPageOrientation.Landscape;
-                imgInsetDim = 12;
+                insetMapFontSize = 12;
             }
             else
             {
                 pageOrientation = enumPDFPageOrientation.Portrait;
-                imgInsetDim = 40;
+                insetMapFontSize = 40;
             }
 
             HouseMapInset insetSE = new HouseMapInset(
                 0, 0, 1, 1
                 , southeastBoundingBoxLatLon
-                , imgInsetDim,true
+                , insetMapFontSize,true
             );
             insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.shorelines));
             insetSE.mapLayerRegionsList.Add(new HouseMapLayerRegions(HouseMapShapeTypes.majorHighways));

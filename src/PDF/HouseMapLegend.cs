@@ -99,18 +99,17 @@ namespace PelvoZa.libSvOpenDistricts.PDF
 
         private static double DrawTitle(C1PdfDocument pdf, PDFPoint legendCursor, double legendBorderWidth, double legendBorderHeight)
         {
-            List<PDFString> huh = new List<PDFString>();
+            List<PDFString> titleStringList = new List<PDFString>();
 
             double legendYMargin = legendBorderHeight * 0.02;
             double legendTitleWidth = legendBorderWidth * 0.40;
             double legendTitleHeight = legendBorderHeight * 0.20;
 
-            PDFString string2 = new PDFString(pdf, "Arial", 1, PdfFontStyle.Regular, Colors.Black, "Legend", 0);
-            huh.Add(string2);
-            legendYMargin = PDFdoc.SetStringListFontSizeToFit(huh, legendTitleWidth, legendTitleHeight, legendYMargin);
+            PDFString titleString = new PDFString(pdf, "Arial", 1, PdfFontStyle.Regular, Colors.Black, "Legend", 0);
+            titleStringList.Add(titleString);
+            legendYMargin = PDFdoc.SetStringListFontSizeToFit(titleStringList, legendTitleWidth, legendTitleHeight, legendYMargin);
 
-            PDFPoint cursor1 = new PDFPoint(legendCursor.x, legendCursor.y);
-            string2.DrawCenteredX(new Rect(cursor1.x, cursor1.y, legendBorderWidth, legendTitleHeight));
+            titleString.DrawCenteredX(new Rect(legendCursor.x, legendCursor.y, legendBorderWidth, legendTitleHeight));
 
             return legendTitleHeight;
         }

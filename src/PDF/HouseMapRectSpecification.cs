@@ -58,9 +58,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
             PDFPoint drawingOrigin = GetDrawingOrigin(mapBorderOrigin, mapBorderWidth, mapBorderHeight);
             double outputWidth = mapBorderWidth * rectWidthPercent;
             double outputHeight = mapBorderHeight * rectHeightPercent;
-            Rect drawingRect = new Rect(drawingOrigin.x, drawingOrigin.y, outputWidth, outputHeight);
-
-            return drawingRect;
+            return new Rect(drawingOrigin.x, drawingOrigin.y, outputWidth, outputHeight);
         }
 
     }

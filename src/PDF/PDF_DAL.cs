@@ -110,8 +110,8 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
                     pdfMap.GetRegionShapesError("No regions returned for requestID "+result.insetLayerListIndex+" , layerID "+result.layerID);
                     }
                 else {
-                    byte[] decompressedBadByteArray=CompressionManager.DecompressToByteArray(result.compressedRegionList);
-                    serviceRegionList=(List<ServiceConn.DistrBldrSvcRef.RegionDTO>)SerializationManager.Deserialize(typeof(List<ServiceConn.DistrBldrSvcRef.RegionDTO>), decompressedBadByteArray);
+                    byte[] decompressedByteArray=CompressionManager.DecompressToByteArray(result.compressedRegionList);
+                    serviceRegionList=(List<ServiceConn.DistrBldrSvcRef.RegionDTO>)SerializationManager.Deserialize(typeof(List<ServiceConn.DistrBldrSvcRef.RegionDTO>), decompressedByteArray);
                     List<libSvDTO.RegionDTO> libSvRegionDTOList=MapShapeTools.ConvertServiceRegionDTOListtoLibSvDTO(serviceRegionList);
                     pdfMap.SaveRegionShapes(result.insetLayerListIndex, result.layerID, libSvRegionDTOList);
                     }
@@ -141,21 +141,21 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
         void GetDistrictShapeClippedCompleted(object sender, GetDistrictShapeClippedCompletedEventArgs args) {
             try {
                 if(null!=args.Error) {
-                    pdfMap.GetClippedDistrictLabeIsError("Unable to get clipped districts - server error");
+                    pdfMap.GetClippedDistrictLabelsError("Unable to get clipped districts - server error");
                     return;
                     }
 
                 if(null==args.Result) {
-                    pdfMap.GetClippedDistrictLabeIsError("Unable to get clipped districts - no further information available");
+                    pdfMap.GetClippedDistrictLabelsError("Unable to get clipped districts - no further information available");
                     throw new Exception("Unable to get clipped districts - no further information available");
                     }
 
 				if(string.Empty!=args.Result.districtShapeSTO.errorMessage&&null!=args.Result.districtShapeSTO.errorMessage) {
                     if(args.Result.districtShapeSTO.errorMessage==DistrictNotInView) {
-                        pdfMap.GetClippedDistrictLabeIsNotInView();
+                        pdfMap.GetClippedDistrictLabelsNotInView();
                         }
                     else {
-                        pdfMap.GetClippedDistrictLabeIsError(args.Result.districtShapeSTO.errorMessage);
+                        pdfMap.GetClippedDistrictLabelsError(args.Result.districtShapeSTO.errorMessage);
                         }
                     }
                 else {

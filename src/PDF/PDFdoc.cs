@@ -155,21 +155,20 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
 
 		internal static PDFPoint ConvertPointToXY(BoundingBoxDTO mapBoundingBox, Rect mapInsertDrawingRect, double lngX, double latY, double zoomLevel) {
 			//Convert Lat/lon to x, Y:
-			List<Point> bbox=new List<Point>();
-			bbox.Add(new Point(lngX, latY));
-			System.Windows.Point[] points=PDFdoc.ConvertLatLonToXYList(bbox, mapBoundingBox, mapInsertDrawingRect, ConvertZoomLevelToRoundingDecimalPoints(zoomLevel));
-			PDFPoint p=new PDFPoint(points[0].X, points[0].Y);
-			return p;
+			List<Point> latLonPoints=new List<Point>();
+			latLonPoints.Add(new Point(lngX, latY));
+			System.Windows.Point[] points=PDFdoc.ConvertLatLonToXYList(latLonPoints, mapBoundingBox, mapInsertDrawingRect, ConvertZoomLevelToRoundingDecimalPoints(zoomLevel));
+			return new PDFPoint(points[0].X, points[0].Y);
 			}
 
 		internal static System.Windows.Point[] ConvertLatLonToXYList(List<System.Windows.Point> modifiedPoints, BoundingBoxDTO boundingBoxLatLon, Rect borderRectXY, int roundDecimalPoints) {
 			//the borderRect is written in XY' coords (negative Y) because that's the way silverlight writes shapes
 
 			//mapBoundingBox is always in Lat,lon
-			double mapLonEast=borderRectXY.X;
-			double mapLatNorth=borderRectXY.Y;
-			double mapLonWest=(borderRectXY.X+borderRectXY.Width);//gets bigger
-			double mapLatSouth=(borderRectXY.Y+borderRectXY.Height);
+			double mapLeftX=borderRectXY.X;
+			double mapTopY=borderRectXY.Y;
+			double mapRightX=(borderRectXY.X+borderRectXY.Width);//gets bigger
+			double mapBottomY=(borderRectXY.Y+borderRectXY.Height);
 
 			//get the degree values
 			double lngShapeWest=boundingBoxLatLon.northWest.longitude;
@@ -177,10 +176,10 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
 			double latShapeSouth=boundingBoxLatLon.southEast.latitude;
 			double latShapeNorth=boundingBoxLatLon.northWest.latitude;
 
-			double xScale=(float)(mapLonWest-mapLonEast)/(float)(lngShapeEast-lngShapeWest);
+			double xScale=(float)(mapRightX-mapLeftX)/(float)(lngShapeEast-lngShapeWest);
 
-			double ShapeLeft=lngShapeWest*xScale-mapLonEast;
-			double ShapeBottom=latShapeSouth*xScale-mapLatNorth;
+			double ShapeLeft=lngShapeWest*xScale-mapLeftX;
+			double ShapeBottom=latShapeSouth*xScale-mapTopY;
 			Point[] mapPoints=new Point[modifiedPoints.Count];
 			int i=0;
 			foreach(System.Windows.Point p in modifiedPoints) {
@@ -190,7 +189,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
 				//y uses the same scale as x
 				n.Y=p.Y*xScale-ShapeBottom;
 				//flip it back
-				n.Y=mapLatSouth*((mapLatSouth-n.Y)/mapLatSouth)+mapLatNorth;
+				n.Y=mapBottomY*((mapBottomY-n.Y)/mapBottomY)+mapTopY;
 				mapPoints[i]=n;
 				i++;
 				}
@@ -227,8 +226,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
 				newFontSize++;
 				double totalTextYSize=padding;
 				double maxStringXSize=padding;
-				foreach(var f in stringList) {
-					PDFString s=f;
+				foreach(PDFString s in stringList) {
 					s.UpdateFontSize(newFontSize);
 					totalTextYSize+=(s.textBoxSize.Height+padding);
 					//vertical padding is only between lines. This is the total x-width needed to display the string
@@ -250,8 +248,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF {
 			newFontSize--;
 			double recalcedTextYSize=0.0;
 			//recalc the total height of the strings
-			foreach(var f in stringList) {
-				PDFString s=f;
+			foreach(PDFString s in stringList) {
 				s.UpdateFontSize(newFontSize);
 				//resets font size too..
 				recalcedTextYSize+=s.textBoxSize.Height;

@@ -69,9 +69,7 @@ namespace PelvoZa.libSvOpenDistricts.PDF
                 if (!pdfShapeName.name.DrawInRectangle(
                     pdfShapeName.position.centerPoint, pdfShapeName.mapInsetXYRect))
                 {
-                    PDFClippedDistrictLabel
-                        cdl = new PDFClippedDistrictLabel(clippedNameIndex++, pdfShapeName);
-                    clippedDistrictLabelsList.Add(cdl);
+                    clippedDistrictLabelsList.Add(new PDFClippedDistrictLabel(clippedNameIndex++, pdfShapeName));
                 }
             }
 
