@@ -51,7 +51,7 @@ namespace PelvoZa.SilverlightOpenDistricts
             // add 2nd row of text boxes, if needed
             if (regionData.Count > 1)
             {
-                regionData.ForEach(id => AddLayerInfoItem(id.regionTypeLabel, id.label, false));
+                regionData.ForEach(regionDataDTO => AddLayerInfoItem(regionDataDTO.regionTypeLabel, regionDataDTO.label, false));
             }
         }
 

@@ -100,11 +100,11 @@ namespace PelvoZa.libSvBingMapsMultiShape
                 // a ring smaller than the tolerance: keep its start, the point farthest from the start
                 // and the point farthest from the line between those two
                 int last = closed ? ring.Count - 1 : ring.Count;
-                int far1 = Farthest(ring, 1, last, ring[0], ring[0], -1);
-                int far2 = Farthest(ring, 1, last, ring[0], ring[far1], far1);
+                int farthestFromStart = Farthest(ring, 1, last, ring[0], ring[0], -1);
+                int farthestFromLine = Farthest(ring, 1, last, ring[0], ring[farthestFromStart], farthestFromStart);
                 copy.Clear();
                 copy.Add(new PointDTO(ring[0].latitude, ring[0].longitude));
-                foreach (int i in new int[] { Math.Min(far1, far2), Math.Max(far1, far2) })
+                foreach (int i in new int[] { Math.Min(farthestFromStart, farthestFromLine), Math.Max(farthestFromStart, farthestFromLine) })
                 {
                     copy.Add(new PointDTO(ring[i].latitude, ring[i].longitude));
                 }
