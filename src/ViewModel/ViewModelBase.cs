@@ -369,10 +369,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 }
                 else
                 {
-                    double deltaX = (this._mapViewPortSE.X - this._mapViewPortNW.X);
-                    double deltaY = (this._mapLatLonNW.Longitude - this._mapLatLonSE.Longitude);
+                    double deltaPixels = (this._mapViewPortSE.X - this._mapViewPortNW.X);
+                    double deltaDegrees = (this._mapLatLonNW.Longitude - this._mapLatLonSE.Longitude);
 
-                    return deltaY / deltaX;
+                    return deltaDegrees / deltaPixels;
                 }
             }
             set { }
@@ -395,10 +395,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 }
                 else
                 {
-                    double deltaX = (this._mapViewPortSE.Y - this._mapViewPortNW.Y);
-                    double deltaY = (this._mapLatLonNW.Latitude - this._mapLatLonSE.Latitude);
+                    double deltaPixels = (this._mapViewPortSE.Y - this._mapViewPortNW.Y);
+                    double deltaDegrees = (this._mapLatLonNW.Latitude - this._mapLatLonSE.Latitude);
 
-                    return deltaY / deltaX;
+                    return deltaDegrees / deltaPixels;
                 }
             }
             set { }
@@ -463,9 +463,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             // Every display layer and the district layer are hidden for the duration of the move.
             // OnMapViewChangeEnd is what reactivates the display layers and redraws districts, so
             // these two calls work as a pair.
-            MapShapeLayer l;
-            foreach (MapShapeLayer l_loopVariable in mapLayerList) { 
-                l = l_loopVariable;
+            foreach (MapShapeLayer l in mapLayerList) { 
                 l.HideLayer();
             }
            
@@ -692,13 +690,13 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             // Now, load all layers that can be built on into the list that the build combobox will display
             //
             this.buildLayerList = new ObservableCollection<MapShapeLayer>();
-            var list1 = from a in this.mapLayerList where a.isConfigLayer orderby a.displayOrder select a;
-            foreach (MapShapeLayer lr in list1)
+            var configLayers = from a in this.mapLayerList where a.isConfigLayer orderby a.displayOrder select a;
+            foreach (MapShapeLayer lr in configLayers)
             {
                 this.buildLayerList.Add(lr);
             }
-            var list = from a in this.mapLayerList where a.isBuildLayer & (!a.isConfigLayer) orderby a.displayOrder descending select a;
-            foreach (MapShapeLayer lr in list)
+            var otherBuildLayers = from a in this.mapLayerList where a.isBuildLayer & (!a.isConfigLayer) orderby a.displayOrder descending select a;
+            foreach (MapShapeLayer lr in otherBuildLayers)
             {
                 this.buildLayerList.Add(lr);
             }
@@ -1758,7 +1756,6 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             {
                 MemoryStream kmlStream = null;
                 MemoryStream dojStream = null;
-                bool ret = false;
                 try
                 {
                     // ExtractKML hands back the parsed KML and fills dojStream and kmlStream
@@ -1777,7 +1774,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     {
                         // District assignments are read from the DOJ part of the archive, using
                         // the district count from the metadata.
-                        ret = this.districtPlan.LoadDistrictPlanFromDOJ(sr, dto.districtCount);
+                        this.districtPlan.LoadDistrictPlanFromDOJ(sr, dto.districtCount);
                     }
 
                     // Reload the design map now based on the district assignments
@@ -1910,7 +1907,7 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     // plan do not survive the load.
                     this.districtMapLayer.ClearRegions();
                     this.districtPlan.InitializeDistrictPlan(planName, planDescription, planDistrictCount, planTypeID, planTypeName);
-                    bool ret = this.districtPlan.LoadDistrictPlanFromDOJ(sr, planDistrictCount);
+                    this.districtPlan.LoadDistrictPlanFromDOJ(sr, planDistrictCount);
                     this.BuildDistrictShapesAll();
                 }
             }
@@ -2310,10 +2307,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                     // An answer for district 0 is ignored. For any other id, the compressed
                     // multi-shape is decompressed and deserialized, the district's metadata and
                     // shape are replaced, and the new shape is shown.
-                    if (0 != sto.districtID)
+                    if (CensusGeometryConstants.unassignedDistrictID != sto.districtID)
                     {
-                        byte[] tmp = CompressionManager.DecompressToByteArray(sto.mapMultiShapeDTOCompressed);
-                        sto.mapMultiShapeDTO = (ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO)SerializationManager.Deserialize(typeof(ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO), tmp);
+                        byte[] uncompressedByteArray = CompressionManager.DecompressToByteArray(sto.mapMultiShapeDTOCompressed);
+                        sto.mapMultiShapeDTO = (ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO)SerializationManager.Deserialize(typeof(ServiceConn.DistrBldrSvcRef.MapMultiShapeDTO), uncompressedByteArray);
 
                         this.districtPlan.UpdateDistrictMetaData(sto);
 
@@ -4459,8 +4456,8 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
             }
 
             // The region ids arrive compressed and serialized as a List<int>.
-            byte[] tmp = CompressionManager.DecompressToByteArray(sto.compressedRegionIDList);
-            List<int> regionIDList = (List<int>)SerializationManager.Deserialize(typeof(List<int>), tmp);
+            byte[] uncompressedByteArray = CompressionManager.DecompressToByteArray(sto.compressedRegionIDList);
+            List<int> regionIDList = (List<int>)SerializationManager.Deserialize(typeof(List<int>), uncompressedByteArray);
 
             // The layer's pending-request flag is cleared as soon as its answer arrives.
             lyr.getShapesRequestPending = false;
@@ -4497,8 +4494,8 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 return;
             }
             // Shapes arrive compressed and serialized as a list of RegionDTO.
-            byte[] tmp = CompressionManager.DecompressToByteArray(sto.compressedRegionList);
-            List<ServiceConn.DistrBldrSvcRef.RegionDTO> regionList = (List<ServiceConn.DistrBldrSvcRef.RegionDTO>)SerializationManager.Deserialize(typeof(List<ServiceConn.DistrBldrSvcRef.RegionDTO>), tmp);
+            byte[] uncompressedByteArray = CompressionManager.DecompressToByteArray(sto.compressedRegionList);
+            List<ServiceConn.DistrBldrSvcRef.RegionDTO> regionList = (List<ServiceConn.DistrBldrSvcRef.RegionDTO>)SerializationManager.Deserialize(typeof(List<ServiceConn.DistrBldrSvcRef.RegionDTO>), uncompressedByteArray);
 
             // Each region becomes a MapRegionDTO carrying its built shape, its center point, and
             // its bounding box as NW latitude, NW longitude, SE latitude, SE longitude.
@@ -4509,11 +4506,10 @@ namespace PelvoZa.libSvOpenDistricts.ViewModel
                 rgn.boundingBox.southEast.longitude
                 )).ToList();
             lyr.LoadRegions(listWork, null, regionLabel);
-            List<ServiceConn.DistrBldrSvcRef.RegionDTO> newRegionList = regionList;
-            List<int> getData = newRegionList.Select(rgn => rgn.regionID).ToList();
+            List<int> regionIDList = regionList.Select(rgn => rgn.regionID).ToList();
             // Data for exactly the regions just loaded is requested next, completing the ids,
             // shapes and data sequence in OnServiceDALGetRegionListDataCompleted.
-            serviceDAL.GetRegionListData(lyr.layerID, getData);
+            serviceDAL.GetRegionListData(lyr.layerID, regionIDList);
         }
         #endregion Events for OnServiceDALGetRegionListShapesCompleted
 
